@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.Text;
+using Plugins.Platform.Android;
+
+namespace Plugins.Platform.Wrapper
+{
+    public abstract class BaseTracer
+    {
+        public const int TRUE = 1;
+        public const int FALSE = 0;
+        public const int DEFAULT = 0;
+        public const int INVALID = -1;
+
+        private string _tableName;
+        private bool _isForce;
+        private Dictionary<string, object> _data;
+
+        protected BaseTracer()
+        {
+            _tableName = getTableName();
+            _data = new Dictionary<string, object>();
+            reset();
+        }
+
+        protected abstract void reset();
+
+        protected abstract string getTableName();
+
+        protected void setTableName(string tableName)
+        {
+            _tableName = tableName;
+        }
+
+        public BaseTracer set(string key, int value)
+        {
+            _data.Add(key, value);
+            return this;
+        }
+
+        public BaseTracer set(string key, short value)
+        {
+            _data.Add(key, value);
+            return this;
+        }
+
+        public BaseTracer set(string key, byte value)
+        {
+            _data.Add(key, value);
+            return this;
+        }
+
+        public BaseTracer set(string key, long value)
+        {
+            _data.Add(key, value);
+            return this;
+        }
+
+        public BaseTracer set(string key, bool value)
+        {
+            _data.Add(key, value ? TRUE : FALSE);
+            return this;
+        }
+
+        public BaseTracer set(string key, string value)
+        {
+            _data.Add(key, value);
+            return this;
+        }
+
+        public void setForce(bool isForce)
+        {
+            _isForce = isForce;
+        }
+
+        public void report()
+        {
+            bool isFist = true;
+            var data = new StringBuilder();
+            foreach (var kv in _data)
+            {
+                if (isFist)
+                {
+                    data.Append(kv.Key).Append("=").Append(kv.Value);
+                    isFist = false;
+                    continue;
+                }
+
+                data.Append("&").Append(kv.Key).Append("=").Append(kv.Value);
+            }
+
+            report(_tableName, data.ToString(), _isForce);
+        }
+
+        private static void report(string tableName, string data, bool isForce)
+        {
+            InfocForAndroid.report(tableName, data, isForce);
+        }
+    }
+}

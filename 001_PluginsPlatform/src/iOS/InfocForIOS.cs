@@ -1,0 +1,9 @@
+namespace Plugins.Platform.iOS
+{
+    public class InfocForIOS
+    {
+        public static void report(string tableName, string data, bool isForce)
+        {
+        }
+    }
+}

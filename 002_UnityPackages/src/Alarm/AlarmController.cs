@@ -1,0 +1,246 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Alarm.bean;
+using Business.Report;
+using Common.Application;
+using Common.Application.Widget;
+using Common.System.Base.Data;
+using Common.System.Base.Permission;
+using Common.System.Base.UI.Core;
+using Common.System.Utils;
+using Loom = Common.Application.Loom;
+using Main;
+using Scenes.Base;
+using Story.Scenes;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Alarm
+{
+    public class AlarmController : BaseUi
+    {
+        public Image _backImage;
+        public Image _switchImage;
+        public Image _timeAndSwitchBg;
+        public Image _saveImage;
+        public GameObject _timeContainer;
+        public GameObject _repeatContainer;
+        public Canvas _bgCanvas;
+        public Camera _camera;
+
+        private AlarmTimeController _timeController;
+        private WeekDayController _weekDayController;
+
+        private bool _isOn;
+        private bool _isGuide;
+        private bool _isSaving;
+
+        private void ShowPermissionGuideIfNeeded()
+        {
+           
+
+            PermissionManager.Get().Request(PermissionManager.PermissionCode.PERMISSION_ALERT_WINDOW,
+                (code =>
+                {
+                    if (code != 1)
+                    {
+                        if (_isGuide)
+                        {
+                            Loom.QueueOnMainThread((() => BackMainScene(1)));
+                        }
+                        else
+                        {
+                            MSceneManager.LoadScene("ToolBoxScene");
+                        }
+                    }
+                }));
+           
+        }
+
+        private void InitWidget()
+        {
+            UpdateWidgetStatus();
+
+            _backImage.GetComponent<Button>().onClick.AddListener(() =>
+            {
+                if (_isSaving)
+                {
+                    return;
+                }
+
+                mate_cn_clock.DoReport(mate_cn_clock.ACTION_BACK);
+                if (_isGuide)
+                {
+                    BackMainScene(2);
+                }
+                else
+                {
+                    MSceneManager.LoadScene("ToolBoxScene");
+                }
+            });
+
+            _switchImage.GetComponent<Button>().onClick.AddListener(() =>
+            {
+                _isOn = !_isOn;
+                UpdateWidgetStatus();
+            });
+
+            _saveImage.GetComponent<Button>().onClick.AddListener(SaveAlarm);
+        }
+
+        private void UpdateWidgetStatus()
+        {
+            SetSwitchStatus();
+            SetTimeAndSwitchBgStatus();
+            SetTimeStatus();
+        }
+
+        private void InitSettings()
+        {
+            var lastAlarmInfo = AlarmManager.GetSaveAlarm();
+            _timeController._hour = lastAlarmInfo?.trigger_hour ?? 8;
+            _timeController._minute = lastAlarmInfo?.trigger_minutes ?? 0;
+            _weekDayController.SetRepeatString(lastAlarmInfo?.repeat ?? "");
+            _isOn = lastAlarmInfo?.isOn ?? false;
+        }
+
+        private void SetSwitchStatus()
+        {
+            var imageDir = "Drawable/Common/";
+            var imageName = _isOn ? "toggle_on" : "toggle_off";
+            _switchImage.sprite = Resources.Load<Sprite>(imageDir + imageName);
+        }
+
+        private void SetTimeAndSwitchBgStatus()
+        {
+            var imageDir = "Drawable/Alarm/";
+            var imageName = _isOn ? "bg_on" : "bg_off";
+            _timeAndSwitchBg.sprite = Resources.Load<Sprite>(imageDir + imageName);
+        }
+
+        private void SetTimeStatus()
+        {
+            if (_timeController != null)
+            {
+                _timeController.SetStatus(_isOn);
+            }
+        }
+
+        private void SaveAlarm()
+        {
+            if (_weekDayController == null || _timeController == null)
+            {
+                return;
+            }
+
+            var alarmInfo = new AlarmClockInfo
+            {
+                create_date = TimeUtils.getCurrentTime(),
+                desc = "",
+                repeat = _weekDayController.GetRepeatString(),
+                trigger_hour = _timeController.GetHour(),
+                trigger_minutes = _timeController.GetMinute(),
+                isOn = _isOn
+            };
+            mate_cn_clock.DoReport(mate_cn_clock.ACTION_CLICK_SAVE,AlarmUtils.GetFormatTime(_timeController.GetHour(),_timeController.GetMinute()),AlarmUtils.GetFormatRepeat(_weekDayController.GetRepeatString()));
+            bool result = AlarmManager.CreateAlarm(alarmInfo);
+            bool firstSetAlarm = PrefsUtils.IsFirstSetAlarm();
+            if (firstSetAlarm && result)
+            {
+                PrefsUtils.SetFirstSetAlarm(false);
+            }
+
+            if (_isGuide)
+            {
+                int guideResult = result ? (firstSetAlarm ? 3 : 4) : 2;
+                BackMainScene(guideResult);
+            }
+            else
+            {
+                if (result)
+                {
+                    _isSaving = true;
+                    Toast.Show(_bgCanvas.gameObject, "保存成功", true);
+                    PrefsUtils.SetAlarmOpen(_isOn);
+                    StartCoroutine(WaitForBack(LoadToolboxScene));
+                }
+                else
+                {
+                    Toast.Show(_bgCanvas.gameObject, "保存失败", false);
+                }
+            }
+        }
+
+        private void BackMainScene(int eventState)
+        {
+            TransitionManager.GetInstance().LoadMainScene(_camera, delegate
+            {
+                UiManager.Instance.CloseUi("UiAlarmMain");
+                StoryEventManager.GetInstance().SendMessage("AlarmGuide", eventState);
+            });
+        }
+
+        private void LoadToolboxScene()
+        {
+            MSceneManager.LoadScene("ToolBoxScene");
+        }
+
+        private IEnumerator WaitForBack(Action action)
+        {
+            yield return new WaitForSeconds(3f);
+            action();
+        }
+
+        private bool OnFilterTimeButton(List<GameObject> obj, out string s)
+        {
+            if (obj == null || obj.Count == 0)
+            {
+                s = null;
+                return false;
+            }
+
+            foreach (var game in obj)
+            {
+                if (!string.IsNullOrEmpty(game.name))
+                {
+                    if (game.name.Contains("HourIncreaseImage")
+                        || game.name.Contains("MinuteIncreaseImage")
+                        || game.name.Contains("HourDecreaseImage")
+                        || game.name.Contains("MinuteDecreaseImage"))
+                    {
+                        s = "Audio/SoundEffect/number_select";
+                        return true;
+                    }
+                }
+            }
+
+            s = null;
+
+            return false;
+        }
+
+        public override void OnInitUi()
+        {
+            mate_cn_clock.DoReport(mate_cn_clock.ACTION_SHOW);
+            GlobalAudioController.GetInstance().PlaSecondPageBgm();
+            GlobalAudioController.GetInstance().SetUiClickSoundFilter(OnFilterTimeButton);
+
+            _timeController = _timeContainer.GetComponent<AlarmTimeController>();
+            _weekDayController = _repeatContainer.GetComponent<WeekDayController>();
+            InitSettings();
+            _weekDayController.StartInit();
+            _timeController.StartInit();
+            _isGuide = MSceneManager.GetParam("guide", 0) == 1;
+            InitWidget();
+            ShowPermissionGuideIfNeeded();
+        }
+
+        public override void OnDestroyUi()
+        {
+            base.OnDestroyUi();
+            GlobalAudioController.GetInstance().StopBgm();
+        }
+    }
+}

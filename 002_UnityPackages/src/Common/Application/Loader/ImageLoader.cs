@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+using Common.Application.Net;
+using UnityPackages.Business.CmUtils;
+using UnityPackages.Business.CmRes;
+
+namespace Common.Application.Loader
+{
+    public class ImageLoader
+    {
+        public static bool LoadImage<T>(String uri, Action<T> action) where T : UnityEngine.Object
+        {
+            if (uri != null && uri.StartsWith("resource://"))
+            {
+                action(Resources.Load<T>(uri.Substring("resource://".Length)));
+                return true;
+            }
+            return false;
+        }
+    }
+}

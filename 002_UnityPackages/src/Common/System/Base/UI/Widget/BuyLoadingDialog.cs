@@ -1,0 +1,11 @@
+using Common.System.Base.UI.Core;
+
+namespace Common.System.Base.UI.Widget
+{
+    public class BuyLoadingDialog : BaseUi
+    {
+        public override void OnInitUi()
+        {
+        }
+    }
+}

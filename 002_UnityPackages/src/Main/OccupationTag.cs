@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Main
+{
+    public class OccupationTag : MonoBehaviour
+    {
+        public Toggle _tag;
+        public Text _text;
+
+        public void OnStatusChanged()
+        {
+            Color _color;
+            if (_tag.isOn)
+            {
+                _color = new Color(255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f);
+            }
+            else
+            {
+                _color = new Color(0.55f, 0.65f, 0.78f);
+            }
+            _text.color = _color;
+        }
+    }
+}

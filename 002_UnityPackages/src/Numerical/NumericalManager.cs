@@ -1,0 +1,243 @@
+using System.Collections.Generic;
+using Business.Report;
+using Common.System.Base.Data;
+
+namespace Numerical
+{
+    public class NumericalManager
+    {
+        public delegate void OnExpChanged(int diffExp);
+
+        public delegate void OnLevelChanged(int level);
+
+        public delegate void OnMemoryChanged(int memoryValue);
+
+        public delegate void OnMemoryFull(int memoryLevel, int memoryValue);
+
+        private static NumericalManager _Instance;
+        private readonly List<OnExpChanged> _expSubscriber;
+
+        private readonly List<OnLevelChanged> _levelSubscriber;
+        private readonly List<OnMemoryChanged> _memoryChangeSubscriber;
+
+        private readonly List<OnMemoryFull> _memoryFullSubscriber;
+
+        private NumericalManager()
+        {
+            _expSubscriber = new List<OnExpChanged>();
+            _memoryChangeSubscriber = new List<OnMemoryChanged>();
+            _levelSubscriber = new List<OnLevelChanged>();
+            _memoryFullSubscriber = new List<OnMemoryFull>();
+            RegisterExpSubscriber(HandleExpChanged);
+        }
+
+        public static NumericalManager GetInstance()
+        {
+            return _Instance ??= new NumericalManager();
+        }
+
+        public int GetExperience()
+        {
+            return PrefsUtils.GetExperienceValue();
+        }
+
+        public void AddExperience(int addValue)
+        {
+            if (PrefsUtils.IsUpgrading())
+            {
+                KLog.Debug($"Experience: 升级中，不加经验");
+                return;
+            }
+
+            if (addValue != 0)
+            {
+                KLog.Debug($"Experience: 增加经验值: {addValue}, 当前经验值: {PrefsUtils.GetExperienceValue() + addValue}");
+            }
+
+            PrefsUtils.SetExperienceValue(PrefsUtils.GetExperienceValue() + addValue);
+            notifyExpChanged(addValue);
+        }
+
+        public int GetMemoryFullTimes()
+        {
+            return PrefsUtils.GetMemoryFullTimes();
+        }
+
+        public int GetMemoryValue()
+        {
+            return PrefsUtils.GetMemoryValue();
+        }
+
+        public int GetLevel()
+        {
+            return PrefsUtils.GetLevel();
+        }
+
+        public void SetLevel(int level)
+        {
+            PrefsUtils.SetLevel(level);
+        }
+
+        public void RegisterExpSubscriber(OnExpChanged e)
+        {
+            if (e == null)
+            {
+                return;
+            }
+
+            _expSubscriber.Add(e);
+        }
+
+        public void UnregisterExpSubscriber(OnExpChanged e)
+        {
+            if (e == null)
+            {
+                return;
+            }
+
+            _expSubscriber.Remove(e);
+        }
+
+        public void RegisterMemoryChangeSubscriber(OnMemoryChanged m)
+        {
+            if (m == null)
+            {
+                return;
+            }
+
+            _memoryChangeSubscriber.Add(m);
+        }
+
+        public void UnregisterMemoryChangeSubscriber(OnMemoryChanged m)
+        {
+            if (m == null)
+            {
+                return;
+            }
+
+            _memoryChangeSubscriber.Remove(m);
+        }
+
+        public void RegisterMemoryFullSubscriber(OnMemoryFull m)
+        {
+            if (m == null)
+            {
+                return;
+            }
+
+            _memoryFullSubscriber.Add(m);
+        }
+
+        public void UnregisterMemoryFullSubscriber(OnMemoryFull m)
+        {
+            if (m == null)
+            {
+                return;
+            }
+
+            _memoryFullSubscriber.Remove(m);
+        }
+
+        public void RegisterLevelSubscriber(OnLevelChanged l)
+        {
+            if (l == null)
+            {
+                return;
+            }
+
+            _levelSubscriber.Add(l);
+        }
+
+        public void UnregisterLevelSubscriber(OnLevelChanged l)
+        {
+            if (l == null)
+            {
+                return;
+            }
+
+            _levelSubscriber.Remove(l);
+        }
+
+        private void notifyExpChanged(int diffValue)
+        {
+            foreach (var helper in _expSubscriber)
+            {
+                helper.Invoke(diffValue);
+            }
+        }
+
+        private void notifyMemoryFull()
+        {
+            var full = GetMemoryFullTimes();
+            var value = GetMemoryValue();
+
+            foreach (var helper in _memoryFullSubscriber)
+            {
+                helper.Invoke(full, value);
+            }
+        }
+
+        private void notifyMemoryValueChanged(int diffValue)
+        {
+            foreach (var helper in _memoryChangeSubscriber)
+            {
+                helper.Invoke(diffValue);
+            }
+        }
+
+        private void notifyLevelUpgrade(int currentLevel)
+        {
+            foreach (var helper in _levelSubscriber)
+            {
+                helper.Invoke(currentLevel);
+            }
+        }
+
+        private void HandleExpChanged(int diffExp)
+        {
+            var memoryFullTimes = GetMemoryFullTimes();
+            var memoryValue = GetMemoryValue();
+            var nextMemoryLevel = memoryFullTimes + 1;
+            var threshold = NumericalConfig.GetInstance().GetMemoryThreshold(nextMemoryLevel);
+
+            //走到这一步，代表回忆度增加了
+            if (memoryValue + diffExp >= threshold)
+            {
+                IncreaseMemory(memoryValue, threshold - memoryValue);
+                UpgradeMemory(memoryFullTimes, memoryValue + diffExp - threshold);
+            }
+            else
+            {
+                IncreaseMemory(memoryValue, diffExp);
+            }
+        }
+
+        private void UpgradeMemory(int memoryFullTimes, int memoryValue)
+        {
+            PrefsUtils.SetIsUpgrading(true);
+            PrefsUtils.SetMemoryFullTimes(++memoryFullTimes);
+            mate_cn_level_aii.DoReport(memoryFullTimes);
+            KLog.Debug($"Experience: 回忆度累满, 当前经验值: {PrefsUtils.GetExperienceValue()}");
+            notifyMemoryFull();
+
+            var currentLevel = GetLevel();
+            if (memoryFullTimes >= NumericalConfig.GetInstance().GetCurrentLevelMaxFullTimes(currentLevel))
+            {
+                IncreaseLevel(currentLevel);
+            }
+        }
+
+        private void IncreaseMemory(int currentValue, int diffValue)
+        {
+            PrefsUtils.SetMemoryValue(diffValue + currentValue);
+            notifyMemoryValueChanged(diffValue);
+        }
+
+        private void IncreaseLevel(int currentLevel)
+        {
+            PrefsUtils.SetLevel(++currentLevel);
+            mate_cn_level_bot.DoReport(currentLevel);
+            notifyLevelUpgrade(currentLevel);
+        }
+    }
+}

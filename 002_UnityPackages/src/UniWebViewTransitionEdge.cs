@@ -1,0 +1,11 @@
+/// <summary>
+/// Edge used for a UniWebView transition, where None (0) means no edge.
+/// </summary>
+public enum UniWebViewTransitionEdge
+{
+    None = 0,
+    Top = 1,
+    Left = 2,
+    Bottom = 3,
+    Right = 4
+}
