@@ -41,6 +41,7 @@ public class KLog
     {
         try
         {
+            LogJar.Debug(tag, format, args);
         }
         catch (System.Exception)
         {

@@ -47,7 +47,7 @@ namespace Shield.Log.BuglyExt
 				return LogSeverity.LogDebug;
 			case LogFilter.Info:
 				return LogSeverity.LogInfo;
-			case LogFilter.Warn:
+			case LogFilter.Warning:
 				return LogSeverity.LogWarning;
 			case LogFilter.Error:
 				return LogSeverity.LogError;

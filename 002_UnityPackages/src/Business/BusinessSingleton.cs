@@ -9,11 +9,8 @@ using UnityEngine;
 using UnityPackages.Business.IxmeDex;
 using UnityPackages.Business.CmLogic;
 using UnityPackages.Business.CmNetwork;
-using UnityPackages.Business.CmRes;
 using UnityPackages.Business.CmRewardVideo;
 using UnityPackages.Business.CmUtils;
-using UnityPackages.Main.CmAd;
-using UnityPackages.Main.CmAssetBundle;
 
 namespace Business
 {

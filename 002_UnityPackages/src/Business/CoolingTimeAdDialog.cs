@@ -16,9 +16,6 @@ using UnityPackages.Business.CmNetwork;
 using UnityPackages.Business.CmRewardVideo;
 using UnityPackages.Business.CmRewardVideo.Interface;
 using UnityPackages.Business.CmUtils;
-using UnityPackages.Main;
-using UnityPackages.Main.CmAssetBundle;
-using UnityPackages.Main.CmBase.Extension;
 using ToastScript = Common.Application.Widget.ToastScript;
 using Toast = Common.Application.Widget.Toast;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.System.Base.Data;
-using Common.System.Base.Settings;
 using Common.System.Base.UI.Core;
 using UnityEngine;
 using UnityEngine.UI;

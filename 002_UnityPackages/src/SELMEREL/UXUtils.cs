@@ -8,7 +8,7 @@ namespace SELMEREL
         /// <summary>
         /// material animation shader
         /// </summary>
-        public static void ClearAlpha(Material target)
+        public static void ClearAlpha(this Material target)
         {
             Color c = target.color;
             c.a = 0; target.color = c;
@@ -17,7 +17,7 @@ namespace SELMEREL
         /// <summary>
         /// raw image
         /// </summary>
-        public static void ClearAlpha(RawImage target)
+        public static void ClearAlpha(this RawImage target)
         {
             Color c = target.color;
             c.a = 0; target.color = c;
@@ -26,7 +26,7 @@ namespace SELMEREL
         /// <summary>
         /// image
         /// </summary>
-        public static void ClearAlpha(Image target)
+        public static void ClearAlpha(this Image target)
         {
             Color c = target.color;
             c.a = 0; target.color = c;
@@ -35,7 +35,7 @@ namespace SELMEREL
         /// <summary>
         /// text
         /// </summary>
-        public static void ClearAlpha(Text target)
+        public static void ClearAlpha(this Text target)
         {
             Color c = target.color;
             c.a = 0; target.color = c;

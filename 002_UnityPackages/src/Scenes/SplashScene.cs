@@ -10,6 +10,7 @@ namespace Scenes
         private void Awake()
         {
             KLog.init();
+            Loom.Initialize();
         }
 
         private void Start()

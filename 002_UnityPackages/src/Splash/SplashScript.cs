@@ -1,3 +1,4 @@
+using Common.Application;
 using Common.System.Base.Permission;
 using Common.System.Base.UI.Core;
 using System.Collections.Generic;

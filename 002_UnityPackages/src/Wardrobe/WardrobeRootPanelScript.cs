@@ -204,7 +204,6 @@ public class WardrobeRootPanelScript : BaseUi {
     {
         if (_isGuide) {
             SkinController.SaveSkin();
-            NotifyGuide();
             return;
         }
 

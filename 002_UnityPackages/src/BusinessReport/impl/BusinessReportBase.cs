@@ -8,7 +8,6 @@ using System;
 using BuinessReport.report;
 using BusinessReport.bean;
 using DefaultNamespace;
-using LocalDB;
 
 namespace BusinessReport.impl
 {
@@ -65,7 +64,7 @@ namespace BusinessReport.impl
             string rfString = rptData.getRptRf();
             int requestVersion = rptData.getRequestVersion();
             //20220202 support miuishop rp data;
-            bool isMiuiShop = isMiuiShop(rptData);
+            bool isMiuiShop = BusinessReportBase.isMiuiShop(rptData);
 
             BuinessPublicData buinessPublicData = null;
             switch (rptType)

@@ -10,7 +10,6 @@ using System.Linq;
 using BusinessReport.bean;
 using BuinessReport.report;
 using DefaultNamespace;
-using LocalDB;
 using Newtonsoft.Json;
 using Shield.Log;
 using UnityPackages.Business.CmNetwork;

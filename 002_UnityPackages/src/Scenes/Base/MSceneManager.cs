@@ -179,7 +179,7 @@ namespace Scenes.Base {
             return string.Equals(Scheme, uri.Scheme) && string.Equals(Host, uri.Host);
         }
 
-        public static T GetParam<T>(string k, T dv, bool removeAfterGet = false) {
+        public static T GetParam<T>(string k, T dv = default, bool removeAfterGet = false) {
             lock (Lock) {
                 if (_params == null || !_params.ContainsKey(k)) {
                     return dv;

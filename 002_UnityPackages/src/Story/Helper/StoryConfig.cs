@@ -1,6 +1,7 @@
 using UnityEngine;
 using Common.System.Base.Data;
-using UnityPackages.Business.CymeTec;
+using Common.Application;
+using Common.System.Utils;
 
 namespace Story.Helper
 {

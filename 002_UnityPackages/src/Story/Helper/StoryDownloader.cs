@@ -1,4 +1,5 @@
 using System.IO;
+using Common.Application;
 using Common.Application.Net;
 using UnityEngine;
 using System.IO.Compression;

@@ -187,7 +187,7 @@ namespace Story.Nodes
 
         public void SetSectionCategory(int type)
         {
-            _section.SectionInfo.Category = 2;
+            _section.SectionInfo.Category = type;
         }
     }
 }

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
+using Common.Application;
 using Common.System.Base.Data;
 using Common.System.Base.UI.Widget;
-using Common.Task.Base;
-using Configs;
 using Live2D.Cubism.Framework;
 using Live2D.Cubism.Framework.Raycasting;
 using Main;
@@ -21,7 +20,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using Task = Common.Task.Base.Task;
 
 namespace Story.Scenes
 {
@@ -67,7 +65,7 @@ namespace Story.Scenes
             foreach (var gameObject in obj)
             {
                 if (!string.IsNullOrEmpty(gameObject.name) &&
-                    gameObject.name.Contains(nameof(ChatOptionItemView)))
+                    gameObject.name.Contains(ChatOptionChooseListView.ChatOptionItemViewName))
                 {
                     s = "Audio/SoundEffect/click_chat_item";
                     return true;

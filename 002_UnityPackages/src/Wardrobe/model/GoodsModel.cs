@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Wardrobe.entity;
-using Wardrobe.exceptions;
 
 namespace Wardrobe.model
 {

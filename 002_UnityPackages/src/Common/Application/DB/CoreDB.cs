@@ -6,10 +6,7 @@
 using Common.Application.DB.Dao;
 using Common.Application.Net;
 using Common.System.Base.Data.DB;
-using Common.System.Base.Data.DB.Upgrade;
 using Common.System.Base.Data.DB.Wrapper;
-using Memory.net;
-using Tencent.Bugly;
 
 namespace Common.Application.DB
 {

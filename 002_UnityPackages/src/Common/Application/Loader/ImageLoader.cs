@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Common.Application.Net;
 using UnityPackages.Business.CmUtils;
-using UnityPackages.Business.CmRes;
 
 namespace Common.Application.Loader
 {

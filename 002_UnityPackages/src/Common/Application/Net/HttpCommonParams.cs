@@ -6,7 +6,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Common.Application.Contorller;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -246,7 +246,7 @@ namespace Common.Application.Net
             using (UnityWebRequest uwr = new UnityWebRequest(url,"POST"))
             {
 
-                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(parasJson);
+                byte[] bytes = global::System.Text.Encoding.UTF8.GetBytes(parasJson);
 
                 uwr.uploadHandler = new UploadHandlerRaw(bytes)
                 { contentType = "application/json; charset=utf-8" };

@@ -112,7 +112,7 @@ namespace Common.Application.Net
             {
                 return url;
             }
-            System.Text.StringBuilder urlBuilder = new System.Text.StringBuilder(url);
+            global::System.Text.StringBuilder urlBuilder = new global::System.Text.StringBuilder(url);
 
             urlBuilder.Append("?");
             foreach (KeyValuePair<string, string> item in paramaters)

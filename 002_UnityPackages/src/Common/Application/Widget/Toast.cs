@@ -21,7 +21,7 @@ namespace Common.Application.Widget
         //动画总时间
         public const int DURATION = MOVE_DURATION + SHOW_DURATION;
 
-        public static void Show(UnityEngine.GameObject parent, string content, bool isSuccess)
+        public static void Show(UnityEngine.GameObject parent, string content, bool isSuccess = false)
         {
             GameObject prefab = Resources.Load("Prefabs/Common/Toast") as GameObject;
 

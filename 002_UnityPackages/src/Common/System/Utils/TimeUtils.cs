@@ -35,5 +35,23 @@ namespace Common.System.Utils
         {
             return DateTime.Now.ToString("HH:mm");
         }
+
+        public enum TimeSection
+        {
+            Morning,
+            Noon,
+            Night
+        }
+
+        // 当前时段：5-11点早上，11-18点中午，其余晚上
+        public static TimeSection GeCurrentTimeSection()
+        {
+            var hour = DateTime.Now.Hour;
+            if (hour >= 5 && hour < 11)
+            {
+                return TimeSection.Morning;
+            }
+            return hour >= 11 && hour < 18 ? TimeSection.Noon : TimeSection.Night;
+        }
     }
 }

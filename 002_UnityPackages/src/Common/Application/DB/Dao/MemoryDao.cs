@@ -5,6 +5,9 @@
 using Common.System.Base.Data.DB;
 using Common.System.Base.Data.DB.Wrapper;
 using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
 
 namespace Common.Application.DB.Dao
 {
@@ -17,6 +20,16 @@ namespace Common.Application.DB.Dao
         public override Type GetBeanClass()
         {
             return typeof(Memory.entity.Memory);
+        }
+
+        // 建表时写入随包的回忆数据
+        public override void OnCreate(Database db)
+        {
+            var rows = Resources.Load<TextAsset>("Text/memory_rows").text;
+            foreach (var memory in JsonConvert.DeserializeObject<List<Memory.entity.Memory>>(rows))
+            {
+                Insert(memory);
+            }
         }
     }
 }

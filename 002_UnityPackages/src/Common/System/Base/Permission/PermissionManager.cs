@@ -9,6 +9,11 @@ namespace Common.System.Base.Permission
         public const Int32 ResultFailed = 2;
         public const Int32 ResultCancel = 3;
 
+        public static class PermissionCode
+        {
+            public const Int32 PERMISSION_ALERT_WINDOW = PermissionScene.SceneAlarmClock;
+        }
+
         public delegate void OnFinished(Int32 code);
 
         protected readonly Dictionary<Int32, Int32[]> Permissions = new Dictionary<Int32, Int32[]>();

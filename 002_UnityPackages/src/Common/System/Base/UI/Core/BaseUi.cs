@@ -21,7 +21,7 @@ namespace Common.System.Base.UI.Core
         /// </summary>
         public abstract void OnInitUi();
         
-        protected T GetParam<T>(string k, T dv, bool removeAfterGet = false)
+        protected T GetParam<T>(string k, T dv = default, bool removeAfterGet = false)
         {
             if (Arguments == null || !Arguments.ContainsKey(k))
             {

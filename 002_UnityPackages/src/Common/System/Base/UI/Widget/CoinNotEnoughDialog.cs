@@ -1,5 +1,4 @@
 using Common.System.Base.UI.Core;
-using PackageCaches;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Reflection;
+using Bugly;
+using Shield.Log;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ExampleSceneTests : FreshGame
+    {
+        private static readonly MethodInfo Run =
+            typeof(Player.Program).GetMethod("Run", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+
+        private static void Load(string scene)
+        {
+            Player.Table.Install();
+            LogJar.Init(new UnityLog(LogBaseHelper.ConsoleProFormatFunc));
+            SceneManager.LoadScene(scene);
+            Engine.Step(2);
+        }
+
+        [Fact]
+        public void UseShieldLogLogsEachLevel()
+        {
+            Load("UseShieldLog");
+            var lines = Out.ToString().Split('\n').Select(l => l.TrimEnd('\r')).ToList();
+            Assert.Contains("#UseShieldLog# Info", lines);
+            Assert.Contains("Warning: #UseShieldLog# Warning", lines);
+            Assert.Contains("Error: #UseShieldLog# Error", lines);
+            Assert.Contains("Exception: System.Exception: Test Show Exception", lines);
+        }
+
+        [Theory]
+        [InlineData("Zero", "Exception: System.DivideByZeroException", "LogInfo UseLogBuglyExt: Zero")]
+        [InlineData("NullEx", "Exception: System.NullReferenceException", "LogInfo UseLogBuglyExt: NullEx")]
+        [InlineData("Array", "Exception: System.IndexOutOfRangeException", "LogInfo UseLogBuglyExt: Array")]
+        [InlineData("SendEx", "Exception: System.NullReferenceException", "LogInfo UseLogBuglyExt: SendEx")]
+        [InlineData("LogInfo", "UseLogBuglyExt: UseLogBuglyExt Info", "LogInfo UseLogBuglyExt: UseLogBuglyExt Info")]
+        [InlineData("LogWarning", "Warning: UseLogBuglyExt: UseLogBuglyExt Warning", "LogWarning UseLogBuglyExt: UseLogBuglyExt Warning")]
+        [InlineData("LogError", "Error: UseLogBuglyExt: UseLogBuglyExt Error", null)]
+        [InlineData("LogException", "Exception: System.Exception: UseLogBuglyExt", null)]
+        public void UseLogBuglyExtMethodsSentFromThePlayer(string method, string console, string bugly)
+        {
+            Load("UseLogBuglyExt");
+            Assert.Equal("YOUR_BUGLY_APP_ID", BuglyAgent.AppId);
+            BuglyAgent.Lines.Clear();
+            Run.Invoke(null, new object[] {new[] {"send", "UseLogBuglyExt", method}});
+            Assert.Contains(console, Out.ToString());
+            Assert.Equal(bugly, BuglyAgent.Lines.LastOrDefault());
+        }
+    }
+}
