@@ -1,5 +1,7 @@
-// Stand-in for the ByteDance.Union ad SDK types the repo lacks: a reward video "loads" at once and "plays" straight through to its close.
+// Stand-in for the ByteDance.Union ad SDK types the repo lacks: a reward video "loads" at once and "plays" 1.5 s of game time with the app in the background, then completes and closes.
+using System;
 using System.Linq;
+using UnityEngine;
 
 namespace ByteDance.Union
 {
@@ -62,8 +64,24 @@ namespace ByteDance.Union
         public void ShowRewardVideoAd()
         {
             listener?.OnAdShow();
-            listener?.OnVideoComplete();
-            listener?.OnAdClose();
+            Engine.Focus(false);
+            int frames = 45;
+            Action tick = null, drop = null;
+            drop = () =>
+            {
+                Engine.OnFrame -= tick;
+                Engine.OnReset -= drop;
+            };
+            tick = () =>
+            {
+                if (--frames > 0) return;
+                drop();
+                listener?.OnVideoComplete();
+                listener?.OnAdClose();
+                Engine.Focus(true);
+            };
+            Engine.OnFrame += tick;
+            Engine.OnReset += drop;
         }
     }
 

@@ -20,15 +20,16 @@ namespace Player
             {
                 Console.WriteLine("> " + line);
                 if (line.Trim() == "quit") break;
-                try { Run(line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries)); }
+                try { Run(line); }
                 catch (Exception e) { Console.WriteLine("! " + e.Message); }
             }
         }
 
         static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-        static void Run(string[] c)
+        public static void Run(string line)
         {
+            var c = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             switch (c.FirstOrDefault())
             {
                 case null: break;
@@ -98,6 +99,8 @@ namespace Player
             Toggle x => "Toggle(" + (x.isOn ? "on" : "off") + ")",
             Slider x => "Slider(" + x.value.ToString(CultureInfo.InvariantCulture) + ")",
             Image x => "Image" + (x.sprite ? "(" + x.sprite.name + ")" : ""),
+            RawImage x => "RawImage" + (x.texture ? "(" + x.texture.name + ")" : ""),
+            AudioSource x when x.clip => "Audio(" + x.clip.name + ")",
             Button _ => "Button",
             MonoBehaviour x when x.GetType().Assembly != typeof(Engine).Assembly => "[" + x.GetType().Name + "]",
             _ => null

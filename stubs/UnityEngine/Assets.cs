@@ -138,7 +138,7 @@ namespace UnityEngine
         public T LoadAsset<T>(string name) where T : Object
         {
             var file = Resources.FindFile(folder, name);
-            if (file == null) return null;
+            if (file == null) return Resources.Blank(typeof(T), name) as T;
             if (typeof(T) == typeof(AudioClip)) return AudioClip.FromBytes(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)) as T;
             return TextAsset.FromFile(file) as T;
         }
@@ -189,7 +189,8 @@ namespace UnityEngine
             if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
             else if (type == typeof(Texture) || type == typeof(Texture2D)) o = new Texture2D(1, 1);
             else if (type == typeof(Material)) o = new Material(new Shader());
-            else if (type == typeof(AudioClip) || type == typeof(Font)) o = (Object)Activator.CreateInstance(type);
+            else if (type == typeof(AudioClip)) o = new AudioClip { length = 10 };
+            else if (type == typeof(Font)) o = new Font();
             else return null;
             o.name = name;
             return o;

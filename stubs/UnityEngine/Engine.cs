@@ -73,16 +73,12 @@ namespace UnityEngine
                 LoadScenes();
                 Flush();
                 var list = behaviours.ToList();
-                foreach (var b in list)
-                    if (b && b.awoken && !b.started && b.isActiveAndEnabled)
-                    {
-                        b.started = true;
-                        Send(b, "Start");
-                    }
+                StartPending();
                 foreach (var b in list)
                     if (b && b.started && b.isActiveAndEnabled) Send(b, "Update");
                 Flush();
                 RunCoroutines(false);
+                StartPending();
                 foreach (var b in behaviours.ToList())
                     if (b && b.started && b.isActiveAndEnabled) Send(b, "LateUpdate");
                 Flush();
@@ -92,6 +88,17 @@ namespace UnityEngine
                 Flush();
                 AwaitWeb();
             }
+        }
+
+        // As in Unity, scripts added during the frame get Start before LateUpdate (and before end-of-frame coroutines).
+        static void StartPending()
+        {
+            foreach (var b in behaviours.ToList())
+                if (b && b.awoken && !b.started && b.isActiveAndEnabled)
+                {
+                    b.started = true;
+                    Send(b, "Start");
+                }
         }
 
         static void Try(Action a)

@@ -1,24 +1,17 @@
 using System.Linq;
-using System.Reflection;
 using Bugly;
 using Shield.Log;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
 {
     public class ExampleSceneTests : FreshGame
     {
-        private static readonly MethodInfo Run =
-            typeof(Player.Program).GetMethod("Run", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
-
-        private static void Load(string scene)
+        private void Load(string scene)
         {
-            Player.Table.Install();
             LogJar.Init(new UnityLog(LogBaseHelper.ConsoleProFormatFunc));
-            SceneManager.LoadScene(scene);
-            Engine.Step(2);
+            Play(scene, 2);
         }
 
         [Fact]
@@ -46,7 +39,7 @@ namespace Game.Tests
             Load("UseLogBuglyExt");
             Assert.Equal("YOUR_BUGLY_APP_ID", BuglyAgent.AppId);
             BuglyAgent.Lines.Clear();
-            Run.Invoke(null, new object[] {new[] {"send", "UseLogBuglyExt", method}});
+            Do("send UseLogBuglyExt " + method);
             Assert.Contains(console, Out.ToString());
             Assert.Equal(bugly, BuglyAgent.Lines.LastOrDefault());
         }

@@ -52,7 +52,7 @@ namespace Alarm
                         }
                         else
                         {
-                            MSceneManager.LoadScene("ToolBoxScene");
+                            Loom.QueueOnMainThread(() => MSceneManager.LoadScene("ToolBoxScene"));
                         }
                     }
                 }));

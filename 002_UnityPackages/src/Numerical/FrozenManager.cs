@@ -185,6 +185,7 @@ namespace Numerical {
         }
 
         private void FinishFrozen(EventParams eventParams) {
+            StopLocalCountDown();
             PrefsUtils.SetIsUpgrading(false);
             PrefsUtils.SetFrozen(false);
             notifyFrozenFinish();

@@ -11,9 +11,7 @@ using UnityEngine.UI;
 
 namespace Story
 {
-    /// <summary>
-    /// 剧情调度：持有主场景引用，选取剧情片段并交给对应的剧情场景展示
-    /// </summary>
+    // 剧情调度：持有主场景引用，选取剧情片段并交给对应的剧情场景展示
     public class StoryMaster : StorySection.HandleNodeCallback
     {
         private static class Holder
@@ -98,9 +96,7 @@ namespace Story
             return null;
         }
 
-        /// <summary>
-        /// 聊天按钮：列出触发剧情的话题
-        /// </summary>
+        // 聊天按钮：列出触发剧情的话题
         private void OnClickChatButton()
         {
             List<StorySection> sections = StoryContainer.GetTriggerSections(StoryConfig.GetTriggerStory(),

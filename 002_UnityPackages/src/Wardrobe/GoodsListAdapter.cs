@@ -6,9 +6,7 @@ using Wardrobe.entity;
 
 namespace Wardrobe
 {
-    /// <summary>
-    /// 商品列表：每个商品一个条目（图标、名称、价格、已拥有/选中/即将上线）
-    /// </summary>
+    // 商品列表：每个商品一个条目（图标、名称、价格、已拥有/选中/即将上线）
     public class GoodsListAdapter : MonoBehaviour
     {
         private const string ItemPrefabPath = "Prefabs/Wardrobe/GoodsItem";

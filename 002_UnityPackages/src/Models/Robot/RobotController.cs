@@ -16,7 +16,7 @@ namespace Models.Robot
             base.Start();
             ModelTouchHelper.ClickAction = OnClick;
             ModelTransformUtils.AdjustmentRobotTransform(transform);
-            NumericalManager.GetInstance().RegisterExpSubscriber(OnLevelUpdate);
+            NumericalManager.GetInstance().RegisterLevelSubscriber(OnLevelUpdate);
             NumericalManager.GetInstance().RegisterExpSubscriber(OnExpChanged);
         }
 
@@ -41,13 +41,13 @@ namespace Models.Robot
 
         private void OnLevelUpdate(int level)
         {
-            ModelAnimationUtils.ChangeBaoState(gameObject, AnimationIds.Bao.CurrentLevel, 0);
+            ModelAnimationUtils.ChangeBaoState(gameObject, AnimationIds.Bao.LevelUp, level);
         }
 
         private void OnDestroy()
         {
             base.OnDestroy();
-            NumericalManager.GetInstance().UnregisterExpSubscriber(OnLevelUpdate);
+            NumericalManager.GetInstance().UnregisterLevelSubscriber(OnLevelUpdate);
             NumericalManager.GetInstance().UnregisterExpSubscriber(OnExpChanged);
         }
     }

@@ -169,7 +169,7 @@ namespace Story.Scenes.Base
             int machineMotion;
             if (motion == -1)
             {
-                machineMotion = Tools.GetRandoms(0, AnimationIds.Bao.RandomAnimIds.Length - 1, 1)[0];
+                machineMotion = AnimationIds.Bao.RandomAnimIds[Tools.GetRandoms(0, AnimationIds.Bao.RandomAnimIds.Length, 1)[0]];
             }
             else
             {

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using Common.Application.DB.Dao;
+using Common.System.Base.Data.DB.DB;
+using Common.System.Base.Data.DB.Wrapper;
+using Memory.entity;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class DatabaseTests : FreshGame
+    {
+        // Memory table since version 1; the Chip table comes with version 2.
+        private class TestDb : SuperDatabase
+        {
+            public TestDb(int version) : base("test.db", version)
+            {
+                registerDao<MemoryDao>(1);
+                if (version > 1) registerDao<ChipDao>(2);
+            }
+        }
+
+        private static List<ConditionPair> Where(int pos, long group) => new List<ConditionPair>
+        {
+            new ConditionPair("_pos", pos + "", Condition.EQUAL_TO),
+            new ConditionPair("_groupId", group + "", Condition.EQUAL_TO)
+        };
+
+        [Fact]
+        public void TablesFromPrivateFieldsInsertGetAndExist()
+        {
+            var db = new TestDb(2);
+            var memories = db.GetDao<MemoryDao>().GetAllData();
+            Assert.Equal(7, memories.Count);
+            Assert.Equal(2, memories[1].Id);
+            Assert.Equal(4, memories[1].AmountChips);
+            Assert.StartsWith("resource://", memories[1].CoverPath);
+            var chips = db.GetDao<ChipDao>();
+            Assert.False(chips.Exist(Where(3, 2)));
+            Assert.Equal(1, chips.Insert(new Chip(3, 2)));
+            var chip = chips.GetItem("_id", 1);
+            Assert.Equal((3, 2L), (chip.Pos, chip.GroupId));
+            Assert.Null(chips.GetItem("_id", 2));
+            Assert.True(chips.Exist(Where(3, 2)));
+            Assert.False(chips.Exist(Where(2, 2)));
+        }
+
+        [Fact]
+        public void NewVersionAddsItsTablesAndKeepsTheRows()
+        {
+            Assert.Equal(7, new TestDb(1).GetDao<MemoryDao>().GetAllData().Count);
+            var db = new TestDb(2);
+            Assert.Empty(db.GetDao<ChipDao>().GetAllData());
+            Assert.Equal(7, db.GetDao<MemoryDao>().GetAllData().Count);
+            using var command = db.CreateCommand("PRAGMA user_version");
+            Assert.Equal(2L, command.ExecuteScalar());
+        }
+    }
+}
