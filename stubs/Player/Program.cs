@@ -51,7 +51,7 @@ namespace Player
                     catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
                     break;
                 case "tap":
-                    Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f);
+                    Input.mousePosition = c.Length > 2 ? new Vector3(F(c[1]), F(c[2])) : new Vector3(Screen.width / 2f, Screen.height / 2f);
                     Input.SetMouseButton(0, true);
                     Engine.Step();
                     Input.SetMouseButton(0, false);
@@ -62,7 +62,7 @@ namespace Player
                     Engine.RunSeconds(F(c[1]));
                     return;
                 default:
-                    Console.WriteLine("commands: tree | click PATH | toggle PATH | type PATH TEXT | send PATH METHOD | tap | tilt X Y Z | key K | wait SECONDS | quit");
+                    Console.WriteLine("commands: tree | click PATH | toggle PATH | type PATH TEXT | send PATH METHOD | tap [X Y] | tilt X Y Z | key K | wait SECONDS | quit");
                     return;
             }
             Engine.Step();

@@ -37,6 +37,7 @@ namespace Player
             ("MainScene/Models/Human/aii/Parameters/PARAM_ANGLE_Z", Cubism + "CubismParameter"),
             ("MainScene/Models/Human/aii/BaoRoot", "Models.Robot.RobotGravityController"),
             ("MainScene/Models/Human/aii/BaoRoot/BaoAnimRoot", "UnityEngine.Animator Models.Robot.RobotController BaoFaceFrameController"),
+            ("MainScene/Models/Human/aii/BaoRoot/BaoAnimRoot/Body", "UnityEngine.Collider2D"),
             ("MainScene/Models/MothAudioTarget", "UnityEngine.AudioSource"),
             ("MainScene/MainCanvas", "UnityEngine.Canvas " + Ui + "GraphicRaycaster"),
             ("MainScene/MainCanvas/TopBar/_gift", "UnityEngine.Animator " + Ui + "Image Main.GiftScript Business.GameObjForUpGrade"),
@@ -119,6 +120,7 @@ namespace Player
         {
             foreach (var (name, type) in SceneScripts) Engine.Scenes[name] = Resolve(type);
             foreach (var (path, types) in SceneObjects) Engine.SceneObjects[path] = Types(types);
+            Engine.Positions["MainScene/Models/Human/aii/BaoRoot/BaoAnimRoot/Body"] = new Vector3(1.5f, 3, 0);
             foreach (var (path, types) in Prefabs) Engine.Prefabs[path] = Types(types);
         }
 

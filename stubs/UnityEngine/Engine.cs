@@ -17,6 +17,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, Type> Scenes = new Dictionary<string, Type>();
         public static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]>();
         public static readonly Dictionary<string, Type[]> SceneObjects = new Dictionary<string, Type[]>();
+        public static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>();
         public static event Action OnFrame, OnReset;
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -378,6 +379,7 @@ namespace UnityEngine
                 var r = made.FirstOrDefault(g => g.name == path[0]) ?? Root(path[0]);
                 var target = path.Length > 1 ? r.transform.Find(path[1]).gameObject : r;
                 foreach (var t in e.Value) target.AddComponent(t);
+                if (Positions.TryGetValue(e.Key, out var at)) target.transform.localPosition = at;
             }
             var root = made.FirstOrDefault(g => g.name == name) ?? Root(name);
             if (Scenes.TryGetValue(name, out var type) && type != null) root.AddComponent(type);

@@ -178,6 +178,12 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => default;
+        // A hit on the first active collider whose unit box (scaled by its transform) holds the point.
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => new RaycastHit2D
+        {
+            collider = Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.gameObject.activeInHierarchy &&
+                Math.Abs(origin.x - c.transform.position.x) <= c.transform.localScale.x / 2 &&
+                Math.Abs(origin.y - c.transform.position.y) <= c.transform.localScale.y / 2)
+        };
     }
 }

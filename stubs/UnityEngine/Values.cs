@@ -158,7 +158,7 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Collider2D collider => null;
+        public Collider2D collider { get; internal set; }
     }
 
     public class Collider2D : Component { }

@@ -36,6 +36,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TapOnTheRobotOpensTheToolBoxUnlessTheRewardShows()
+        {
+            NewPlayer(true);
+            Play("MainScene");
+            PrefsUtils.SetShowingUpgradeDialog(true);
+            Do("tap 828 1536");
+            Engine.RunSeconds(6);
+            Assert.DoesNotContain("ToolBoxScene [", Tree());
+            PrefsUtils.SetShowingUpgradeDialog(false);
+            Do("tap 828 1536");
+            Engine.RunSeconds(6);
+            Assert.Contains("ToolBoxScene [ToolBoxScene]", Tree());
+        }
+
+        [Fact]
         public void AnswersFillTheMemoryThenGiftRewardLevelAndAFreezeUntilTheTimeIsUp()
         {
             StartServer();
