@@ -9,6 +9,7 @@ using Common.System.Base.Data;
 using Numerical;
 using Server;
 using UnityEngine;
+using UnityPackages.Business.CmLogic;
 using UnityPackages.Business.CmNetwork;
 using UnityPackages.Business.CmRewardVideo;
 using UnityPackages.Business.IxmeDex;
@@ -16,7 +17,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The business jobs: the game's singletons that outlive Engine.Reset (event bus, numbers, ad manager, database) start afresh.
+    // The business jobs: the game's singletons that outlive Engine.Reset (event bus, business SDK, numbers, ad manager, database) start afresh.
     public abstract class BusinessGame : FreshGame
     {
         const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
@@ -27,6 +28,7 @@ namespace Game.Tests
         {
             typeof(SingleTon<EventManager>).GetField("instance", Static).SetValue(null, new EventManager());
             typeof(SingleTon<TTRewardVideoAdManagerAlone>).GetField("instance", Static).SetValue(null, new TTRewardVideoAdManagerAlone());
+            typeof(SingleTon<BusinessSDK>).GetField("instance", Static).SetValue(null, new BusinessSDK());
             typeof(NumericalManager).GetField("_Instance", Static).SetValue(null, null);
             var db = typeof(Database).GetField("_connection", BindingFlags.NonPublic | BindingFlags.Instance);
             (db.GetValue(CoreDB.get()) as IDisposable)?.Dispose();

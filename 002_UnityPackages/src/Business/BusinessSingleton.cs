@@ -35,7 +35,7 @@ namespace Business
         }
 
         // 业务初始化
-        void Start()
+        void Awake()
         {
             BusinessInit();
         }
