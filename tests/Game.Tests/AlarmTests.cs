@@ -18,7 +18,6 @@ namespace Game.Tests
     {
         private const string Ui = "UiManager/UiAlarmMain(Clone)/", Time = Ui + "_timeContainer/", Days = Ui + "_repeatContainer/_weekDayList/";
 
-        public AlarmTests() => MSceneManager.GetParams();
 
         public override void Dispose()
         {

@@ -17,24 +17,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The business jobs: the game's singletons that outlive Engine.Reset (event bus, business SDK, numbers, ad manager, database) start afresh.
     public abstract class BusinessGame : FreshGame
     {
-        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
-
-        protected BusinessGame() => Renew();
-
-        static void Renew()
-        {
-            typeof(SingleTon<EventManager>).GetField("instance", Static).SetValue(null, new EventManager());
-            typeof(SingleTon<TTRewardVideoAdManagerAlone>).GetField("instance", Static).SetValue(null, new TTRewardVideoAdManagerAlone());
-            typeof(SingleTon<BusinessSDK>).GetField("instance", Static).SetValue(null, new BusinessSDK());
-            typeof(NumericalManager).GetField("_Instance", Static).SetValue(null, null);
-            var db = typeof(Database).GetField("_connection", BindingFlags.NonPublic | BindingFlags.Instance);
-            (db.GetValue(CoreDB.get()) as IDisposable)?.Dispose();
-            db.SetValue(CoreDB.get(), null);
-        }
-
         // Starts the server and the main scene: the device registers and logs in.
         protected User LogIn()
         {

@@ -18,13 +18,6 @@ namespace Game.Tests
     {
         private const string Aii = "Models/Human/aii", Bao = Aii + "/BaoRoot/BaoAnimRoot";
 
-        // NumericalManager is a static singleton: drop the subscribers left by earlier tests' scenes.
-        public CharacterTests()
-        {
-            typeof(NumericalManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            MSceneManager.GetParams();
-        }
-
         private static bool In(string model, string state) => Live.At<Animator>(model).GetCurrentAnimatorStateInfo(0).IsName(state);
 
         private static void Press(Vector3 at, bool down)

@@ -1,6 +1,19 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
+using Common.Application;
+using Common.Application.DB;
+using Common.System.Base.Data.DB;
+using Numerical;
+using Scenes.Base;
 using Server;
+using Story;
+using Story.Helper;
+using Story.Scenes;
+using UnityPackages.Business.CmLogic;
+using UnityPackages.Business.CmNetwork;
+using UnityPackages.Business.CmRewardVideo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -19,8 +32,32 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
             Environment.SetEnvironmentVariable("GAME_SERVER", null);
             Engine.Reset();
+            Renew();
             Player.Table.Install();
             Console.SetOut(Out);
+        }
+
+        // The game's singletons that outlive Engine.Reset (event buses, business SDK, numbers, ads, database,
+        // story, main-thread queue, scene params) start afresh, as in a new run of the game.
+        protected static void Renew()
+        {
+            const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static, Own = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(SingleTon<EventManager>).GetField("instance", Static).SetValue(null, new EventManager());
+            typeof(SingleTon<TTRewardVideoAdManagerAlone>).GetField("instance", Static).SetValue(null, new TTRewardVideoAdManagerAlone());
+            typeof(SingleTon<BusinessSDK>).GetField("instance", Static).SetValue(null, new BusinessSDK());
+            typeof(NumericalManager).GetField("_Instance", Static).SetValue(null, null);
+            var db = typeof(Database).GetField("_connection", Own);
+            (db.GetValue(CoreDB.get()) as IDisposable)?.Dispose();
+            db.SetValue(CoreDB.get(), null);
+            var master = StoryMaster.Get();
+            typeof(StoryMaster).GetField("_section", Own).SetValue(master, null);
+            typeof(StoryMaster).GetField("_scene", Own).SetValue(master, null);
+            ((IDictionary)typeof(StoryMaster).GetField("_scenes", Own).GetValue(master)).Clear();
+            foreach (var list in new[] {"_observers", "_delayEvents"})
+                ((IList)typeof(StoryEventManager).GetField(list, Own).GetValue(StoryEventManager.GetInstance())).Clear();
+            ((IList)typeof(Loom).GetField("Queue", Static).GetValue(null)).Clear();
+            StoryConfig.Destroy();
+            MSceneManager.GetParams();
         }
 
         // The server stand-in on a free loopback port, every request of the game sent to it.

@@ -15,14 +15,6 @@ namespace Game.Tests
     {
         private const string Detail = "UiManager/MemoryDetail(Clone)/";
 
-        // The database singleton keeps its connection to the first data folder: reopen it in this test's folder.
-        public MemoryTests()
-        {
-            var connection = typeof(Database).GetField("_connection", BindingFlags.NonPublic | BindingFlags.Instance);
-            (connection.GetValue(CoreDB.get()) as IDisposable)?.Dispose();
-            connection.SetValue(CoreDB.get(), null);
-        }
-
         private static void Collect(int chips)
         {
             for (var i = 0; i < chips; i++) Assert.True(new MemoryModel().CollectAChip());

@@ -8,11 +8,6 @@ namespace Game.Tests
 {
     public class ProgressionTests : FreshGame
     {
-        public ProgressionTests()
-        {
-            typeof(NumericalManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
-
         [Fact]
         public void TablesGiveThresholdsLevelMaxAndFragments()
         {

@@ -16,24 +16,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The story jobs: the story singletons (master, events, loaded stories, main-thread queue) start afresh.
     public abstract class StoryGame : BusinessGame
     {
         protected const string Box = "ForegroundCanvas/MessageBoxContainer(Clone)/MessageBox",
             Option = "ForegroundCanvas/ChatOptionChooseListViewContainer(Clone)/ChatOptionChooseListView/ChatOptionItemView";
-
-        protected StoryGame()
-        {
-            const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance;
-            var master = StoryMaster.Get();
-            typeof(StoryMaster).GetField("_section", Own).SetValue(master, null);
-            typeof(StoryMaster).GetField("_scene", Own).SetValue(master, null);
-            ((IDictionary)typeof(StoryMaster).GetField("_scenes", Own).GetValue(master)).Clear();
-            foreach (var list in new[] {"_observers", "_delayEvents"})
-                ((IList)typeof(StoryEventManager).GetField(list, Own).GetValue(StoryEventManager.GetInstance())).Clear();
-            ((IList)typeof(Loom).GetField("Queue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            StoryConfig.Destroy();
-        }
 
         // The chat bubble's line once printed ("" when none is shown).
         protected string Line()

@@ -48,7 +48,6 @@ namespace Game.Tests
     {
         private const string Root = "UiManager/ToolboxRoot(Clone)/", Set = "UiManager/Settings(Clone)/", Info = "UiManager/PersonalInfo(Clone)/";
 
-        public ToolboxTests() => MSceneManager.GetParams();
 
         private void OpenSettings()
         {
