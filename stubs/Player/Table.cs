@@ -121,6 +121,7 @@ namespace Player
             foreach (var (name, type) in SceneScripts) Engine.Scenes[name] = Resolve(type);
             foreach (var (path, types) in SceneObjects) Engine.SceneObjects[path] = Types(types);
             Engine.Positions["MainScene/Models/Human/aii/BaoRoot/BaoAnimRoot/Body"] = new Vector3(1.5f, 3, 0);
+            Engine.Links["MainScene._audioMouth"] = "Models/MothAudioTarget";
             foreach (var (path, types) in Prefabs) Engine.Prefabs[path] = Types(types);
         }
 

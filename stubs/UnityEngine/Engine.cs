@@ -18,6 +18,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]>();
         public static readonly Dictionary<string, Type[]> SceneObjects = new Dictionary<string, Type[]>();
         public static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>();
+        public static readonly Dictionary<string, string> Links = new Dictionary<string, string>();
         public static event Action OnFrame, OnReset;
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -382,7 +383,18 @@ namespace UnityEngine
                 if (Positions.TryGetValue(e.Key, out var at)) target.transform.localPosition = at;
             }
             var root = made.FirstOrDefault(g => g.name == name) ?? Root(name);
-            if (Scenes.TryGetValue(name, out var type) && type != null) root.AddComponent(type);
+            if (Scenes.TryGetValue(name, out var type) && type != null)
+            {
+                var script = root.AddComponent(type);
+                // "Scene.field" -> "Root/path": the scene script's field wired to another scene object, as the Inspector does.
+                foreach (var l in Links.Where(l => l.Key.StartsWith(name + ".")))
+                {
+                    var f = type.GetField(l.Key.Substring(name.Length + 1), All);
+                    var p = l.Value.Split(new[] { '/' }, 2);
+                    var target = made.First(g => g.name == p[0]).transform.Find(p[1]).gameObject;
+                    f.SetValue(script, f.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(f.FieldType));
+                }
+            }
             foreach (var g in made) g.SetActive(true);
         }
 

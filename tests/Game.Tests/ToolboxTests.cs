@@ -141,6 +141,8 @@ namespace Game.Tests
             Assert.Contains("mate_cn_toolbox\taction=5\tTrue\n", Live.Reports(DataDir));
             Play("MemoryScene");
             Assert.Null(Live.Bgm);
+            Play("MainScene");
+            Assert.Equal(0, Live.At<AudioSource>("Models/MothAudioTarget").volume);
         }
 
         [Fact]
