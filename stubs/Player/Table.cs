@@ -122,6 +122,11 @@ namespace Player
             foreach (var (path, types) in SceneObjects) Engine.SceneObjects[path] = Types(types);
             Engine.Positions["MainScene/Models/Human/aii/BaoRoot/BaoAnimRoot/Body"] = new Vector3(1.5f, 3, 0);
             Engine.Links["MainScene._audioMouth"] = "Models/MothAudioTarget";
+            Engine.Links["MainScene.foregroundCanvas"] = "ForegroundCanvas";
+            Engine.Links["MainScene.MemoryBtn"] = "ForegroundCanvas/MemoryButton";
+            Engine.Links["MainScene.ChatButtonObj"] = "ForegroundCanvas/ChatButton";
+            Engine.Links["MainScene._gift"] = "MainCanvas/TopBar/_gift";
+            Engine.Links["MainScene._sandClock"] = "MainCanvas/TopBar/_sandClock";
             foreach (var (path, types) in Prefabs) Engine.Prefabs[path] = Types(types);
         }
 

@@ -391,8 +391,10 @@ namespace UnityEngine
                 {
                     var f = type.GetField(l.Key.Substring(name.Length + 1), All);
                     var p = l.Value.Split(new[] { '/' }, 2);
-                    var target = made.First(g => g.name == p[0]).transform.Find(p[1]).gameObject;
+                    var target = made.First(g => g.name == p[0]);
+                    if (p.Length > 1) target = target.transform.Find(p[1]).gameObject;
                     f.SetValue(script, f.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(f.FieldType));
+                    if (root.transform.children.FirstOrDefault(x => x.name == f.Name) is Transform blank) DestroyNow(blank.gameObject);
                 }
             }
             foreach (var g in made) g.SetActive(true);

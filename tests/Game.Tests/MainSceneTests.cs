@@ -26,11 +26,11 @@ namespace Game.Tests
             Do("click ForegroundCanvas/ChatButton");
             Assert.Equal(3, Options().Length);
             PrefsUtils.SetShowingUpgradeDialog(true);
-            Do("click MainScene/MemoryBtn");
+            Do("click ForegroundCanvas/MemoryButton");
             Engine.RunSeconds(5);
             Assert.DoesNotContain("MemoryScene [", Tree());
             PrefsUtils.SetShowingUpgradeDialog(false);
-            Do("click MainScene/MemoryBtn");
+            Do("click ForegroundCanvas/MemoryButton");
             Engine.RunSeconds(5);
             Assert.Contains("MemoryScene [MemoryScene]", Tree());
         }
