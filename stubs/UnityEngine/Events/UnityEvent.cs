@@ -5,8 +5,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
@@ -18,18 +16,6 @@ namespace UnityEngine.Events
         public void Invoke()
         {
             foreach (var l in listeners.ToArray()) l();
-        }
-    }
-
-    public class UnityEvent<T0>
-    {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (var l in listeners.ToArray()) l(arg0);
         }
     }
 }

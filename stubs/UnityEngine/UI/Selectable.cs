@@ -5,7 +5,6 @@ namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        public bool interactable { get; set; } = true;
     }
 
     public class Button : Selectable
@@ -15,27 +14,12 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        bool m_IsOn;
-
-        public UnityEvent<bool> onValueChanged { get; } = new UnityEvent<bool>();
-
-        public bool isOn
-        {
-            get => m_IsOn;
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public bool isOn { get; set; }
     }
 
     public class Slider : Selectable
     {
         float m_Value;
-
-        public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
 
         public float minValue { get; set; }
 
@@ -44,13 +28,7 @@ namespace UnityEngine.UI
         public float value
         {
             get => m_Value;
-            set
-            {
-                var v = Mathf.Clamp(value, minValue, maxValue);
-                if (m_Value == v) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
-            }
+            set => m_Value = Mathf.Clamp(value, minValue, maxValue);
         }
     }
 
