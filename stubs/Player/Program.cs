@@ -44,10 +44,11 @@ namespace Player
                 case "type": Get<InputField>(c[1]).text = c.Length > 2 ? c[2] : ""; break;
                 case "send":
                     var go = Path(c[1]);
-                    var m = c[2].Trim();
-                    var target = go.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetMethod(m, Type.EmptyTypes) != null)
-                        ?? throw new Exception("no public method " + m + " on " + c[1]);
-                    try { target.GetType().GetMethod(m, Type.EmptyTypes).Invoke(target, null); }
+                    var m = c[2].Trim().Split(' ', 2);
+                    var sig = m.Length > 1 ? new[] { typeof(string) } : Type.EmptyTypes;
+                    var target = go.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetMethod(m[0], sig) != null)
+                        ?? throw new Exception("no public method " + m[0] + " on " + c[1]);
+                    try { target.GetType().GetMethod(m[0], sig).Invoke(target, m.Skip(1).ToArray()); }
                     catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
                     break;
                 case "tap":
@@ -62,7 +63,7 @@ namespace Player
                     Engine.RunSeconds(F(c[1]));
                     return;
                 default:
-                    Console.WriteLine("commands: tree | click PATH | toggle PATH | type PATH TEXT | send PATH METHOD | tap [X Y] | tilt X Y Z | key K | wait SECONDS | quit");
+                    Console.WriteLine("commands: tree | click PATH | toggle PATH | type PATH TEXT | send PATH METHOD [TEXT] | tap [X Y] | tilt X Y Z | key K | wait SECONDS | quit");
                     return;
             }
             Engine.Step();
@@ -75,7 +76,10 @@ namespace Player
             {
                 var t = r.transform;
                 foreach (var p in parts.Skip(1))
-                    t = t?.Cast<Transform>().FirstOrDefault(x => x.name == p && x.gameObject);
+                {
+                    var n = p.Split('#');
+                    t = t?.Cast<Transform>().Where(x => x.name == n[0] && x.gameObject).Skip(n.Length > 1 ? int.Parse(n[1]) : 0).FirstOrDefault();
+                }
                 if (t != null) return t.gameObject;
             }
             throw new Exception("no object " + path);

@@ -170,8 +170,7 @@ namespace Game.Tests
             Do("click " + Set + "_frequentQuestion");
             var full = Live.At<UniWebView>("UiManager/UiFullScreenWebview(Clone)/_webView");
             Assert.Equal(("https://help.example/h5/question.html", true), (full.Url, full.Shown));
-            full.SimulateMessage("uniwebview://close");
-            Engine.Step();
+            Do("send UiManager/UiFullScreenWebview(Clone)/_webView SimulateMessage uniwebview://close");
             Assert.Null(Live.At("UiManager/UiFullScreenWebview(Clone)"));
             Do("click " + Set + "_about");
             Do("click UiManager/UiAbout(Clone)/_protocolText");
