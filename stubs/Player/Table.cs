@@ -70,6 +70,8 @@ namespace Player
             ("Prefabs/UI/UiAlarmMain:_timeContainer/_minuteIncImage/MinuteIncreaseImage", Ui + "Image"),
             ("Prefabs/UI/UiAlarmMain:_timeContainer/_minuteDecImage/MinuteDecreaseImage", Ui + "Image"),
             ("Prefabs/UI/UiAlarmMain", "Alarm.AlarmController"),
+            ("Prefabs/UI/ToolboxRoot:_firstGuideGroup/_firstGuideItem", Ui + "Image " + Ui + "Button"),
+            ("Prefabs/UI/ToolboxRoot:_guideItemGroup/_clothesGuide", Ui + "Image " + Ui + "Button"),
             ("Prefabs/UI/ToolboxRoot", "Scenes.ToolBoxScript"),
             ("Prefabs/UI/Settings", "Settings.SettingsScript"),
             ("Prefabs/UI/UiAbout", "Settings.AboutScript"),
@@ -122,6 +124,7 @@ namespace Player
             foreach (var (path, types) in SceneObjects) Engine.SceneObjects[path] = Types(types);
             Engine.Positions["MainScene/Models/Human/aii/BaoRoot/BaoAnimRoot/Body"] = new Vector3(1.5f, 3, 0);
             Engine.Links["MainScene._audioMouth"] = "Models/MothAudioTarget";
+            Engine.Inactive.UnionWith(new[] { "MainScene/ForegroundCanvas/ChatButton", "MainScene/ForegroundCanvas/MemoryButton" });
             Engine.Links["MainScene.foregroundCanvas"] = "ForegroundCanvas";
             Engine.Links["MainScene.MemoryBtn"] = "ForegroundCanvas/MemoryButton";
             Engine.Links["MainScene.ChatButtonObj"] = "ForegroundCanvas/ChatButton";

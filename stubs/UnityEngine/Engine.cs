@@ -19,6 +19,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, Type[]> SceneObjects = new Dictionary<string, Type[]>();
         public static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>();
         public static readonly Dictionary<string, string> Links = new Dictionary<string, string>();
+        public static readonly HashSet<string> Inactive = new HashSet<string>();
         public static event Action OnFrame, OnReset;
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -160,7 +161,7 @@ namespace UnityEngine
                     var ft = f.FieldType;
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.Attributes.HasFlag(FieldAttributes.NotSerialized) || f.IsInitOnly || f.GetValue(c) != null) continue;
                     object v = null;
-                    var named = c.transform.children.FirstOrDefault(x => x.go && x.name == f.Name);
+                    var named = Named(c.transform, f.Name);
                     GameObject Child() => named ? named.gameObject : NewChild(c.transform, f.Name);
                     if (ft == typeof(GameObject)) v = Child();
                     else if (typeof(Transform).IsAssignableFrom(ft)) v = Child().transform;
@@ -181,6 +182,10 @@ namespace UnityEngine
                     if (v != null) f.SetValue(c, v);
                 }
         }
+
+        // The object's own child of that name, else the first such descendant (a field wired deeper in the prefab).
+        static Transform Named(Transform t, string name) =>
+            t.children.FirstOrDefault(x => x.go && x.name == name) ?? t.children.Select(x => Named(x, name)).FirstOrDefault(x => x != null);
 
         internal static GameObject NewChild(Transform parent, string name)
         {
@@ -381,6 +386,7 @@ namespace UnityEngine
                 var target = path.Length > 1 ? r.transform.Find(path[1]).gameObject : r;
                 foreach (var t in e.Value) target.AddComponent(t);
                 if (Positions.TryGetValue(e.Key, out var at)) target.transform.localPosition = at;
+                if (Inactive.Contains(e.Key)) target.SetActive(false);
             }
             var root = made.FirstOrDefault(g => g.name == name) ?? Root(name);
             if (Scenes.TryGetValue(name, out var type) && type != null)

@@ -48,8 +48,8 @@ namespace Game.Tests
             Do("click " + Box);
             Do("click " + Option);
             Engine.RunSeconds(8);
-            Do("click " + Toolbox + "/_firstGuideItem");
-            Do("click " + Toolbox + "/_clothesGuide");
+            Do("click " + Toolbox + "/_firstGuideGroup/_firstGuideItem");
+            Do("click " + Toolbox + "/_guideItemGroup/_clothesGuide");
             Engine.RunSeconds(8);
             Assert.Contains("这里你能为我挑选各种装扮", Tree());
             Do("click " + Wardrobe + "/foregroundCanvas/MessageBoxContainer(Clone)/MessageBox");

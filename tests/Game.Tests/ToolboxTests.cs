@@ -103,9 +103,9 @@ namespace Game.Tests
             MSceneManager.LoadScene("ToolBoxScene", new Dictionary<string, object> {{"guide", 1}});
             Engine.Step(30);
             Assert.Equal("_normalGroup _firstGuideGroup", Groups());
-            Do("click " + Root + "_firstGuideItem");
+            Do("click " + Root + "_firstGuideGroup/_firstGuideItem");
             Assert.Equal("_guideItemGroup", Groups());
-            Do("click " + Root + "_clothesGuide");
+            Do("click " + Root + "_guideItemGroup/_clothesGuide");
             Engine.RunSeconds(5);
             Assert.Equal("ClothesScene", Live.Scene);
             Assert.Contains("mate_cn_toolbox\taction=3\tTrue\n", Live.Reports(DataDir));
