@@ -37,12 +37,14 @@ namespace Shield.Log.BuglyExt.Example {
         LogJar.Info(TAG, "SendEx");
         string a = GetNull();
         a.CompareTo("abc");
-      } catch (AndroidJavaException ex) {
+      } catch (Exception ex) {
         LogJar.Exception(ex);
       }
     }
 
     public void LogDebug() {
+      LogJar.Debug(TAG, "Debug");
+      LogJar.Debug(TAG, "{0} Debug", TAG);
     }
 
     public void LogInfo() {

@@ -1,6 +1,7 @@
 using System.Linq;
 using Bugly;
 using Shield.Log;
+using Shield.Log.BuglyExt.Example;
 using UnityEngine;
 using Xunit;
 
@@ -29,7 +30,7 @@ namespace Game.Tests
         [InlineData("Zero", "Exception: System.DivideByZeroException", "LogInfo UseLogBuglyExt: Zero")]
         [InlineData("NullEx", "Exception: System.NullReferenceException", "LogInfo UseLogBuglyExt: NullEx")]
         [InlineData("Array", "Exception: System.IndexOutOfRangeException", "LogInfo UseLogBuglyExt: Array")]
-        [InlineData("SendEx", "Exception: System.NullReferenceException", "LogInfo UseLogBuglyExt: SendEx")]
+        [InlineData("LogDebug", "UseLogBuglyExt: UseLogBuglyExt Debug", "LogDebug UseLogBuglyExt: UseLogBuglyExt Debug")]
         [InlineData("LogInfo", "UseLogBuglyExt: UseLogBuglyExt Info", "LogInfo UseLogBuglyExt: UseLogBuglyExt Info")]
         [InlineData("LogWarning", "Warning: UseLogBuglyExt: UseLogBuglyExt Warning", "LogWarning UseLogBuglyExt: UseLogBuglyExt Warning")]
         [InlineData("LogError", "Error: UseLogBuglyExt: UseLogBuglyExt Error", null)]
@@ -42,6 +43,15 @@ namespace Game.Tests
             Do("send UseLogBuglyExt " + method);
             Assert.Contains(console, Out.ToString());
             Assert.Equal(bugly, BuglyAgent.Lines.LastOrDefault());
+        }
+
+        [Fact]
+        public void SendExLogsItsExceptionThroughLogJarAndReturns()
+        {
+            Load("UseLogBuglyExt");
+            Object.FindObjectOfType<UseLogBuglyExt>().SendEx();
+            Assert.Contains("Exception: System.NullReferenceException", Out.ToString());
+            Assert.Equal("LogInfo UseLogBuglyExt: SendEx", BuglyAgent.Lines.Last());
         }
     }
 }
