@@ -68,6 +68,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnlyTheGuidesOwnToolboxVisitMovesItOn()
+        {
+            NewPlayer(false);
+            LogIn();
+            Do("tap 828 1536");
+            Engine.RunSeconds(5);
+            Do("click " + Toolbox + "/_backButton");
+            Engine.RunSeconds(5);
+            Assert.DoesNotContain("Exception", Out.ToString());
+            Assert.True(PrefsUtils.IsNeedShowToolboxGuide());
+            var guide = StoryConfig.GetStory().GetSection("guide");
+            guide.SetNode(guide.GetNode("11"));
+            Assert.Equal("工具箱里还有很多好东西，要去看看吗？", Line());
+            Do("click " + Box);
+            Do("click " + Option);
+            Engine.RunSeconds(8);
+            Do("click " + Toolbox + "/_backButton");
+            Engine.RunSeconds(8);
+            Assert.Equal("工具箱里的东西随时都可以用哦。", Line());
+        }
+
+        [Fact]
         public void CancelledFormSavesDefaultsAndTakesTheOtherLine()
         {
             ToTheForm();

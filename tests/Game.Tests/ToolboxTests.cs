@@ -75,13 +75,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackGoesToTheMainSceneAndQueuesTheToolboxGuideOnce()
+        public void BackGoesToTheMainSceneLeavingTheToolboxGuideToTheGuide()
         {
             Play("ToolBoxScene");
             Do("click " + Root + "_backButton");
             Engine.RunSeconds(5);
             Assert.Equal("MainScene", Live.Scene);
-            Assert.Equal(0, PlayerPrefs.GetInt("need_show_toolbox_guide", 1));
+            Assert.Equal(1, PlayerPrefs.GetInt("need_show_toolbox_guide", 1));
             Assert.Contains("mate_cn_toolbox\taction=2\tTrue\n", Live.Reports(DataDir));
         }
 

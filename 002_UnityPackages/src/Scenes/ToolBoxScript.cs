@@ -57,7 +57,7 @@ namespace Scenes {
         }
 
         private void BackMainScene() {
-            if (PrefsUtils.IsNeedShowToolboxGuide()) {
+            if (_isGuide && PrefsUtils.IsNeedShowToolboxGuide()) {
                 StoryEventManager
                     .GetInstance()
                     .SendMessage("ToolBoxGuide", 21, true);
