@@ -18,7 +18,7 @@ namespace Server
     {
         public string Did, Key, Sid, Token, OpenId, Nickname, Avatar = "";
         public int UserType = 1, WatchesLeft = GameServer.WatchesPerDay, FreezeSeconds;
-        public long Coins = 1000;
+        public long Coins;
         public DateTime WatchDay = DateTime.Today, FreezeStart;
         public HashSet<string> Owned = new HashSet<string>();
         public int FreezeLeft => Math.Max(0, FreezeSeconds - (int)(DateTime.Now - FreezeStart).TotalSeconds);
@@ -45,6 +45,7 @@ namespace Server
         public string AppSalt = "YOUR_APP_SALT", AppSecret = "YOUR_APP_SECRET", WalletSecret = "YOUR_WALLET_SECRET",
             BusinessSecret = "YOUR_BUSINESS_SECRET", ClientId = "YOUR_CLIENT_ID";
         public string StoryDir = FindStoryDir();
+        public long StartCoins = 1000;
         public Action<string> Log;
         public int Port { get; private set; }
 
@@ -193,7 +194,7 @@ namespace Server
                 if (string.IsNullOrEmpty(did) || string.IsNullOrEmpty(key)) return new { ret = ApiError, msg = "did and key needed" };
                 if (u != null && u.Key != key) return new { ret = UserExists, msg = "user exists" };
                 if (u == null)
-                    Users[did] = u = new User { Did = did, Key = key, OpenId = Hex(MD5.HashData(Utf8(did))).Substring(0, 16), Nickname = "player" + (Users.Count + 1) };
+                    Users[did] = u = new User { Did = did, Key = key, OpenId = Hex(MD5.HashData(Utf8(did))).Substring(0, 16), Nickname = "player" + (Users.Count + 1), Coins = StartCoins };
             }
             else
             {

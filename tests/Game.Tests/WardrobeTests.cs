@@ -51,14 +51,15 @@ namespace Game.Tests
         [Fact]
         public void UnownedSuitIsCancelledBoughtOrNeedsARecharge()
         {
-            Open();
+            StartServer().StartCoins = 100;
+            Play("MainScene");
+            Play("ClothesScene");
             var user = Server.Users.Values.Single();
             Do("click " + Goods + "suit_college");
             Do("click " + W + "/SaveBtnUi");
             Assert.Equal(("学院风", "400"), (GameObject.Find(Buy + "/goodsTitleUi").GetComponent<Text>().text, GameObject.Find(Buy + "/priceTextUi").GetComponent<Text>().text));
             Do("click " + Buy + "/cancelButtonUi");
             Assert.Equal("CacheCanvas(Clone)", Object.FindObjectOfType<BuyDialog>().transform.parent.name);
-            user.Coins = 100;
             Do("click " + W + "/SaveBtnUi");
             Do("click " + Buy + "/buyButtonUi");
             Engine.Step(3);
