@@ -1,4 +1,4 @@
-// Stand-in for Live2D's CubismRaycaster: with no meshes to test, a ray that reaches the model's plane hits the model (each of its drawables).
+// Stand-in for Live2D's CubismRaycaster: with no meshes to test, a ray that reaches the model's plane inside the model's bounds (its rect) hits the model (each of its drawables).
 using Live2D.Cubism.Core;
 using UnityEngine;
 
@@ -13,6 +13,9 @@ namespace Live2D.Cubism.Framework.Raycasting
             float distance = (transform.position.z - ray.origin.z) / ray.direction.z;
             if (distance < 0 || distance > maximumDistance) return 0;
             var world = ray.GetPoint(distance);
+            var local = transform.InverseTransformPoint(world);
+            var r = ((RectTransform)transform).rect;
+            if (local.x < r.xMin || local.x > r.xMax || local.y < r.yMin || local.y > r.yMax) return 0;
             var drawables = GetComponentsInChildren<CubismDrawable>();
             int count = 0;
             do
@@ -21,7 +24,7 @@ namespace Live2D.Cubism.Framework.Raycasting
                 Set(hit, "Drawable", drawables.Length > 0 ? drawables[count] : null);
                 Set(hit, "Distance", distance);
                 Set(hit, "WorldPosition", world);
-                Set(hit, "LocalPosition", transform.InverseTransformPoint(world));
+                Set(hit, "LocalPosition", local);
                 result[count++] = (T)hit;
             } while (count < drawables.Length && count < result.Length);
             return count;

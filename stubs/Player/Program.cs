@@ -36,7 +36,14 @@ namespace Player
                 case "tree":
                     foreach (var r in Engine.Roots()) Tree(r.transform, 0);
                     break;
-                case "click": Get<Button>(c[1]).onClick.Invoke(); break;
+                case "click":
+                    var b = Get<Button>(c[1]);
+                    Input.mousePosition = b.transform.position;
+                    Input.SetMouseButton(0, true);
+                    Engine.Step();
+                    Input.SetMouseButton(0, false);
+                    b.onClick.Invoke();
+                    break;
                 case "toggle":
                     var t = Get<Toggle>(c[1]);
                     t.isOn = !t.isOn;
@@ -102,6 +109,7 @@ namespace Player
             InputField x => "InputField\"" + x.text + "\"",
             Toggle x => "Toggle(" + (x.isOn ? "on" : "off") + ")",
             Slider x => "Slider(" + x.value.ToString(CultureInfo.InvariantCulture) + ")",
+            Live2D.Cubism.Core.CubismParameter x => "Parameter(" + x.Value.ToString("0.##", CultureInfo.InvariantCulture) + ")",
             Image x => "Image" + (x.sprite ? "(" + x.sprite.name + ")" : ""),
             RawImage x => "RawImage" + (x.texture ? "(" + x.texture.name + ")" : ""),
             AudioSource x when x.clip => "Audio(" + x.clip.name + ")",

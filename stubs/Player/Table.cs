@@ -26,23 +26,33 @@ namespace Player
 
         static readonly (string path, string types)[] SceneObjects =
         {
-            ("MainScene/Main Camera", "UnityEngine.Camera"),
+            ("MainScene/Main Camera", "UnityEngine.Camera TouchParticleController"),
             ("MainScene/ForegroundCanvas", "UnityEngine.Canvas " + Ui + "GraphicRaycaster"),
             ("MainScene/ForegroundCanvas/ChatButton", Ui + "Image " + Ui + "Button Main.ChatButtonController"),
             ("MainScene/ForegroundCanvas/ChatButton/HeartButton", "UnityEngine.Animator"),
             ("MainScene/ForegroundCanvas/MemoryButton", Ui + "Image " + Ui + "Button"),
-            ("MainScene/Models/Human/aii", "UnityEngine.Animator " + Cubism + "CubismModel Live2D.Cubism.Framework.Raycasting.CubismRaycaster Models.Human.HumanController Models.Skins.ModelSkinController Models.Human.HumanGravitySensorController Models.LookAtTargetController Models.ModelAnimationController"),
+            ("MainScene/ForegroundCanvas/DialogSelect/dialogOptionTransforms/1", Ui + "Image"),
+            ("MainScene/ForegroundCanvas/DialogSelect/dialogOptionTransforms/1/Text", Ui + "Text"),
+            ("MainScene/ForegroundCanvas/DialogSelect/dialogOptionTransforms/2", Ui + "Image"),
+            ("MainScene/ForegroundCanvas/DialogSelect/dialogOptionTransforms/2/Text", Ui + "Text"),
+            ("MainScene/ForegroundCanvas/DialogSelect/dialogOptionTransforms/3", Ui + "Image"),
+            ("MainScene/ForegroundCanvas/DialogSelect/dialogOptionTransforms/3/Text", Ui + "Text"),
+            ("MainScene/ForegroundCanvas/DialogSelect", "DialogSelectController"),
+            ("MainScene/Models/Human/aii", "UnityEngine.Animator " + Cubism + "CubismModel Live2D.Cubism.Framework.Raycasting.CubismRaycaster Models.Human.HumanController Models.Skins.ModelSkinController Models.Human.HumanGravitySensorController Models.LookAtTargetController Models.ModelAnimationController Live2D.Cubism.Framework.LookAt.CubismLookController"),
             ("MainScene/Models/Human/aii/Parameters/Param", Cubism + "CubismParameter"),
             ("MainScene/Models/Human/aii/Parameters/PARAM_BODY_ANGLE_Z", Cubism + "CubismParameter"),
             ("MainScene/Models/Human/aii/Parameters/PARAM_ANGLE_Z", Cubism + "CubismParameter"),
+            ("MainScene/Models/Human/aii/Parameters/PARAM_ANGLE_X", Cubism + "CubismParameter"),
+            ("MainScene/Models/Human/aii/Parameters/PARAM_ANGLE_Y", Cubism + "CubismParameter"),
             ("MainScene/Models/Human/aii/BaoRoot", "Models.Robot.RobotGravityController"),
             ("MainScene/Models/Human/aii/BaoRoot/BaoAnimRoot", "UnityEngine.Animator Models.Robot.RobotController BaoFaceFrameController"),
             ("MainScene/Models/Human/aii/BaoRoot/BaoAnimRoot/Body", "UnityEngine.Collider2D"),
             ("MainScene/Models/MothAudioTarget", "UnityEngine.AudioSource"),
-            ("MainScene/MainCanvas", "UnityEngine.Canvas " + Ui + "GraphicRaycaster"),
+            ("MainScene/MainCanvas", "UnityEngine.Canvas " + Ui + "GraphicRaycaster Models.CanvasRayCastFilterController"),
             ("MainScene/MainCanvas/TopBar/_gift", "UnityEngine.Animator " + Ui + "Image Main.GiftScript Business.GameObjForUpGrade"),
             ("MainScene/MainCanvas/TopBar/_sandClock", Ui + "Image " + Ui + "Button Main.SandClockController"),
             ("MainScene/MainScene/AlarmLogo", "Main.AlarmLogo"),
+            ("MainScene/MainScene/_meetDays", Ui + "Text UITextGradient SetDirty"),
             ("ToolBoxScene/Main Camera", "UnityEngine.Camera"),
             ("ToolBoxScene/ToolBoxScene/Alarm", "Toolbox.ToolboxAlarm"),
             ("ToolBoxScene/ToolBoxScene/Clothes", "Toolbox.ToolboxClothes"),
@@ -75,10 +85,10 @@ namespace Player
             ("Prefabs/UI/ToolboxRoot", "Scenes.ToolBoxScript"),
             ("Prefabs/UI/Settings", "Settings.SettingsScript"),
             ("Prefabs/UI/UiAbout", "Settings.AboutScript"),
-            ("Prefabs/UI/PersonalInfo:_occupation/1", Ui + "Toggle"),
-            ("Prefabs/UI/PersonalInfo:_occupation/2", Ui + "Toggle"),
-            ("Prefabs/UI/PersonalInfo:_occupation/3", Ui + "Toggle"),
-            ("Prefabs/UI/PersonalInfo:_occupation/4", Ui + "Toggle"),
+            ("Prefabs/UI/PersonalInfo:_occupation/1", Ui + "Toggle Main.OccupationTag"),
+            ("Prefabs/UI/PersonalInfo:_occupation/2", Ui + "Toggle Main.OccupationTag"),
+            ("Prefabs/UI/PersonalInfo:_occupation/3", Ui + "Toggle Main.OccupationTag"),
+            ("Prefabs/UI/PersonalInfo:_occupation/4", Ui + "Toggle Main.OccupationTag"),
             ("Prefabs/UI/PersonalInfo", "PersonalInformation.EditInformationScript"),
             ("Prefabs/UI/MemoryList", "Memory.MemoryListPanelScript"),
             ("Prefabs/UI/MemoryDetail", "Memory.MemoryDetailPanelScript"),
@@ -98,19 +108,19 @@ namespace Player
             ("Prefabs/MainScene/MessageBoxContainer", ""),
             ("Prefabs/MainScene/ChatOptionChooseListViewContainer:Background", Ui + "Image " + Ui + "Button"),
             ("Prefabs/MainScene/ChatOptionChooseListViewContainer:DialogSelectParticle", "UnityEngine.ParticleSystem"),
-            ("Prefabs/MainScene/ChatOptionChooseListViewContainer:ChatOptionChooseListView/ChatOptionItemView", Ui + "Image " + Ui + "Button"),
+            ("Prefabs/MainScene/ChatOptionChooseListViewContainer:ChatOptionChooseListView/ChatOptionItemView", Ui + "Image " + Ui + "Button DialogButtonShineController"),
             ("Prefabs/MainScene/ChatOptionChooseListViewContainer:ChatOptionChooseListView/ChatOptionItemView/Text", Ui + "Text"),
             ("Prefabs/MainScene/ChatOptionChooseListViewContainer", ""),
             ("Prefabs/MainScene/ChatOptionItemView:Text", Ui + "Text"),
-            ("Prefabs/MainScene/ChatOptionItemView", Ui + "Image " + Ui + "Button"),
+            ("Prefabs/MainScene/ChatOptionItemView", Ui + "Image " + Ui + "Button DialogButtonShineController"),
             ("Prefabs/MainScene/TipsMessageBoxContainer:Text", Ui + "Text"),
             ("Prefabs/MainScene/TipsMessageBoxContainer", ""),
             ("Prefabs/MainScene/HighFiveGuide:GuideHighFive", Ui + "Image " + Ui + "Button"),
             ("Prefabs/MainScene/HighFiveGuide", ""),
-            ("Prefabs/PersonalInfo/PersonalInfo:_occupation/1", Ui + "Toggle"),
-            ("Prefabs/PersonalInfo/PersonalInfo:_occupation/2", Ui + "Toggle"),
-            ("Prefabs/PersonalInfo/PersonalInfo:_occupation/3", Ui + "Toggle"),
-            ("Prefabs/PersonalInfo/PersonalInfo:_occupation/4", Ui + "Toggle"),
+            ("Prefabs/PersonalInfo/PersonalInfo:_occupation/1", Ui + "Toggle Main.OccupationTag"),
+            ("Prefabs/PersonalInfo/PersonalInfo:_occupation/2", Ui + "Toggle Main.OccupationTag"),
+            ("Prefabs/PersonalInfo/PersonalInfo:_occupation/3", Ui + "Toggle Main.OccupationTag"),
+            ("Prefabs/PersonalInfo/PersonalInfo:_occupation/4", Ui + "Toggle Main.OccupationTag"),
             ("Prefabs/PersonalInfo/PersonalInfo", "PersonalInformation.EditInformationScript"),
             ("Prefabs/Wardrobe/GoodsItem", Ui + "Image " + Ui + "Button"),
             ("Prefabs/Memory/MemoryItem", "Memory.MemoryItemScript"),
@@ -130,6 +140,23 @@ namespace Player
             Engine.Links["MainScene.ChatButtonObj"] = "ForegroundCanvas/ChatButton";
             Engine.Links["MainScene._gift"] = "MainCanvas/TopBar/_gift";
             Engine.Links["MainScene._sandClock"] = "MainCanvas/TopBar/_sandClock";
+            foreach (var canvas in new[] { "MainScene/ForegroundCanvas", "MainScene/MainCanvas" })
+            {
+                Engine.Links[canvas + ".renderMode"] = "ScreenSpaceCamera";
+                Engine.Links[canvas + ".worldCamera"] = "Main Camera";
+            }
+            const string Aii = "MainScene/Models/Human/aii";
+            foreach (var model in new[] { Aii, Aii + "/BaoRoot/BaoAnimRoot" })
+            {
+                Engine.Links[model + ".uiCamera"] = "Main Camera";
+                Engine.Links[model + ".foregroundCanvas"] = "ForegroundCanvas";
+            }
+            Engine.Links[Aii + ".mainCanvas"] = "MainCanvas";
+            Engine.Links[Aii + ".model"] = Engine.Links[Aii + ".Target"] = "Models/Human/aii";
+            Engine.Sizes[Aii] = new Vector2(2.4f, 8);
+            Engine.Links["MainScene/MainScene/_meetDays.m_graphic"] = "MainScene/_meetDays";
+            foreach (var info in new[] { "Prefabs/UI/PersonalInfo", "Prefabs/PersonalInfo/PersonalInfo" })
+                for (int i = 1; i <= 4; i++) Engine.Links[info + ":_occupation/" + i + "._tag"] = "_occupation/" + i;
             foreach (var (path, types) in Prefabs) Engine.Prefabs[path] = Types(types);
         }
 

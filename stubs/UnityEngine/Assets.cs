@@ -165,6 +165,9 @@ namespace UnityEngine
                         foreach (var s in e.Value) child.AddComponent(s);
                     }
                     foreach (var s in scripts) t.AddComponent(s);
+                    GameObject At(string p) => p.Length == 0 ? t : t.transform.Find(p).gameObject;
+                    foreach (var k in Engine.Prefabs.Keys.Where(k => k == path || k.StartsWith(path + ":")))
+                        Engine.Link(k, At(k.Substring(path.Length).TrimStart(':')), At);
                 }
                 return t;
             }

@@ -18,6 +18,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]>();
         public static readonly Dictionary<string, Type[]> SceneObjects = new Dictionary<string, Type[]>();
         public static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>();
+        public static readonly Dictionary<string, Vector2> Sizes = new Dictionary<string, Vector2>();
         public static readonly Dictionary<string, string> Links = new Dictionary<string, string>();
         public static readonly HashSet<string> Inactive = new HashSet<string>();
         public static event Action OnFrame, OnReset;
@@ -373,6 +374,7 @@ namespace UnityEngine
                 activeScene = name;
             }
             var made = new List<GameObject>();
+            var owners = new List<(string, GameObject)>();
             GameObject Root(string n)
             {
                 var g = new GameObject(n) { active = false, scene = name };
@@ -386,24 +388,43 @@ namespace UnityEngine
                 var target = path.Length > 1 ? r.transform.Find(path[1]).gameObject : r;
                 foreach (var t in e.Value) target.AddComponent(t);
                 if (Positions.TryGetValue(e.Key, out var at)) target.transform.localPosition = at;
+                if (Sizes.TryGetValue(e.Key, out var size)) ((RectTransform)target.transform).sizeDelta = size;
                 if (Inactive.Contains(e.Key)) target.SetActive(false);
+                owners.Add((e.Key, target));
             }
             var root = made.FirstOrDefault(g => g.name == name) ?? Root(name);
-            if (Scenes.TryGetValue(name, out var type) && type != null)
+            if (Scenes.TryGetValue(name, out var type) && type != null) root.AddComponent(type);
+            owners.Add((name, root));
+            GameObject Find(string at)
             {
-                var script = root.AddComponent(type);
-                // "Scene.field" -> "Root/path": the scene script's field wired to another scene object, as the Inspector does.
-                foreach (var l in Links.Where(l => l.Key.StartsWith(name + ".")))
-                {
-                    var f = type.GetField(l.Key.Substring(name.Length + 1), All);
-                    var p = l.Value.Split(new[] { '/' }, 2);
-                    var target = made.First(g => g.name == p[0]);
-                    if (p.Length > 1) target = target.transform.Find(p[1]).gameObject;
-                    f.SetValue(script, f.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(f.FieldType));
-                    if (root.transform.children.FirstOrDefault(x => x.name == f.Name) is Transform blank) DestroyNow(blank.gameObject);
-                }
+                var p = at.Split(new[] { '/' }, 2);
+                var target = made.First(g => g.name == p[0]);
+                return p.Length > 1 ? target.transform.Find(p[1]).gameObject : target;
             }
+            foreach (var (key, obj) in owners) Link(key, obj, Find);
             foreach (var g in made) g.SetActive(true);
+        }
+
+        // "Owner.member" -> "Root/path" in the scene, or "path" in the prefab (or an enum value): the member of each script on the owner
+        // (a scene object, or a prefab or its child) wired to that object, or to its component of the member's type, as the Inspector
+        // does; the blank child made for the member goes.
+        internal static void Link(string owner, GameObject obj, Func<string, GameObject> find)
+        {
+            foreach (var l in Links.Where(l => l.Key.StartsWith(owner + ".")))
+            {
+                var member = l.Key.Substring(owner.Length + 1);
+                foreach (var c in obj.components.ToList())
+                {
+                    var f = c.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    var p = c.GetType().GetProperty(member);
+                    var type = f?.FieldType ?? p?.PropertyType;
+                    if (type == null) continue;
+                    var v = type.IsEnum ? Enum.Parse(type, l.Value) : type == typeof(GameObject) ? find(l.Value) : (object)find(l.Value).GetComponent(type);
+                    if (f != null) f.SetValue(c, v);
+                    else p.SetValue(c, v);
+                }
+                if (obj.transform.children.FirstOrDefault(x => x.name == member) is Transform blank) DestroyNow(blank.gameObject);
+            }
         }
 
         internal static Object Clone(Object original, Transform parent)

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Live2D.Cubism.Core;
-using Models;
 using Models.Human;
 using Models.Skins;
 using Numerical;
@@ -53,17 +52,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LookAtTargetFollowsThePress()
+        public void APressHeldBesideAiiTurnsHerThatWayAndOneOnHerDoesNot()
         {
             Play("MainScene");
-            var look = Live.At<LookAtTargetController>(Aii);
-            Assert.Equal((Vector3.zero, false), (look.GetPosition(), look.IsActive()));
+            float Angle(string axis) => Live.At<CubismParameter>(Aii + "/Parameters/PARAM_ANGLE_" + axis).Value;
+            Do("tap");
+            Assert.Equal((0f, 0f), (Angle("X"), Angle("Y")));
             Press(new Vector3(Screen.width, Screen.height / 4f), true);
-            Assert.Equal((1f, -0.5f, false), (look.GetPosition().x, look.GetPosition().y, look.IsActive()));
-            look.model.transform.position = new Vector3(0, 0, -1);
-            Press(Vector3.zero, false);
-            Press(Vector3.zero, true);
-            Assert.True(look.IsActive());
+            Press(new Vector3(Screen.width, Screen.height / 4f), true);
+            Assert.True(Angle("X") > 5 && Angle("Y") < -2);
         }
 
         [Fact]
@@ -156,28 +153,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DialogOptionsDropInAndTheChosenOneGoes()
+        public void DialogOptionsDropInOnKeyAAndTheChosenOneGoes()
         {
-            var root = new GameObject("Dialog");
-            var list = new GameObject("dialogOptionTransforms");
-            list.transform.SetParent(root.transform);
-            for (var i = 0; i < 3; i++)
-            {
-                var option = new GameObject("Option" + i);
-                option.transform.SetParent(list.transform);
-                ((RectTransform) option.transform).anchoredPosition = new Vector2(0, i * 100);
-                option.AddComponent<Image>();
-                new GameObject("Text").transform.SetParent(option.transform);
-                option.transform.GetChild(0).gameObject.AddComponent<Text>();
-            }
-            var dialog = root.AddComponent<DialogSelectController>();
+            Play("MainScene");
+            var dialog = Live.At<DialogSelectController>("ForegroundCanvas/DialogSelect");
             var options = dialog.dialogOptionTransforms;
             Assert.Equal(3, options.Length);
             Assert.DoesNotContain(options, o => o.gameObject.activeInHierarchy);
             Do("key A");
-            Assert.Equal(170, options[1].anchoredPosition.y, 0);
+            Assert.Equal(70, options[1].anchoredPosition.y, 0);
             Engine.RunSeconds(0.7f);
-            Assert.All(options, o => Assert.Equal((1f, System.Array.IndexOf(options, o) * 100f), (o.GetComponent<Image>().color.a, o.anchoredPosition.y)));
+            Assert.All(options, o => Assert.Equal((1f, 0f), (o.GetComponent<Image>().color.a, o.anchoredPosition.y)));
             dialog.OnSelectDialog(new PointerEventData(EventSystem.current) {pointerPress = options[1].gameObject});
             Assert.True(dialog.dialogParticle.isPlaying);
             Engine.RunSeconds(0.6f);

@@ -36,6 +36,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AClickOnAButtonPlaysTheUiClickAndOnAnOptionTheChatItemClick()
+        {
+            NewPlayer(true);
+            Play("MainScene");
+            string Sound() => Live.At<AudioSource>("MAudioManager/SoundEffectObject").clip.name;
+            Do("click ForegroundCanvas/ChatButton");
+            Assert.Equal("default_click_ui", Sound());
+            Do("click " + Option);
+            Assert.Equal("click_chat_item", Sound());
+        }
+
+        [Fact]
         public void TapOnTheRobotOpensTheToolBoxUnlessTheRewardShows()
         {
             NewPlayer(true);
