@@ -77,7 +77,7 @@ namespace Game.Tests
             Do("click " + Toolbox + "/_backButton");
             Engine.RunSeconds(5);
             Assert.DoesNotContain("Exception", Out.ToString());
-            Assert.True(PrefsUtils.IsNeedShowToolboxGuide());
+            Assert.Equal((true, "你好，我是Aii，从今天起请多关照！"), (PrefsUtils.IsNeedShowToolboxGuide(), Line()));
             var guide = StoryConfig.GetStory().GetSection("guide");
             guide.SetNode(guide.GetNode("11"));
             Assert.Equal("工具箱里还有很多好东西，要去看看吗？", Line());
