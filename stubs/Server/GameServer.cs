@@ -329,8 +329,9 @@ namespace Server
             var ms = new MemoryStream();
             using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
                 if (Directory.Exists(StoryDir))
-                    foreach (var file in Directory.GetFiles(StoryDir, "*", SearchOption.AllDirectories))
-                        zip.CreateEntryFromFile(file, Path.GetRelativePath(StoryDir, file).Replace('\\', '/'));
+                    foreach (var bundle in Directory.GetDirectories(StoryDir))
+                        using (var entry = zip.CreateEntry(Path.GetFileName(bundle)).Open())
+                            ZipFile.CreateFromDirectory(bundle, entry);
             return ms.ToArray();
         }
 

@@ -1,7 +1,8 @@
-// Stand-in for Unity's assets (Texture, Sprite, Material, Shader, Font, AudioClip, TextAsset, AssetBundle) and Resources: blank art, text read from files.
+// Stand-in for Unity's assets (Texture, Sprite, Material, Shader, Font, AudioClip, TextAsset, AssetBundle) and Resources: blank art, text read from files, a bundle read from its one file.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 
 namespace UnityEngine
@@ -131,16 +132,19 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
-        internal string folder;
+        internal byte[] data;
 
-        public static AssetBundle LoadFromFile(string path) => Directory.Exists(path) ? new AssetBundle { folder = path, name = Path.GetFileName(path) } : null;
+        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? new AssetBundle { data = File.ReadAllBytes(path), name = Path.GetFileName(path) } : null;
 
         public T LoadAsset<T>(string name) where T : Object
         {
-            var file = Resources.FindFile(folder, name);
-            if (file == null) return Resources.Blank(typeof(T), name) as T;
-            if (typeof(T) == typeof(AudioClip)) return AudioClip.FromBytes(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)) as T;
-            return TextAsset.FromFile(file) as T;
+            using var zip = new ZipArchive(new MemoryStream(data));
+            var entry = zip.GetEntry(name) ?? zip.Entries.FirstOrDefault(e => e.FullName.StartsWith(name + "."));
+            if (entry == null) return Resources.Blank(typeof(T), name) as T;
+            var bytes = new MemoryStream();
+            using (var s = entry.Open()) s.CopyTo(bytes);
+            if (typeof(T) == typeof(AudioClip)) return AudioClip.FromBytes(Path.GetFileNameWithoutExtension(entry.Name), bytes.ToArray()) as T;
+            return new TextAsset { name = Path.GetFileNameWithoutExtension(entry.Name), data = bytes.ToArray() } as T;
         }
     }
 

@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.Text;
 using BusinessReport.logic;
 using Newtonsoft.Json.Linq;
+using Story;
 using Story.Helper;
 using UnityEngine;
 using UnityEngine.UI;
@@ -96,18 +97,15 @@ namespace Game.Tests
         public void StoryZipIsFetchedAndUnpacked()
         {
             StartServer();
-            Server.StoryDir = Path.Combine(DataDir, "server-story");
-            Directory.CreateDirectory(Path.Combine(Server.StoryDir, "level_2.st"));
-            File.WriteAllText(Path.Combine(Server.StoryDir, "level_2.st", "story.json"), "[]");
             // The downloader keeps its folder and state for the whole process.
             const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
             var folder = (string)typeof(StoryDownloader).GetField("STORY_FILE_PATH", Static).GetValue(null);
             typeof(StoryDownloader).GetField("_isDownloading", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(StoryDownloader.get(), false);
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
             Play("MainScene");
-            var unpacked = Path.Combine(folder, "level_2.st", "story.json");
+            var unpacked = Path.Combine(folder, "level_8.st");
             for (int i = 0; i < 50 && !File.Exists(unpacked); i++) System.Threading.Thread.Sleep(100);
-            Assert.Equal("[]", File.ReadAllText(unpacked));
+            Assert.Equal(4, new StoryContainer(unpacked).GetSectionCount());
             Assert.True(File.Exists(Path.Combine(folder, "story_v1.zip")));
         }
     }

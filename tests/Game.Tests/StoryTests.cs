@@ -2,8 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Common.Application;
 using Common.System.Base.Data;
 using Story;
@@ -40,11 +42,12 @@ namespace Game.Tests
                 .FirstOrDefault(info.IsName);
         }
 
-        // A downloaded story for a level past the shipped ones (no MD5 for level 8).
+        // A downloaded story bundle (one file) for a level past the shipped ones (no MD5 for level 8, levels 2-7 checked).
         protected void Story(int level, string json)
         {
-            var folder = Directory.CreateDirectory(Path.Combine(DataDir, "story", "level_" + level + ".st")).FullName;
+            var folder = Directory.CreateDirectory(Path.Combine(DataDir, "story", "level_" + level)).FullName;
             File.WriteAllText(Path.Combine(folder, "story.json"), json);
+            ZipFile.CreateFromDirectory(folder, folder + ".st");
             PrefsUtils.SetLevel(level);
         }
 
@@ -167,6 +170,16 @@ namespace Game.Tests
             calls.Calls.Clear();
             for (var i = 0; i < 40; i++) section.GetNode("2").Next();
             Assert.Equal(new[] {"3", "4"}, calls.Calls.Distinct().OrderBy(id => id));
+        }
+
+        [Fact]
+        public void AWrongBundleAtACheckedLevelQuitsTheGame()
+        {
+            NewPlayer(true);
+            Story(3, Talk);
+            Play("MainScene");
+            for (var i = 0; i < 50 && !Engine.QuitRequested; i++) Thread.Sleep(100);
+            Assert.True(Engine.QuitRequested);
         }
 
         [Fact]

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -196,9 +195,7 @@ namespace UnityEngine.Networking
         internal override void Receive(byte[] body)
         {
             base.Receive(body);
-            var folder = Path.Combine(Path.GetTempPath(), "bundle-" + Guid.NewGuid().ToString("N"));
-            ZipFile.ExtractToDirectory(new MemoryStream(body), folder);
-            assetBundle = AssetBundle.LoadFromFile(folder);
+            assetBundle = new AssetBundle { data = body };
         }
     }
 }
