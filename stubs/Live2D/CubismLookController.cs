@@ -10,11 +10,13 @@ namespace Live2D.Cubism.Framework.LookAt
     public class CubismLookController : MonoBehaviour
     {
         public GameObject Target;
+        MonoBehaviour target;
         Vector3 look;
+
+        void Start() => target = Target.GetComponents<MonoBehaviour>().First(b => b.GetType().GetInterface("ICubismLookTarget") != null);
 
         void LateUpdate()
         {
-            var target = Target.GetComponents<MonoBehaviour>().First(b => b.GetType().GetInterface("ICubismLookTarget") != null);
             object Call(string method) => target.GetType().GetMethod(method).Invoke(target, null);
             look += (((bool)Call("IsActive") ? (Vector3)Call("GetPosition") : Vector3.zero) - look) * 0.15f;
             foreach (var p in GetComponentsInChildren<CubismParameter>())
