@@ -15,6 +15,7 @@ namespace Player
         {
             ("UseShieldLog", "Shield.Log.Example.UseShieldLog, ShieldLogExample"),
             ("UseLogBuglyExt", "Shield.Log.BuglyExt.Example.UseLogBuglyExt, ShieldLogBuglyExtExample"),
+            ("UsePluginsPlatform", "Plugins.Platform.Example.UsePluginsPlatform, PluginsPlatformExample"),
             ("Splash", "Scenes.SplashScene"),
             ("MainScene", "Scenes.MainScene"),
             ("TransitionScene", "Scenes.TransitionScene"),

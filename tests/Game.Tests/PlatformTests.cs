@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Plugins.Platform.Android.Permission;
 using Plugins.Platform.Wrapper;
 using Xunit;
@@ -35,14 +36,11 @@ namespace Game.Tests
         public void CubeAnswersFromCubeJsonElseDefault()
         {
             File.WriteAllText(Path.Combine(DataDir, "cube.json"),
-                "{\"s\":{\"str\":\"v\",\"int\":7,\"bool\":true,\"double\":1.5,\"long\":9000000000}}");
-            Assert.Equal("v", Cube.getStringValue("s", "str", "d"));
-            Assert.Equal(7, Cube.getIntValue("s", "int", 0));
-            Assert.True(Cube.getBooleanValue("s", "bool", false));
-            Assert.Equal(1.5, Cube.getDoubleValue("s", "double", 0));
-            Assert.Equal(9000000000L, Cube.getLongValue("s", "long", 0));
-            Assert.Equal("d", Cube.getStringValue("s", "missing", "d"));
-            Assert.Equal(3, Cube.getIntValue("other", "int", 3));
+                "{\"example\":{\"text\":\"hello\",\"count\":3,\"on\":true,\"size\":9000000000}}");
+            Play("UsePluginsPlatform", 2);
+            var lines = Out.ToString().Split('\n').Select(l => l.TrimEnd('\r')).ToList();
+            Assert.Equal(new[] {"text = hello", "count = 3", "on = True", "rate = 0.25", "size = 9000000000"},
+                lines.Where(l => l.Contains(" = ")));
         }
 
         [Fact]
