@@ -22,6 +22,19 @@ namespace Game.Tests
             }
         }
 
+        private class TestTracer : BaseTracer
+        {
+            protected override void reset()
+            {
+                set("first", 1);
+            }
+
+            protected override string getTableName()
+            {
+                return "tracer_table";
+            }
+        }
+
         [Fact]
         public void InfocReportReachesReportHelper()
         {
@@ -29,6 +42,18 @@ namespace Game.Tests
             infoc.setForce(true);
             infoc.report();
             Assert.Equal("test_table\tfirst=1&on=1&off=0&name=x&big=9000000000\tTrue\n",
+                File.ReadAllText(Path.Combine(DataDir, "infoc.log")));
+        }
+
+        // A key set again (a default that reset() gave, or one already reported) reports its new value.
+        [Fact]
+        public void ASecondSetOfAKeyReportsTheNewValue()
+        {
+            var infoc = new TestInfoc().set("first", 2).set("name", "x");
+            infoc.report();
+            infoc.set("name", "y").report();
+            new TestTracer().set("first", 3).set("first", 4).report();
+            Assert.Equal("test_table\tfirst=2&name=x\tFalse\ntest_table\tfirst=2&name=y\tFalse\ntracer_table\tfirst=4\tFalse\n",
                 File.ReadAllText(Path.Combine(DataDir, "infoc.log")));
         }
 

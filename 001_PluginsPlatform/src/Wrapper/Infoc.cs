@@ -34,37 +34,37 @@ namespace Plugins.Platform.Wrapper
 
         public Infoc set(string key, int value)
         {
-            _data.Add(key, value);
+            _data[key] = value;
             return this;
         }
 
         public Infoc set(string key, short value)
         {
-            _data.Add(key, value);
+            _data[key] = value;
             return this;
         }
 
         public Infoc set(string key, byte value)
         {
-            _data.Add(key, value);
+            _data[key] = value;
             return this;
         }
 
         public Infoc set(string key, long value)
         {
-            _data.Add(key, value);
+            _data[key] = value;
             return this;
         }
 
         public Infoc set(string key, bool value)
         {
-            _data.Add(key, value ? TRUE : FALSE);
+            _data[key] = value ? TRUE : FALSE;
             return this;
         }
 
         public Infoc set(string key, string value)
         {
-            _data.Add(key, value);
+            _data[key] = value;
             return this;
         }
 
