@@ -23,6 +23,11 @@ public class DialogButtonShineController : MonoBehaviour
 		_buttonBaseMat.DOOffset(new Vector2(-1f,0.18f), "_GlowTex", 2f);
 	}
 
+	private void OnDestroy()
+	{
+		Destroy(_buttonBaseMat);
+	}
+
 	// Use this for initialization
 	void Start ()
 	{

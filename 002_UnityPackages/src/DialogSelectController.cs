@@ -82,6 +82,7 @@ public class DialogSelectController : MonoBehaviour
     public void ShowDialogOptions()
     {
         ResetDialogOptions();
+        _selectedSeq.Kill();
         _dialogAnimSeq.Kill();
         _dialogAnimSeq = DOTween.Sequence();
 

@@ -1,8 +1,8 @@
 /*
  * Routes game events from senders to subscribed callbacks. It keeps two maps from event id to a
  * multicast delegate: one for handlers that stay registered and one for handlers that fire a
- * single time. SendEvent first calls the lasting handlers, then the one-time handlers, and then
- * drops the one-time entry. Any exception thrown by a handler is rethrown wrapped with the event
+ * single time. SendEvent first calls the lasting handlers, then drops the one-time entry and calls
+ * its handlers. Any exception thrown by a handler is rethrown wrapped with the event
  * id, and the handlers after it are not called.
  */
 using System;
@@ -62,10 +62,10 @@ public class EventManager : SingleTon<EventManager>
             }
             if (callback_execute_once_dic.ContainsKey(_event))
             {
-                callback_execute_once_dic[_event](_param);
-                // The removal comes after the call, so if a one-time handler throws, the entry is
-                // kept.
+                var once = callback_execute_once_dic[_event];
+                // The removal comes before the call, so a one-time handler may register the next one.
                 callback_execute_once_dic.Remove(_event);
+                once(_param);
             }
         }
         catch (Exception e)

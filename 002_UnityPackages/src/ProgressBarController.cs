@@ -14,7 +14,7 @@ public class ProgressBarController : MonoBehaviour
 	
 	public ParticleSystem progressParticle;
 
-	[Range(0, 1)]
+	[Range(0, 100)]
 	public float progress;
 
 	private float _targetProgress;
@@ -213,6 +213,12 @@ public class ProgressBarController : MonoBehaviour
 		SetupMaterials();
 		progressIndicatorTransform.gameObject.SetActive(false);
 		_arrowOriginalPos = indicatorArrowImage.rectTransform.anchoredPosition;
+	}
+
+	private void OnDestroy()
+	{
+		Destroy(_progressFillMat);
+		Destroy(_progressIndicatorOutlineMat);
 	}
 
 	void Start ()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Common.Application.DB.Dao;
+using Common.System.Base.Data.DB;
 using Common.System.Base.Data.DB.DB;
 using Common.System.Base.Data.DB.Wrapper;
 using Memory.entity;
@@ -16,6 +17,34 @@ namespace Game.Tests
             {
                 registerDao<MemoryDao>(1);
                 if (version > 1) registerDao<ChipDao>(2);
+            }
+        }
+
+        // A bean that extends a bean with public fields, as a table of its own.
+        public class Note : Bean
+        {
+            public string text;
+        }
+
+        public class DatedNote : Note
+        {
+            public long day;
+        }
+
+        private class DatedNoteDao : BaseDao<DatedNote>
+        {
+            public DatedNoteDao(Database database) : base(database)
+            {
+            }
+
+            public override System.Type GetBeanClass() => typeof(DatedNote);
+        }
+
+        private class NoteDb : SuperDatabase
+        {
+            public NoteDb() : base("notes.db", 1)
+            {
+                registerDao<DatedNoteDao>(1);
             }
         }
 
@@ -53,6 +82,15 @@ namespace Game.Tests
             Assert.Equal(7, db.GetDao<MemoryDao>().GetAllData().Count);
             using var command = db.CreateCommand("PRAGMA user_version");
             Assert.Equal(2L, command.ExecuteScalar());
+        }
+
+        [Fact]
+        public void ABeanTakesTheFieldsOfTheBeanItExtendsOnce()
+        {
+            var notes = new NoteDb().GetDao<DatedNoteDao>();
+            Assert.Equal(1, notes.Insert(new DatedNote {text = "rain", day = 3}));
+            var note = notes.GetItem("_id", 1);
+            Assert.Equal(("rain", 3L), (note.text, note.day));
         }
     }
 }

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Common.System.Base.Data;
+using Common.System.Base.UI.Widget;
 using Common.System.Utils;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,6 +14,10 @@ namespace Game.Tests
     public class MainSceneTests : StoryGame
     {
         static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
+
+        const string Rain = @"[[{""id"":""s"",""sceneType"":2,""category"":0,""rootNodes"":""1"",""selectMode"":0}],[
+{""sectionId"":""s"",""type"":1,""id"":""1"",""word"":""今天下了一整天的雨"",""children"":""2"",""score"":10},
+{""sectionId"":""s"",""type"":1,""id"":""2"",""word"":""我们一起在家里看电影吃爆米花好不好呀"",""score"":10}]]";
 
         [Fact]
         public void MainSceneShowsDaysClockAndProgressAndOpensTopicsAndMemories()
@@ -89,6 +96,54 @@ namespace Game.Tests
             Assert.Equal((false, false, 0), (PrefsUtils.IsFrozen(), PrefsUtils.IsUpgrading(), PrefsUtils.GetMemoryValue()));
             Assert.DoesNotContain("_sandClock Image", Tree());
             Assert.Equal("0%", Text("MainScene/_progressBar/progressText"));
+        }
+
+        [Fact]
+        public void ATapWhileALineTypesStopsItAndAClickOnTheNextLineFinishesItForGood()
+        {
+            NewPlayer(true);
+            PrefsUtils.SetFirstOpenMainScene(false);
+            Story(8, Rain);
+            Play("MainScene");
+            var bubble = GameObject.Find("ForegroundCanvas").transform.Find("MessageBoxContainer(Clone)/MessageBox/MessageText").GetComponent<Text>();
+            for (var i = 0; i < 90 && bubble.text.Length < 2; i++)
+                Engine.Step();
+            Do("tap");
+            var typed = bubble.text;
+            Engine.RunSeconds(0.5f);
+            Assert.Equal(typed, bubble.text);
+            Do("click " + Box);
+            Assert.Equal("我们一起在家里看电影吃爆米花好不好呀", bubble.text);
+            Engine.RunSeconds(1);
+            Assert.Equal("我们一起在家里看电影吃爆米花好不好呀", bubble.text);
+        }
+
+        [Fact]
+        public void AnOptionWindowWithoutABoundButtonStillAnswersItsClick()
+        {
+            NewPlayer(true);
+            Play("MainScene");
+            var (shown, chosen) = (false, -1);
+            ChatOptionWindow.Get().Show(GameObject.Find("ForegroundCanvas").transform, new List<string> {"好呀", "下次吧"},
+                itemClick: i => chosen = i, onShow: () => shown = true);
+            Engine.Step();
+            Do("click " + Option + "(Clone)");
+            Assert.Equal((true, 1), (shown, chosen));
+        }
+
+        [Fact]
+        public void OptionsShownAgainRightAfterAChoiceStayShown()
+        {
+            Play("MainScene");
+            var dialog = Live.At<DialogSelectController>("ForegroundCanvas/DialogSelect");
+            var options = dialog.dialogOptionTransforms;
+            Do("key A");
+            Engine.RunSeconds(0.7f);
+            dialog.OnSelectDialog(new PointerEventData(EventSystem.current) {pointerPress = options[1].gameObject});
+            Engine.RunSeconds(0.3f);
+            Do("key A");
+            Engine.RunSeconds(1);
+            Assert.All(options, o => Assert.Equal((true, 1f, 1f), (o.gameObject.activeInHierarchy, o.localScale.x, o.GetComponent<Image>().color.a)));
         }
     }
 }

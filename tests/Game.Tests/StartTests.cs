@@ -129,6 +129,25 @@ namespace Game.Tests
             Assert.Null(MSceneManager.GetParams());
             Assert.Null(MSceneManager.LoadSceneByUrlAsync("https://app.example/MainScene?guide=3"));
             Assert.Null(MSceneManager.LoadSceneByUrlAsync("jumpscene://other.example/MainScene"));
+            MSceneManager.LoadSceneByUrlAsync("jumpscene://app.example/MainScene?speed=2&guide=");
+            Assert.Equal(2f, MSceneManager.GetParam("speed", 0f));
+            Assert.Equal(0, MSceneManager.GetParam("guide", 0));
+        }
+
+        [Fact]
+        public void AOneTimeHandlerMayRegisterForTheNextEvent()
+        {
+            int calls = 0;
+            EventCallBack once = null;
+            once = p =>
+            {
+                calls++;
+                EventManager.Instance.RegisterEvent(EventID.CoinRefresh, once, true);
+            };
+            EventManager.Instance.RegisterEvent(EventID.CoinRefresh, once, true);
+            EventManager.Instance.SendEvent(EventID.CoinRefresh);
+            EventManager.Instance.SendEvent(EventID.CoinRefresh);
+            Assert.Equal(2, calls);
         }
 
         [Fact]
@@ -138,6 +157,16 @@ namespace Game.Tests
             Assert.Equal("Prefabs/UI/UiPrefacePlot", UIDefines.GetUiByName("UiPrefacePlot"));
             Assert.Equal("", UIDefines.GetUiByName("UiNothing"));
             Assert.Null(UiManager.Instance.OpenUi("UiNothing"));
+        }
+
+        [Fact]
+        public void ReopeningAShownFormThatHidesOthersKeepsItShown()
+        {
+            Play("Splash");
+            var splash = Object.FindObjectOfType<SplashScript>();
+            splash.showMode = UIFormShowMode.HideOther;
+            UiManager.Instance.OpenUi("UiSplash", null, UiManager.Instance.GetTransform());
+            Assert.Same(UiManager.Instance.GetTransform(), splash.transform.parent);
         }
     }
 }

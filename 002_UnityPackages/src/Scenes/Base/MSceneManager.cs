@@ -36,7 +36,7 @@ namespace Scenes.Base {
 
             builder.Append("?");
             foreach (var p in param) {
-                builder.Append(p.Key + "=" + p.Value + "&");
+                builder.Append(Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value + "") + "&");
             }
 
             return builder.ToString();
@@ -107,7 +107,7 @@ namespace Scenes.Base {
                         return ps;
                     }
 
-                    ps[pair[0]] = ParseParam(pair[1]);
+                    ps[Uri.UnescapeDataString(pair[0])] = ParseParam(Uri.UnescapeDataString(pair[1]));
                 }
 
                 return ps;
@@ -185,7 +185,8 @@ namespace Scenes.Base {
                     return dv;
                 }
 
-                T v = (T) _params[k];
+                object o = _params[k];
+                T v = o == null ? dv : o is T t ? t : (T) Convert.ChangeType(o, typeof(T));
                 if (removeAfterGet) {
                     _params.Remove(k);
                 }

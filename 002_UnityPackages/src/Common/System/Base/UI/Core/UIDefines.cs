@@ -28,7 +28,7 @@ namespace Common.System.Base.UI.Core
                 UiConfigInfo.Clear();
                 path.ConfigInfo.ForEach(b =>
                 {
-                    UiConfigInfo.Add(b.Key, b.Value);
+                    UiConfigInfo[b.Key] = b.Value;
                 });
             }
             catch (global::System.Exception e)

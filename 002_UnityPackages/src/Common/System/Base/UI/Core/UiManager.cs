@@ -46,7 +46,13 @@ namespace Common.System.Base.UI.Core
                 {
                     if (_instance == null)
                     {
-                        _instance = GameObject.FindGameObjectWithTag(ObjTag).AddComponent<UiManager>();
+                        GameObject manager = GameObject.FindGameObjectWithTag(ObjTag);
+                        _instance = manager.GetComponent<UiManager>();
+                        if (_instance == null)
+                        {
+                            _instance = manager.AddComponent<UiManager>();
+                        }
+                        _objTransform = manager.transform;
                     }
                 }
 
@@ -111,7 +117,7 @@ namespace Common.System.Base.UI.Core
                 if (baseUi.showMode == UIFormShowMode.HideOther)
                 {
                     //加载UI，将界面挂到Other节点上
-                    HideOtherUi();
+                    HideOtherUi(baseUi);
                 }
 
                 if (hasIniting)
@@ -179,10 +185,14 @@ namespace Common.System.Base.UI.Core
             }
         }
 
-        private void HideOtherUi()
+        private void HideOtherUi(BaseUi ui)
         {
             foreach (var formItem in _showUIs)
             {
+                if (formItem.Value == ui)
+                {
+                    continue;
+                }
                 formItem.Value.transform.SetParent(_cacheCanvas);
                 formItem.Value.OnFreezeUi();
             }

@@ -76,14 +76,11 @@ namespace Common.System.Base.UI.Widget
             {
                 _itemsOriginAnchorPos = new List<Vector2>();
             }
-            else
-            {
-                _itemsOriginAnchorPos.Clear();
-            }
 
-            foreach (RectTransform child in childItems)
+            // 只记录新item的原始位置，已有item可能正处于动画偏移中
+            for (int i = _itemsOriginAnchorPos.Count; i < childItems.Count; i++)
             {
-                _itemsOriginAnchorPos.Add(child.anchoredPosition);
+                _itemsOriginAnchorPos.Add(childItems[i].anchoredPosition);
             }
         }
 
@@ -153,6 +150,7 @@ namespace Common.System.Base.UI.Widget
                         .SetEase(Ease.Linear));
                 _dialogAnimSeq.Join(txt.DOFade(1, duration)
                     .SetEase(Ease.Linear));
+                _dialogAnimSeq.Join(item.DOAnchorPos(_itemsOriginAnchorPos[i], duration));
             }
         }
 
@@ -400,7 +398,10 @@ namespace Common.System.Base.UI.Widget
         private void OnItemClick(ChatOptionChooseListView.OnChatOptionItemClick itemClick, GameObject gameObject,
             int index)
         {
-            gameObject.GetComponent<Main.ChatButtonController>().RotateOrRollBack();
+            if (gameObject != null)
+            {
+                gameObject.GetComponent<Main.ChatButtonController>().RotateOrRollBack();
+            }
             if (itemClick != null)
             {
                 itemClick(index);
@@ -417,7 +418,10 @@ namespace Common.System.Base.UI.Widget
 
         private void OnShow(ChatOptionChooseListView.OnShow onShow, GameObject bindObj)
         {
-            bindObj.GetComponent<Main.ChatButtonController>().Rotate();
+            if (bindObj != null)
+            {
+                bindObj.GetComponent<Main.ChatButtonController>().Rotate();
+            }
             if (onShow != null)
             {
                 onShow();

@@ -44,6 +44,11 @@ namespace Common.System.Base.UI.Widget
                 StopCoroutine(_delayAsync);
                 _delayAsync = null;
             }
+            if (_printAsync != null)
+            {
+                StopCoroutine(_printAsync);
+                _printAsync = null;
+            }
 
             IsDone = false;
             _delayAsync = StartCoroutine(DelayRunUpdateText());
@@ -54,6 +59,11 @@ namespace Common.System.Base.UI.Widget
             if (IsDone)
             {
                 return;
+            }
+            if (_delayAsync != null)
+            {
+                StopCoroutine(_delayAsync);
+                _delayAsync = null;
             }
             if (_printAsync != null)
             {
@@ -88,7 +98,7 @@ namespace Common.System.Base.UI.Widget
 
             var arr = _text.ToCharArray();
             
-            for (int i = 0; i < _text.Length || isLoop; i++)
+            for (int i = 0; i < _text.Length || isLoop && _text.Length > 0; i++)
             {
                 if (i >= _text.Length)
                 {

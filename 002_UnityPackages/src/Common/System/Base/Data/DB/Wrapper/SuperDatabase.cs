@@ -83,7 +83,7 @@ namespace Common.System.Base.Data.DB.Wrapper
             string sql = "CREATE TABLE IF NOT EXISTS " + beanType.Name + " (" + ID + " INTEGER PRIMARY KEY AUTOINCREMENT";
 			while (beanType != null)
 			{
-				var fields = beanType.GetFields(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic);
+				var fields = beanType.GetFields(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.DeclaredOnly);
 				foreach (var field in fields)
 				{
 					if (field.IsStatic || field.IsLiteral)
