@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using Common.Application;
 using Common.System.Base.Data;
 using Story;
@@ -129,6 +130,28 @@ namespace Game.Tests
             Assert.Equal(now, topics[0].SectionInfo.Category);
             Assert.All(topics.Skip(1), s => Assert.NotEqual(now, s.SectionInfo.Category));
             Assert.Equal(2, StoryContainer.GetTriggerSections(trigger, 0).Select(s => s.SectionInfo.Id).Distinct().Count());
+        }
+
+        // A pick run on its own thread: one that never ends fails the test instead of hanging the run.
+        static T Within<T>(Func<T> pick)
+        {
+            var task = Task.Run(pick);
+            Assert.True(task.Wait(TimeSpan.FromSeconds(5)), "the pick never ends");
+            return task.Result;
+        }
+
+        [Fact]
+        public void PicksEndWhenTooFewSectionsFitTheCategory()
+        {
+            Story(8, @"[[{""id"":""a"",""sceneType"":2,""category"":5,""rootNodes"":""1"",""selectMode"":0},
+{""id"":""b"",""sceneType"":2,""category"":5,""rootNodes"":""1"",""selectMode"":0},
+{""id"":""c"",""sceneType"":2,""category"":5,""rootNodes"":""1"",""selectMode"":0},
+{""id"":""d"",""sceneType"":2,""category"":1,""rootNodes"":""1"",""selectMode"":0}],[]]");
+            var story = StoryConfig.GetStory();
+            Assert.Null(Within(() => StoryContainer.GetMainSection(story)));
+            var topics = Within(() => StoryContainer.GetTriggerSections(story, 5));
+            Assert.Equal((2, 5, "d"), (topics.Count, topics[0].SectionInfo.Category, topics[1].SectionInfo.Id));
+            Assert.Equal(3, Within(() => StoryContainer.GetTriggerSections(story, 4)).Select(s => s.SectionInfo.Id).Distinct().Count());
         }
 
         class Recorder : StorySection.HandleNodeCallback

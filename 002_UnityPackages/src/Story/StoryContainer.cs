@@ -209,7 +209,7 @@ namespace Story
             }
             
             int count = specialSections.Count;
-            return count == 1 ? specialSections[0] : specialSections[Random.Range(0, count)];
+            return count == 0 ? null : count == 1 ? specialSections[0] : specialSections[Random.Range(0, count)];
         }
 
         /// <summary>
@@ -246,6 +246,11 @@ namespace Story
             }
 
             int category = Story.Helper.StoryConfig.GetCategoryByTime();
+            if (container.GetSpecialSection(category) == null && container.GetSpecialSection(0) == null)
+            {
+                return null;
+            }
+
             StorySection storySection;
             do
             {
@@ -295,7 +300,18 @@ namespace Story
             }
 
             list = new List<StorySection>(3) {container.GetSpecialSection(category)};
-            while (list.Count < 3)
+            list.Remove(null);
+            HashSet<string> otherIds = new HashSet<string>();
+            for (int i = 0; i < sectionCount; i++)
+            {
+                if (container.GetSection(i).SectionInfo.Category != category)
+                {
+                    otherIds.Add(container.GetSection(i).SectionInfo.Id);
+                }
+            }
+
+            int wanted = System.Math.Min(3, list.Count + otherIds.Count);
+            while (list.Count < wanted)
             {
                 StorySection random_storySection = container.GetSection(UnityEngine.Random.Range(0, sectionCount));
                 if (random_storySection.SectionInfo.Category != category)
