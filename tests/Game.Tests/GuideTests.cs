@@ -1,6 +1,7 @@
 using Common.System.Base.Data;
 using Numerical;
 using Story.Helper;
+using Story.Scenes;
 using UnityEngine;
 using Xunit;
 
@@ -110,6 +111,8 @@ namespace Game.Tests
             guide.SetNode(guide.GetNode("7"));
             Assert.Equal("闹钟设好了，明天早上见！", Line());
             Assert.Equal(line, Next());
+            Assert.Equal(clothesGuide ? StoryEventConstants.EventState.ClothesGuide.NeedShow : StoryEventConstants.EventState.ClothesGuide.DoNotNeedShow,
+                guide.CurrentNode.EventState);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Story.Scenes
             }
 
             bool isNeedShowClothesGuide = PrefsUtils.IsNeedShowClothesGuide();
-            node.Next(isNeedShowClothesGuide ? 4 : 3);
+            node.Next(isNeedShowClothesGuide ? 3 : 4);
             return true;
         }
 
