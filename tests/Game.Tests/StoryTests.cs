@@ -206,6 +206,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStoryZipWhoseUnpackingNeverEndedIsFetchedAndUnpackedAgain()
+        {
+            StartServer();
+            // The downloader keeps its folder and state for the whole process; the game closed while unpacking it.
+            var folder = (string)typeof(StoryDownloader).GetField("STORY_FILE_PATH", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            typeof(StoryDownloader).GetField("_isDownloading", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(StoryDownloader.get(), false);
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            var unpacked = Path.Combine(Directory.CreateDirectory(folder).FullName, "level_8.st");
+            File.WriteAllText(Path.Combine(folder, "story_v1.zip"), "");
+            File.WriteAllText(unpacked, "");
+            Play("MainScene");
+            int Sections() { try { return new StoryContainer(unpacked).GetSectionCount(); } catch (Exception) { return 0; } }
+            for (var i = 0; i < 50 && Sections() != 4; i++) Thread.Sleep(100);
+            Assert.Equal(4, Sections());
+        }
+
+        [Fact]
         public void PlaceholdersAreReplacedAndOtherTextKept()
         {
             PrefsUtils.SetUserName("小红");

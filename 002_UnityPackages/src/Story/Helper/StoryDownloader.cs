@@ -13,6 +13,7 @@ namespace Story.Helper
 
         private static readonly string ZIP_FILE_PATH = Application.persistentDataPath + "/story/story_v1.zip";
         private static readonly string STORY_FILE_PATH = Application.persistentDataPath + "/story";
+        private static readonly string UNZIP_DONE_FILE_PATH = Application.persistentDataPath + "/story/story_v1.unzipped";
         private bool _isDownloading;
 
         /// <summary>
@@ -32,7 +33,7 @@ namespace Story.Helper
             {
                 return false;
             }
-            if (File.Exists(ZIP_FILE_PATH))
+            if (File.Exists(UNZIP_DONE_FILE_PATH))
             {
                 return false;
             }
@@ -60,7 +61,8 @@ namespace Story.Helper
                 Directory.CreateDirectory(STORY_FILE_PATH);
             }
 
-            ZipFile.ExtractToDirectory(ZIP_FILE_PATH, STORY_FILE_PATH);
+            ZipFile.ExtractToDirectory(ZIP_FILE_PATH, STORY_FILE_PATH, true);
+            File.Create(UNZIP_DONE_FILE_PATH).Close();
 
             KLog.Debug(("--- story zip -- state = " + File.Exists(ZIP_FILE_PATH)));
         }
