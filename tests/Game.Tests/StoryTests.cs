@@ -200,8 +200,13 @@ namespace Game.Tests
         {
             NewPlayer(true);
             Story(3, Talk);
+            Loom.Initialize(); // as the splash does at the game's start: the check asks the main thread to quit
             Play("MainScene");
-            for (var i = 0; i < 50 && !Engine.QuitRequested; i++) Thread.Sleep(100);
+            for (var i = 0; i < 50 && !Engine.QuitRequested; i++)
+            {
+                Thread.Sleep(100);
+                Engine.Step();
+            }
             Assert.True(Engine.QuitRequested);
         }
 

@@ -135,7 +135,7 @@ namespace Story.Helper
             var md5 = Common.System.Utils.Tools.GetFileMd5(filePath);
             if (!string.Equals(md5, hash))
             {
-                Application.Quit();
+                Loom.QueueOnMainThread(Application.Quit);
             }
         }
     }
