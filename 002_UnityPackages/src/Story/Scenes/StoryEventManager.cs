@@ -126,7 +126,7 @@ namespace Story.Scenes
             }
 
             List<KeyValuePair<string, object>> result = new List<KeyValuePair<string, object>>();
-            for (int index = _delayEvents.Count - 1; index >= 0; index--)
+            for (int index = 0; index < _delayEvents.Count; index++)
             {
                 if (string.Equals(_delayEvents[index].Key, action))
                 {
@@ -177,6 +177,7 @@ namespace Story.Scenes
             }
 
             Looper looper = _loopRootObj.GetComponent<Looper>();
+            looper.Stop();
             looper.LoopAction = action;
             looper.DelayFrame = delayFrame;
         }
