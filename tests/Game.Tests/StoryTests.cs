@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using Common.Application;
 using Common.System.Base.Data;
 using Story;
@@ -131,6 +132,28 @@ namespace Game.Tests
             Assert.Equal(2, StoryContainer.GetTriggerSections(trigger, 0).Select(s => s.SectionInfo.Id).Distinct().Count());
         }
 
+        // A pick run on its own thread: one that never ends fails the test instead of hanging the run.
+        static T Within<T>(Func<T> pick)
+        {
+            var task = Task.Run(pick);
+            Assert.True(task.Wait(TimeSpan.FromSeconds(5)), "the pick never ends");
+            return task.Result;
+        }
+
+        [Fact]
+        public void PicksEndWhenTooFewSectionsFitTheCategory()
+        {
+            Story(8, @"[[{""id"":""a"",""sceneType"":2,""category"":5,""rootNodes"":""1"",""selectMode"":0},
+{""id"":""b"",""sceneType"":2,""category"":5,""rootNodes"":""1"",""selectMode"":0},
+{""id"":""c"",""sceneType"":2,""category"":5,""rootNodes"":""1"",""selectMode"":0},
+{""id"":""d"",""sceneType"":2,""category"":1,""rootNodes"":""1"",""selectMode"":0}],[]]");
+            var story = StoryConfig.GetStory();
+            Assert.Null(Within(() => StoryContainer.GetMainSection(story)));
+            var topics = Within(() => StoryContainer.GetTriggerSections(story, 5));
+            Assert.Equal((2, 5, "d"), (topics.Count, topics[0].SectionInfo.Category, topics[1].SectionInfo.Id));
+            Assert.Equal(3, Within(() => StoryContainer.GetTriggerSections(story, 4)).Select(s => s.SectionInfo.Id).Distinct().Count());
+        }
+
         class Recorder : StorySection.HandleNodeCallback
         {
             public readonly List<string> Calls = new List<string>();
@@ -177,9 +200,31 @@ namespace Game.Tests
         {
             NewPlayer(true);
             Story(3, Talk);
+            Loom.Initialize(); // as the splash does at the game's start: the check asks the main thread to quit
             Play("MainScene");
-            for (var i = 0; i < 50 && !Engine.QuitRequested; i++) Thread.Sleep(100);
+            for (var i = 0; i < 50 && !Engine.QuitRequested; i++)
+            {
+                Thread.Sleep(100);
+                Engine.Step();
+            }
             Assert.True(Engine.QuitRequested);
+        }
+
+        [Fact]
+        public void AStoryZipWhoseUnpackingNeverEndedIsFetchedAndUnpackedAgain()
+        {
+            StartServer();
+            // The downloader keeps its folder and state for the whole process; the game closed while unpacking it.
+            var folder = (string)typeof(StoryDownloader).GetField("STORY_FILE_PATH", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            typeof(StoryDownloader).GetField("_isDownloading", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(StoryDownloader.get(), false);
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            var unpacked = Path.Combine(Directory.CreateDirectory(folder).FullName, "level_8.st");
+            File.WriteAllText(Path.Combine(folder, "story_v1.zip"), "");
+            File.WriteAllText(unpacked, "");
+            Play("MainScene");
+            int Sections() { try { return new StoryContainer(unpacked).GetSectionCount(); } catch (Exception) { return 0; } }
+            for (var i = 0; i < 50 && Sections() != 4; i++) Thread.Sleep(100);
+            Assert.Equal(4, Sections());
         }
 
         [Fact]
