@@ -122,4 +122,12 @@ public class ToolBoxBaoHologramController : MonoBehaviour
 			_hologramAppearSeq.InsertCallback(0.5f, completedCallback);
 		}
 	}
+
+	private void OnDestroy()
+	{
+		_hologramAppearSeq.Kill();
+		_flickerSeq.Kill();
+		Destroy(_modelLightMaterial);
+		Destroy(_modelGlowMaterial);
+	}
 }

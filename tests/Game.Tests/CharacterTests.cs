@@ -81,6 +81,10 @@ namespace Game.Tests
             Play("MainScene");
             Do("tilt -0.8 0 0");
             Assert.True(In(Aii, "shake_right"));
+            Do("wait 0.5");
+            Do("tilt -0.9 0 0");
+            // held tilted further: the shake plays on, it does not start again
+            Assert.True(Live.At<Animator>(Aii).GetCurrentAnimatorStateInfo(0).normalizedTime > 0.4f);
             Do("tilt 0 0 0");
             Do("tilt 0.8 0 0");
             Assert.True(In(Aii, "shake_left"));

@@ -146,6 +146,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClosingSettingsBringsBackTheToolboxMusic()
+        {
+            OpenSettings();
+            Do("click " + Set + "_back");
+            Assert.Equal("default_bgm", Live.Bgm);
+        }
+
+        [Fact]
         public void AboutCopiesTheGroupNumberWithASlidingToast()
         {
             OpenSettings();

@@ -130,7 +130,7 @@ namespace Alarm
 
         private void SaveAlarm()
         {
-            if (_weekDayController == null || _timeController == null)
+            if (_isSaving || _weekDayController == null || _timeController == null)
             {
                 return;
             }
@@ -241,6 +241,7 @@ namespace Alarm
         {
             base.OnDestroyUi();
             GlobalAudioController.GetInstance().StopBgm();
+            GlobalAudioController.GetInstance().SetUiClickSoundFilter(null);
         }
     }
 }

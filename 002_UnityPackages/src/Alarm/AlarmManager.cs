@@ -20,8 +20,8 @@ namespace Alarm
             // The media record always carries the same values; type 1 is the system ringtone
             // according to AlarmClockMediaInfo.
             var mediaInfo = new AlarmClockMediaInfo { media_id = "1", path = "place holder", type = 1 };
-            var jClass = new AndroidJavaClass("com.renmeza.alarmclock.AlarmClockManager");
-            var jObject = jClass.CallStatic<AndroidJavaObject>("getInstance");
+            using var jClass = new AndroidJavaClass("com.renmeza.alarmclock.AlarmClockManager");
+            using var jObject = jClass.CallStatic<AndroidJavaObject>("getInstance");
             if (jObject == null) return false;
             return jObject.Call<bool>("createAlarmClock", JsonConvert.SerializeObject(clockInfo), JsonConvert.SerializeObject(mediaInfo));
         }
@@ -30,8 +30,8 @@ namespace Alarm
         public static AlarmClockInfo GetSaveAlarm()
         {
             const string defaultJson = "{\"create_date\":1563615201207,\"repeat\":\"1\",\"desc\":\"\",\"trigger_hour\":8,\"trigger_minutes\":0,\"isOn\":true}";
-            var jClass = new AndroidJavaClass("com.renmeza.alarmclock.AlarmClockManager");
-            var jObject = jClass.CallStatic<AndroidJavaObject>("getInstance");
+            using var jClass = new AndroidJavaClass("com.renmeza.alarmclock.AlarmClockManager");
+            using var jObject = jClass.CallStatic<AndroidJavaObject>("getInstance");
             // The default is 08:00 with repeat "1", which WeekDayController reads as the first day
             // button only.
             if (jObject == null) return JsonConvert.DeserializeObject<AlarmClockInfo>(defaultJson);

@@ -143,6 +143,7 @@ namespace Business
         public void onVideoComplete()
         {
             KLog.Debug("onVideoComplete");
+            hasClickVideo = false;
             var requestBody = HttpCommonParams.CreateCustomParamaters();
             requestBody.Add("view_id", viewId);
             KLog.Debug("onVideoComplete view_id==" + viewId);
@@ -199,7 +200,7 @@ namespace Business
                 return;
             }
             
-            //点击激励视频之后重新回到当前对话框，直接关闭对话框
+            //点击激励视频但未看完就回到当前对话框，直接关闭对话框；看完的由结束请求的回调关闭
             if (hasClickVideo)
             {
                 KLog.Debug("点击过激励视频，重新进入时关闭对话框");

@@ -46,7 +46,7 @@ namespace Memory
             backImage.onClick.AddListener((() =>
             {
                 UiManager.Instance.CloseUi("MemoryDetail", true);
-                mate_memories_detail.ReportAll(6, _mMemory.Id, _isFirst);
+                mate_memories_detail.ReportAll(6, _mMemory?.Id ?? 0, _isFirst);
             }));
             _mMemory = GetParam<entity.Memory>("memory");
             if (_mMemory == null) {

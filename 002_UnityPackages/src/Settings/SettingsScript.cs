@@ -123,7 +123,7 @@ namespace Settings
         public override void OnDestroyUi()
         {
             base.OnDestroyUi();
-            GlobalAudioController.GetInstance().StopBgm();
+            GlobalAudioController.GetInstance().PlayDefaultBgm();
         }
     }
 }

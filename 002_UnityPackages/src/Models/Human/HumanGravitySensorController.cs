@@ -93,7 +93,7 @@ namespace Models.Human
         
         private void LateUpdate()
         {
-            if (_lastFrameAcceleration.x < LeftThresholdX && Math.Abs(Input.acceleration.x) > 0.5f) {
+            if (_lastFrameAcceleration.x < LeftThresholdX && Math.Abs(Input.acceleration.x) < 0.5f) {
                 _isLeftShake = false;
             }
             

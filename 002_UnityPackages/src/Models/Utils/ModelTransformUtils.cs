@@ -24,10 +24,10 @@ namespace Models.Utils
                 return;
             }
             
-            float rate = DefaultScreenHeight * position.y / screenSize.y;
+            float rate = designHeight * position.y / screenSize.y;
             transform.position = new Vector3(position.x, rate, position.z);
 
-            float yUp = screenSize.y / DefaultScreenHeight;
+            float yUp = screenSize.y / designHeight;
             transform.localScale = scale /  yUp;
             
             KLog.Debug($"-- rate = {rate}, y = {transform.position.y}, scale = {transform.localScale}");
@@ -49,10 +49,10 @@ namespace Models.Utils
                 return;
             }
 
-            float rate = DefaultScreenHeight * position.y / screenSize.y;
+            float rate = designHeight * position.y / screenSize.y;
             transform.position = new Vector3(position.x, rate, position.z);
 
-            float yUp = screenSize.y / DefaultScreenHeight;
+            float yUp = screenSize.y / designHeight;
             transform.localScale = scale / yUp;
 
             KLog.Debug($"-- rate = {rate}, y = {transform.position.y}, scale = {transform.localScale}");

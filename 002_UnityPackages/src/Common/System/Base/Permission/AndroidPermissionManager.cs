@@ -28,7 +28,8 @@ namespace Common.System.Base.Permission
 
         public override Int32[] GetPermissionBeans(Int32 scene)
         {
-            return new AndroidJavaClass("com.renmeza.common.permission.PermissionUtils").CallStatic<Int32[]>("getPermissionsBySceneId", scene);
+            using var jClass = new AndroidJavaClass("com.renmeza.common.permission.PermissionUtils");
+            return jClass.CallStatic<Int32[]>("getPermissionsBySceneId", scene);
         }
     }
 }
