@@ -362,7 +362,6 @@ namespace Server
 
         private static JObject Form(string s)
         {
-            if (!s.Contains('=') && s.Contains('%')) s = WebUtility.UrlDecode(s);
             var o = new JObject();
             foreach (var kv in s.Split('&', StringSplitOptions.RemoveEmptyEntries))
             {

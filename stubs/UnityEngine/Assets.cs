@@ -177,7 +177,7 @@ namespace UnityEngine
             }
             var file = type.IsAssignableFrom(typeof(TextAsset)) ? FindFile(Application.RepoFolder("Resources"), path) : null;
             if (file != null) return TextAsset.FromFile(file);
-            return Blank(type == typeof(Object) ? typeof(Sprite) : type, path.Split('/').Last());
+            return Blank(type == typeof(Object) ? typeof(Texture2D) : type, path.Split('/').Last());
         }
 
         public static Object GetBuiltinResource(Type type, string path) => Blank(type, Path.GetFileNameWithoutExtension(path));

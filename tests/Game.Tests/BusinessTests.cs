@@ -74,10 +74,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StartUpStoresTheFirstOpenAsUnixTimeInSummerTime()
+        {
+            // A zone now on summer time; TZ is process-wide, which holds as the tests run one at a time.
+            var zone = new[] { "Europe/Berlin", "Australia/Sydney" }.First(z => TimeZoneInfo.FindSystemTimeZoneById(z).IsDaylightSavingTime(DateTime.UtcNow));
+            var machineZone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                Play("MainScene");
+                Assert.InRange(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - PrefsUtils.GetFirstOpenMainSceneTime(), 0, 60000);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", machineZone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void OfflineTheGameGoesOnWithoutLogin()
         {
             Play("MainScene");
-            Assert.Contains("请求出错", Out.ToString());
+            Assert.Contains("device_login请求出错", Out.ToString());
             Assert.Equal("", UserInfoManager.getAccessToken());
             Assert.Equal(0, PrefsUtils.GetCurrentCoins());
             Assert.Contains("[ChatMessageView]", Tree());

@@ -5,7 +5,10 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using BusinessReport.bean;
+using BusinessReport.impl;
 using BusinessReport.logic;
+using Common.Application.Net;
 using Newtonsoft.Json.Linq;
 using Story;
 using Story.Helper;
@@ -37,6 +40,33 @@ namespace Game.Tests
             Assert.Equal(1000, (long)got["coin_list"][0]["count"]);
             Assert.Equal(1000, (long)posted["coin_list"][0]["count"]);
             Assert.Null(missing);
+        }
+
+        [Fact]
+        public void RequestsToAServerThatIsDownReportFailure()
+        {
+            StartServer().Stop();
+            JObject got = new JObject();
+            var ok = new List<bool>();
+            Net.Get<JObject>(Me, null, r => got = r);
+            UnityNetManager.Get(Me, null, (success, text) => ok.Add(success));
+            UnityNetManager.Post(Me, new Dictionary<string, string> { { "n", "7" } }, (success, text) => ok.Add(success));
+            UnityNetManager.Post(Me, "{\"n\":7}", (success, text) => ok.Add(success));
+            Engine.Step(2);
+            Assert.Null(got);
+            Assert.Equal(new[] { false, false, false }, ok);
+        }
+
+        [Fact]
+        public void UnityNetManagerSendsQueryValuesWholeAndLoadsBundles()
+        {
+            var user = LogIn();
+            UnityNetManager.Get(Me, new Dictionary<string, string> { { "token", user.Token }, { "name", "Tom & Jerry=1" } }, null);
+            AssetBundle bundle = null;
+            UnityNetManager.Instance.GetAssetBundle("https://story.example/story/story_v1.zip", (success, error, ab) => bundle = ab);
+            Engine.Step(2);
+            Assert.Equal("Tom & Jerry=1", (string)Server.Requests.Single(r => r.Method == "GET" && r.Path == "/1/api/me").Fields["name"]);
+            Assert.NotNull(bundle);
         }
 
         [Theory]
@@ -73,10 +103,16 @@ namespace Game.Tests
         public void ImageLoaderPutsTheProductIconOnTheImage()
         {
             StartServer();
+            // A fresh loader caches under this data folder, where a png of another picture is kept.
+            typeof(SingleTon<HttpImageLoader>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new HttpImageLoader());
+            Directory.CreateDirectory(Path.Combine(DataDir, "Cache", "png"));
+            File.WriteAllText(Path.Combine(DataDir, "Cache", "png", "png.png"), "another picture");
             var image = new GameObject("icon").AddComponent<Image>();
             SingleTon<HttpImageLoader>.Instance.LoadImg<Sprite>("https://wallet-service.example/img/coin_1.png", ImageLoaderType.png, null, image);
             Engine.Step(2);
             Assert.Equal(16, image.sprite.texture.width);
+            SingleTon<HttpImageLoader>.Instance.LoadLocalImg("Textures/coin", image);
+            Assert.Equal("coin", image.sprite.name);
         }
 
         [Fact]
@@ -91,6 +127,18 @@ namespace Game.Tests
             Assert.All(Server.Reports, r => Assert.Equal(("26", "1001", "2002", "[{\"pkg\":\"com.example.game\",\"sug\":-1,\"res\":1,\"des\":\"\"}]"),
                 (r["v"], r["pos"], r["fbpos"], r["attach"])));
             Assert.Equal("1", Server.Reports[1]["ad_click"]);
+        }
+
+        [Fact]
+        public void ReportCarriesTheLatestCommonValue()
+        {
+            StartServer();
+            var data = new BusinessReportData();
+            data.setCommon(BusinessRptDataConst.IS_MIUI_SHOP_CARD, true);
+            data.setCommon(BusinessRptDataConst.IS_MIUI_SHOP_CARD, false);
+            new BusinessReporterImp().reportInstall(data);
+            Engine.Step();
+            Assert.Equal("jalsavex", Server.Reports.Single()["download_type"]);
         }
 
         [Fact]

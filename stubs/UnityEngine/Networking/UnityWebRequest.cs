@@ -41,7 +41,8 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerBuffer() };
 
-        public static UnityWebRequest Post(string uri, string postData) => Post(uri, Encoding.UTF8.GetBytes(postData));
+        // As in Unity, the string body is URL-escaped whole.
+        public static UnityWebRequest Post(string uri, string postData) => Post(uri, Encoding.UTF8.GetBytes(Uri.EscapeDataString(postData)));
 
         public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields) =>
             Post(uri, Encoding.UTF8.GetBytes(string.Join("&", formFields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? "")))));
@@ -188,14 +189,23 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerAssetBundle : DownloadHandler
     {
-        public DownloadHandlerAssetBundle(string url, uint crc) { }
+        readonly uint crc;
+
+        public DownloadHandlerAssetBundle(string url, uint crc) { this.crc = crc; }
 
         public AssetBundle assetBundle { get; private set; }
 
+        // As in Unity, crc 0 skips the check; any other crc must match the bytes' CRC-32, else no bundle loads.
         internal override void Receive(byte[] body)
         {
             base.Receive(body);
-            assetBundle = new AssetBundle { data = body };
+            uint c = ~0u;
+            foreach (var b in body)
+            {
+                c ^= b;
+                for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? (c >> 1) ^ 0xEDB88320 : c >> 1;
+            }
+            if (crc == 0 || crc == ~c) assetBundle = new AssetBundle { data = body };
         }
     }
 }

@@ -127,7 +127,7 @@ namespace BuinessReport.report
         {
             // The using block disposes the request after the send finishes, whichever branch below
             // logs.
-            using (var request = UnityWebRequest.Post(url, data))
+            using (var request = new UnityWebRequest(url, "POST") { uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(data)) })
             {
                 //设置当前请求头  属性为“Content-Type”，值为“application/x-www-form-urlencoded”
                 request.SetRequestHeader(CONTENT_TYPE, CONTENT_TYPE_FORM);

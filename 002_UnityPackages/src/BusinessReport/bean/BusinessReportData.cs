@@ -178,9 +178,8 @@ namespace BusinessReport.bean {
         // 目前需求返回主页详情页的时间上报，通过给数据存值的形式，xml层面只需要专注获取值即可
         // 上报时使用
         public void setCommon(string objKey, object objValue) {
-            // Rebuilds a dictionary from the stored JSON, adds the pair, then serializes
-            // everything back. If objKey is already present, Add throws, the exception is
-            // swallowed and the JSON stays unchanged, so an existing value cannot be replaced. For
+            // Rebuilds a dictionary from the stored JSON, sets the pair, then serializes
+            // everything back. If objKey is already present, its value is replaced. For
             // example, setCommon("lp", 5) on an empty store leaves {"lp":5}.
             try {
                 var data = new Dictionary<string, object>();
@@ -193,7 +192,7 @@ namespace BusinessReport.bean {
                     }
                 }
 
-                data.Add(objKey, objValue);
+                data[objKey] = objValue;
                 mCommonJson = JsonConvert.SerializeObject(data);
             } catch (System.Exception) {
             }

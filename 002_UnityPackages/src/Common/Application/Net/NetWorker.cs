@@ -42,7 +42,7 @@ namespace Common.Application.Net
                 // A null callback is allowed; the request then runs without reporting.
                 if (actionResult != null)
                 {
-                    actionResult(!uwr.isHttpError, resultContent);
+                    actionResult(!uwr.isNetworkError && !uwr.isHttpError, resultContent);
                 }
 
 
@@ -120,7 +120,7 @@ namespace Common.Application.Net
         {
             using (UnityWebRequest uwr = new UnityWebRequest(url))
             {
-                DownloadHandlerAssetBundle downloadAssetBundle = new DownloadHandlerAssetBundle(uwr.url, uint.MaxValue);
+                DownloadHandlerAssetBundle downloadAssetBundle = new DownloadHandlerAssetBundle(uwr.url, 0);
                 uwr.downloadHandler = downloadAssetBundle;
                 yield return uwr.SendWebRequest();
 
@@ -209,6 +209,7 @@ namespace Common.Application.Net
                 // pass error text.
                 actionResult(!uwr.isNetworkError && !uwr.isHttpError, $"{vidSavePath}");
             }
+            uwr.Dispose();
         }
 
         /// <summary>
@@ -232,7 +233,7 @@ namespace Common.Application.Net
 
                 if (actionResult != null)
                 {
-                    actionResult(!uwr.isHttpError, resultContent);
+                    actionResult(!uwr.isNetworkError && !uwr.isHttpError, resultContent);
                 }
             }
         }
@@ -271,7 +272,7 @@ namespace Common.Application.Net
 
                 if (actionResult != null)
                 {
-                    actionResult(!uwr.isHttpError, resultContent);
+                    actionResult(!uwr.isNetworkError && !uwr.isHttpError, resultContent);
                 }
             }
         }

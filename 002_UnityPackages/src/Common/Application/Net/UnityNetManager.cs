@@ -103,8 +103,8 @@ namespace Common.Application.Net
 
         /// <summary>
         /// Returns url unchanged for null parameters. Otherwise it appends ? and then
-        /// key=value&amp; for each pair, so url "a" with x=1 and y=2 becomes "a?x=1&amp;y=2&amp;",
-        /// and an empty dictionary gives "a?".
+        /// key=value&amp; for each pair, the value URL-escaped, so url "a" with x=1 and y=2 becomes
+        /// "a?x=1&amp;y=2&amp;", and an empty dictionary gives "a?".
         /// </summary>
         private static string ConstructorUrl(string url, Dictionary<string, string> paramaters)
         {
@@ -117,7 +117,7 @@ namespace Common.Application.Net
             urlBuilder.Append("?");
             foreach (KeyValuePair<string, string> item in paramaters)
             {
-                urlBuilder.Append(item.Key + "=" + item.Value + "&");
+                urlBuilder.Append(item.Key + "=" + Uri.EscapeDataString(item.Value ?? "") + "&");
             }
 
             return urlBuilder.ToString();

@@ -5,7 +5,7 @@ namespace Common.System.Utils
     public static class TimeUtils
     {
         public static readonly DateTime UnixOriginalTime =
-            TimeZoneInfo.ConvertTime( new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc), TimeZoneInfo.Local);
+            new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
         /// <summary>
         /// 获取当前时间 从1970开始计时
@@ -13,7 +13,7 @@ namespace Common.System.Utils
         /// <returns></returns>
         public static long getCurrentTime()
         {
-            var totalMilliseconds = (DateTime.Now - UnixOriginalTime).TotalMilliseconds;
+            var totalMilliseconds = (DateTime.UtcNow - UnixOriginalTime).TotalMilliseconds;
             return (long)totalMilliseconds;
         }
         
@@ -23,7 +23,7 @@ namespace Common.System.Utils
         /// <returns></returns>
         public static DateTime getCurrentDayZeroHourTime(long time)
         {
-            var currentTime = UnixOriginalTime.AddMilliseconds(time);
+            var currentTime = UnixOriginalTime.AddMilliseconds(time).ToLocalTime();
             return new DateTime(currentTime.Year, currentTime.Month, currentTime.Day);
         }
 

@@ -29,7 +29,7 @@ namespace Common.System.Utils
         /// <returns></returns>
         public static string GetFileMd5(string filePath)
         {
-            FileStream fileStream = new FileStream(filePath, FileMode.Open);
+            FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             byte[] retVal = new MD5CryptoServiceProvider().ComputeHash(fileStream);
             fileStream.Close();
 

@@ -4,6 +4,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using UnityPackages.Business.CmUtils;
 using Object = UnityEngine.Object;
 
 namespace UnityPackages.Business.CmNetwork
@@ -17,7 +18,7 @@ namespace UnityPackages.Business.CmNetwork
 
         public void LoadLocalImg(string path, Image target)
         {
-            Sprite sprite = (Resources.Load(path) as Sprite);
+            Sprite sprite = (Resources.Load(path, typeof(Sprite)) as Sprite);
             target.sprite = sprite;
         }
 
@@ -55,7 +56,7 @@ namespace UnityPackages.Business.CmNetwork
                 string typeKey = imageLoaderType.ToString();
                 string nameFormat = "{0}." + typeKey;
                 string localPath = Path.Combine(Path.Combine(cachePath, typeKey),
-                    string.Format(nameFormat, imageLoaderType));
+                    string.Format(nameFormat, DataEncipherUtils.Md5(url)));
                 if (File.Exists(localPath))
                 {
                     // 存在cache里

@@ -131,6 +131,7 @@ namespace UnityPackages.Business.CmNetwork
                 if (request.error != null)
                 {
                     Debug.Log("url = " + url + "请求出错" + request.error);
+                    this.HandleConnectFaile<T>(request, callback);
                 }
                 else if (request.responseCode == SUCCESS_CODE)
                 {
@@ -140,6 +141,7 @@ namespace UnityPackages.Business.CmNetwork
                 else
                 {
                     Debug.Log("response code" + request.responseCode + " mesage" + request.error);
+                    this.HandleConnectFaile<T>(request, callback);
                 }
                 this.CollectRequest(request);
             }
@@ -181,6 +183,7 @@ namespace UnityPackages.Business.CmNetwork
                 if (request.error != null)
                 {
                     Debug.Log("url = " + url + "请求出错" + request.error);
+                    this.HandleConnectFaile<T>(request, callback);
                 }
                 else if (request.responseCode == SUCCESS_CODE)
                 {
@@ -190,6 +193,7 @@ namespace UnityPackages.Business.CmNetwork
                 else
                 {
                     Debug.Log("response code" + request.responseCode + " mesage" + request.error);
+                    this.HandleConnectFaile<T>(request, callback);
                 }
                 this.CollectRequest(request);
             }
@@ -342,7 +346,7 @@ namespace UnityPackages.Business.CmNetwork
 
         private void HandleConnectFaile<T>(UnityWebRequest request, Action<T> callback)
         {
-            callback(default(T));
+            callback?.Invoke(default(T));
         }
 
 
@@ -359,7 +363,7 @@ namespace UnityPackages.Business.CmNetwork
             builder.Append("?");
             foreach (KeyValuePair<string, object> p in paramaters)
             {
-                builder.Append(p.Key + "=" + p.Value + "&");
+                builder.Append(p.Key + "=" + Uri.EscapeDataString(Convert.ToString(p.Value)) + "&");
             }
             return builder.ToString();
         }
