@@ -199,13 +199,7 @@ namespace UnityEngine.Networking
         internal override void Receive(byte[] body)
         {
             base.Receive(body);
-            uint c = ~0u;
-            foreach (var b in body)
-            {
-                c ^= b;
-                for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? (c >> 1) ^ 0xEDB88320 : c >> 1;
-            }
-            if (crc == 0 || crc == ~c) assetBundle = new AssetBundle { data = body };
+            if (crc == 0 || crc == System.IO.Hashing.Crc32.HashToUInt32(body)) assetBundle = new AssetBundle { data = body };
         }
     }
 }
