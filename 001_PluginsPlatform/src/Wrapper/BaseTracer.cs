@@ -74,14 +74,14 @@ namespace Plugins.Platform.Wrapper
 
         public void report()
         {
-            bool isFist = true;
+            bool isFirst = true;
             var data = new StringBuilder();
             foreach (var kv in _data)
             {
-                if (isFist)
+                if (isFirst)
                 {
                     data.Append(kv.Key).Append("=").Append(kv.Value);
-                    isFist = false;
+                    isFirst = false;
                     continue;
                 }
 

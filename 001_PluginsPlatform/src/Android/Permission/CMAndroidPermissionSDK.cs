@@ -11,8 +11,8 @@ namespace Plugins.Platform.Android.Permission
 
         private CMAndroidPermissionSDK()
         {
-            var androidJavaObject = new AndroidJavaClass(AndroidPermissionSdk);
-            _permissionJavaObject = androidJavaObject.CallStatic<AndroidJavaObject>("getInstance");
+            var androidJavaClass = new AndroidJavaClass(AndroidPermissionSdk);
+            _permissionJavaObject = androidJavaClass.CallStatic<AndroidJavaObject>("getInstance");
         }
 
         public static CMAndroidPermissionSDK GetInstance()
