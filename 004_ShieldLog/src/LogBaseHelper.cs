@@ -4,7 +4,7 @@ namespace Shield.Log
     {
         public static bool IsShowLog(LogFilter cur, LogFilter other)
         {
-            return (int) cur <= (int) other;
+            return cur <= other;
         }
 
         public static string DefaultFormatFunc(string tag, string msg)
