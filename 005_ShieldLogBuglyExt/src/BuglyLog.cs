@@ -16,7 +16,7 @@ namespace Shield.Log.BuglyExt
 		{
 			BuglyAgent.ConfigCrashReporter(1, 4);
 			BuglyAgent.InitWithAppId(buglyAppID);
-			FormatFunc = (formatFunc ?? new Func<string, string, string>(LogBaseHelper.DefaultFormatFunc));
+			FormatFunc = formatFunc ?? LogBaseHelper.DefaultFormatFunc;
 			mUnityLog = new UnityLog(formatFunc);
 		}
 
