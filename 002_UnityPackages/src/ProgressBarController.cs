@@ -36,9 +36,9 @@ public class ProgressBarController : MonoBehaviour
 	public void SetProgress(float p)
 	{
 		progress = Mathf.Clamp(p, 0, 100);
-		_progressFillMat.SetFloat(_trimUniformID, (float) progress / 100);
+		_progressFillMat.SetFloat(_trimUniformID, progress / 100);
 		Vector2 pos = progressIndicatorTransform.anchoredPosition;
-		pos.y = Mathf.Min(progressBarFillImage.rectTransform.rect.height * ((float) progress / 100) + 4, 712);
+		pos.y = Mathf.Min(progressBarFillImage.rectTransform.rect.height * (progress / 100) + 4, 712);
 		progressIndicatorTransform.anchoredPosition = pos;
 		progressText.text = Mathf.RoundToInt(progress) + "%";
 	}
