@@ -13,8 +13,7 @@ namespace Common.System.Utils
         /// <returns></returns>
         public static long getCurrentTime()
         {
-            var totalMilliseconds = (DateTime.UtcNow - UnixOriginalTime).TotalMilliseconds;
-            return (long)totalMilliseconds;
+            return (long)(DateTime.UtcNow - UnixOriginalTime).TotalMilliseconds;
         }
         
         /// <summary>

@@ -74,8 +74,7 @@ namespace Common.System.Base.UI.Widget
                 return;
             }
 
-            int priceInt = _productBean.price;
-            priceText.text = $"￥{priceInt / 100.0f}";
+            priceText.text = $"￥{_productBean.price / 100.0f}";
             coinText.text = _productBean.coinNum.ToString();
             string imgUrl = _productBean.icon;
             if (!string.IsNullOrEmpty(imgUrl))

@@ -38,8 +38,7 @@ namespace Common.System.Base.UI.Widget
 
             if (_current == null)
             {
-                GameObject temp = Resources.Load<GameObject>(PrefabPath);
-                _current = Instantiate(temp, parent, false);
+                _current = Instantiate(Resources.Load<GameObject>(PrefabPath), parent, false);
                 _current.AddComponent<ChatMessageView>();
             }
 

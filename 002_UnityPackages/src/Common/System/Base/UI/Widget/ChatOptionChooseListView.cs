@@ -315,8 +315,7 @@ namespace Common.System.Base.UI.Widget
                 return null;
             }
 
-            GameObject temp = Resources.Load<GameObject>("Prefabs/MainScene/ChatOptionChooseListViewContainer");
-            GameObject dialogRoot = Instantiate(temp, parent, false);
+            GameObject dialogRoot = Instantiate(Resources.Load<GameObject>("Prefabs/MainScene/ChatOptionChooseListViewContainer"), parent, false);
             GameObject target = dialogRoot.transform.Find(ChatOptionChooseListViewPrefabName).gameObject;
             KLog.Debug($"--- find = {target}");
             ChatOptionChooseListView chatOptionChooseListView =
