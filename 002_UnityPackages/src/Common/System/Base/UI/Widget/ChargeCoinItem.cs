@@ -45,19 +45,19 @@ namespace Common.System.Base.UI.Widget
             if (_isRechargeFail)
             {
                 _isRechargeFail = false;
-                _chargeCallback?.Invoke(103, _productBean);
+                _chargeCallback?.Invoke(mate_coin_recharge.ActionPayFailure, _productBean);
             }
 
             if (_isRechargeSuccess)
             {
                 _isRechargeSuccess = false;
-                _chargeCallback?.Invoke(101, _productBean);
+                _chargeCallback?.Invoke(mate_coin_recharge.ActionPaySuccess, _productBean);
             }
 
             if (_isRechargeCancel)
             {
                 _isRechargeCancel = false;
-                _chargeCallback?.Invoke(102, _productBean);
+                _chargeCallback?.Invoke(mate_coin_recharge.ActionPayCancel, _productBean);
             }
 
             if (_needVerifyOrder)
@@ -132,7 +132,7 @@ namespace Common.System.Base.UI.Widget
                     }
                 }
             });
-            new mate_coin_recharge().SetAction(2).SetItemId(_productBean.id.ToString()).SetPayWay(1)
+            new mate_coin_recharge().SetAction(mate_coin_recharge.ActionClickItem).SetItemId(_productBean.id.ToString()).SetPayWay(mate_coin_recharge.ActionPayWayWeiXin)
                 .SetSource(_sourceFrom).report();
         }
 

@@ -26,7 +26,7 @@ namespace Common.System.Base.UI.Widget {
             _close.onClick.AddListener(Dismiss);
 
             GetReChargeData();
-            RechargeReport(1, "0", 0);
+            RechargeReport(mate_coin_recharge.ActionShow, "0", 0);
         }
 
         private void ShowItemView(List<ProductBean> productBeans)
@@ -56,21 +56,21 @@ namespace Common.System.Base.UI.Widget {
 
         private void ChargeCallBack(int chargeResult, ProductBean productBean)
         {
-            if (chargeResult == 103)
+            if (chargeResult == mate_coin_recharge.ActionPayFailure)
             {
                 _chargeSuccess = false;
                 Toast.Show(gameObject, "充值失败，请重试一下", false);
-                RechargeReport(103, productBean.id.ToString());
-            }else if (chargeResult == 102)
+                RechargeReport(mate_coin_recharge.ActionPayFailure, productBean.id.ToString());
+            }else if (chargeResult == mate_coin_recharge.ActionPayCancel)
             {
                 _chargeSuccess = false;
                 Toast.Show(gameObject, "充值失败，请重试一下", false);
-                RechargeReport(102, productBean.id.ToString());
-            }else if (chargeResult == 101)
+                RechargeReport(mate_coin_recharge.ActionPayCancel, productBean.id.ToString());
+            }else if (chargeResult == mate_coin_recharge.ActionPaySuccess)
             {
                 _chargeSuccess = true;
                 Toast.Show(gameObject, $"充值成功，金币+{productBean.coinNum}",true);
-                RechargeReport(101, productBean.id.ToString());
+                RechargeReport(mate_coin_recharge.ActionPaySuccess, productBean.id.ToString());
             }
         }
 
@@ -83,7 +83,7 @@ namespace Common.System.Base.UI.Widget {
 
             Destroy(_instance);
             _onRechargeCallBack?.Invoke(_chargeSuccess);
-            RechargeReport(3, "0", 0);
+            RechargeReport(mate_coin_recharge.ActionClose, "0", 0);
         }
 
         public static void Show(Transform parent, int source, OnRechargeCallBack onRechargeCallBack = null)
@@ -105,7 +105,7 @@ namespace Common.System.Base.UI.Widget {
             chargeDialog._sourceFrom = source;
         }
 
-        private void RechargeReport(int action, string itemId, int payWay = 1)
+        private void RechargeReport(int action, string itemId, int payWay = mate_coin_recharge.ActionPayWayWeiXin)
         {
             new mate_coin_recharge().SetAction(action).SetItemId(itemId).SetPayWay(payWay).SetSource(_sourceFrom).report();
         }

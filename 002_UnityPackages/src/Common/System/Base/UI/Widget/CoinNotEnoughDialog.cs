@@ -1,3 +1,4 @@
+using Business.Report;
 using Common.System.Base.UI.Core;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,7 +33,7 @@ namespace Common.System.Base.UI.Widget {
         }
 
         private void GotoCharge() {
-            ChargeDialog.Show(_parent, 1, _onRechargeCallBack);
+            ChargeDialog.Show(_parent, mate_coin_recharge.SourceBuyGoods, _onRechargeCallBack);
             Dismiss();
         }
 
