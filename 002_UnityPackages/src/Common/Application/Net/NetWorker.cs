@@ -179,14 +179,14 @@ namespace Common.Application.Net
         public IEnumerator _DownloadFile(string url, string downloadFilePathAndName, Action<bool, string> actionResult)
         {
             // Path.Combine with a single argument returns that path as given.
-            var vidSavePath = Path.Combine(downloadFilePathAndName);
-            if(!Directory.Exists(Path.GetDirectoryName(vidSavePath)))
+            var savePath = Path.Combine(downloadFilePathAndName);
+            if(!Directory.Exists(Path.GetDirectoryName(savePath)))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(vidSavePath));
+                Directory.CreateDirectory(Path.GetDirectoryName(savePath));
             }
 
             var uwr = new UnityWebRequest(url, UnityWebRequest.kHttpVerbGET);
-            DownloadHandlerFile dh = new DownloadHandlerFile(vidSavePath);
+            DownloadHandlerFile dh = new DownloadHandlerFile(savePath);
             // If the request is aborted, the partly written file is deleted.
             dh.removeFileOnAbort = true;
             uwr.downloadHandler = dh;
@@ -198,16 +198,16 @@ namespace Common.Application.Net
             }
             else
             {
-                // The logged path has backslashes only for display; vidSavePath itself is not
+                // The logged path has backslashes only for display; savePath itself is not
                 // changed.
-                KLog.Debug("Download saved to: " + vidSavePath.Replace("/", "\\") + "\r\n" + uwr.error);
+                KLog.Debug("Download saved to: " + savePath.Replace("/", "\\") + "\r\n" + uwr.error);
             }
 
             if (actionResult != null)
             {
                 // The second argument is the save path even on failure, where the other helpers
                 // pass error text.
-                actionResult(!uwr.isNetworkError && !uwr.isHttpError, $"{vidSavePath}");
+                actionResult(!uwr.isNetworkError && !uwr.isHttpError, $"{savePath}");
             }
             uwr.Dispose();
         }

@@ -30,13 +30,13 @@ namespace Common.System.Utils
         public static string GetFileMd5(string filePath)
         {
             FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-            byte[] retVal = new MD5CryptoServiceProvider().ComputeHash(fileStream);
+            byte[] hash = new MD5CryptoServiceProvider().ComputeHash(fileStream);
             fileStream.Close();
 
             var sb = new global::System.Text.StringBuilder();
-            for (int i = 0; i < retVal.Length; i++)
+            for (int i = 0; i < hash.Length; i++)
             {
-                sb.Append(retVal[i].ToString("x2"));
+                sb.Append(hash[i].ToString("x2"));
             }
             return sb.ToString();
         }

@@ -21,17 +21,17 @@ namespace Common.System.Base.UI.Core
         /// </summary>
         public abstract void OnInitUi();
         
-        protected T GetParam<T>(string k, T dv = default, bool removeAfterGet = false)
+        protected T GetParam<T>(string key, T defaultValue = default, bool removeAfterGet = false)
         {
-            if (Arguments == null || !Arguments.ContainsKey(k))
+            if (Arguments == null || !Arguments.ContainsKey(key))
             {
-                return dv;
+                return defaultValue;
             }
 
-            var val = (T) Arguments[k];
+            var val = (T) Arguments[key];
             if (removeAfterGet)
             {
-                Arguments.Remove(k);
+                Arguments.Remove(key);
             }
 
             return val;

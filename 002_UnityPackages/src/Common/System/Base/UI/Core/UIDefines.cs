@@ -23,12 +23,12 @@ namespace Common.System.Base.UI.Core
         {
             try
             {
-                var str = ResourcesMgr.GetInstance().LoadResource<TextAsset>(ConfigPath, false).text;
-                var path = JsonUtility.FromJson<KeyValuesInfo>(str);
+                var json = ResourcesMgr.GetInstance().LoadResource<TextAsset>(ConfigPath, false).text;
+                var configInfo = JsonUtility.FromJson<KeyValuesInfo>(json);
                 UiConfigInfo.Clear();
-                path.ConfigInfo.ForEach(b =>
+                configInfo.ConfigInfo.ForEach(node =>
                 {
-                    UiConfigInfo[b.Key] = b.Value;
+                    UiConfigInfo[node.Key] = node.Value;
                 });
             }
             catch (global::System.Exception e)

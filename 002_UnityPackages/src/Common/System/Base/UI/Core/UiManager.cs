@@ -228,18 +228,18 @@ namespace Common.System.Base.UI.Core
         /// <summary>
         /// 将ui置为缓存ui
         /// </summary>
-        /// <param name="nm">名称</param>
+        /// <param name="name">名称</param>
         /// <param name="ui">Ui</param>
-        private void TakeToCacheUIs(string nm, BaseUi ui)
+        private void TakeToCacheUIs(string name, BaseUi ui)
         {
-            if (!_cacheUIs.ContainsKey(nm))
+            if (!_cacheUIs.ContainsKey(name))
             {
-                _cacheUIs.Add(nm, ui);
+                _cacheUIs.Add(name, ui);
             }
 
-            if (_showUIs.ContainsKey(nm))
+            if (_showUIs.ContainsKey(name))
             {
-                _showUIs.Remove(nm);
+                _showUIs.Remove(name);
             }
         }
 

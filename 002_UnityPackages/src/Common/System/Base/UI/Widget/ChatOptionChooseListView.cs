@@ -394,12 +394,12 @@ namespace Common.System.Base.UI.Widget
             }
         }
 
-        private void OnItemClick(ChatOptionChooseListView.OnChatOptionItemClick itemClick, GameObject gameObject,
+        private void OnItemClick(ChatOptionChooseListView.OnChatOptionItemClick itemClick, GameObject bindObj,
             int index)
         {
-            if (gameObject != null)
+            if (bindObj != null)
             {
-                gameObject.GetComponent<Main.ChatButtonController>().RotateOrRollBack();
+                bindObj.GetComponent<Main.ChatButtonController>().RotateOrRollBack();
             }
             if (itemClick != null)
             {
