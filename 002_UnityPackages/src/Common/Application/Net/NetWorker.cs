@@ -207,7 +207,7 @@ namespace Common.Application.Net
             {
                 // The second argument is the save path even on failure, where the other helpers
                 // pass error text.
-                actionResult(!uwr.isNetworkError && !uwr.isHttpError, $"{savePath}");
+                actionResult(!uwr.isNetworkError && !uwr.isHttpError, savePath);
             }
             uwr.Dispose();
         }
