@@ -45,19 +45,19 @@ namespace Common.System.Base.UI.Widget
             if (_isRechargeFail)
             {
                 _isRechargeFail = false;
-                _chargeCallback?.Invoke(mate_coin_recharge.ActionPayFailure, _productBean);
+                _chargeCallback?.Invoke(103, _productBean);
             }
 
             if (_isRechargeSuccess)
             {
                 _isRechargeSuccess = false;
-                _chargeCallback?.Invoke(mate_coin_recharge.ActionPaySuccess, _productBean);
+                _chargeCallback?.Invoke(101, _productBean);
             }
 
             if (_isRechargeCancel)
             {
                 _isRechargeCancel = false;
-                _chargeCallback?.Invoke(mate_coin_recharge.ActionPayCancel, _productBean);
+                _chargeCallback?.Invoke(102, _productBean);
             }
 
             if (_needVerifyOrder)

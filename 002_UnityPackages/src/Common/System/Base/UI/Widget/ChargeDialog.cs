@@ -56,21 +56,21 @@ namespace Common.System.Base.UI.Widget {
 
         private void ChargeCallBack(int chargeResult, ProductBean productBean)
         {
-            if (chargeResult == mate_coin_recharge.ActionPayFailure)
+            if (chargeResult == 103)
             {
                 _chargeSuccess = false;
                 Toast.Show(gameObject, "充值失败，请重试一下", false);
-                RechargeReport(mate_coin_recharge.ActionPayFailure, productBean.id.ToString());
-            }else if (chargeResult == mate_coin_recharge.ActionPayCancel)
+                RechargeReport(103, productBean.id.ToString());
+            }else if (chargeResult == 102)
             {
                 _chargeSuccess = false;
                 Toast.Show(gameObject, "充值失败，请重试一下", false);
-                RechargeReport(mate_coin_recharge.ActionPayCancel, productBean.id.ToString());
-            }else if (chargeResult == mate_coin_recharge.ActionPaySuccess)
+                RechargeReport(102, productBean.id.ToString());
+            }else if (chargeResult == 101)
             {
                 _chargeSuccess = true;
                 Toast.Show(gameObject, $"充值成功，金币+{productBean.coinNum}",true);
-                RechargeReport(mate_coin_recharge.ActionPaySuccess, productBean.id.ToString());
+                RechargeReport(101, productBean.id.ToString());
             }
         }
 
