@@ -74,8 +74,7 @@ namespace Common.System.Base.UI.Widget
                 return;
             }
 
-            int priceInt = _productBean.price;
-            priceText.text = $"￥{priceInt / 100.0f}";
+            priceText.text = $"￥{_productBean.price / 100.0f}";
             coinText.text = _productBean.coinNum.ToString();
             string imgUrl = _productBean.icon;
             if (!string.IsNullOrEmpty(imgUrl))
@@ -133,7 +132,7 @@ namespace Common.System.Base.UI.Widget
                     }
                 }
             });
-            new mate_coin_recharge().SetAction(2).SetItemId(_productBean.id.ToString()).SetPayWay(1)
+            new mate_coin_recharge().SetAction(mate_coin_recharge.ActionClickItem).SetItemId(_productBean.id.ToString()).SetPayWay(mate_coin_recharge.ActionPayWayWeiXin)
                 .SetSource(_sourceFrom).report();
         }
 

@@ -26,7 +26,7 @@ namespace Common.System.Base.UI.Widget {
             _close.onClick.AddListener(Dismiss);
 
             GetReChargeData();
-            RechargeReport(1, "0", 0);
+            RechargeReport(mate_coin_recharge.ActionShow, "0", 0);
         }
 
         private void ShowItemView(List<ProductBean> productBeans)
@@ -83,7 +83,7 @@ namespace Common.System.Base.UI.Widget {
 
             Destroy(_instance);
             _onRechargeCallBack?.Invoke(_chargeSuccess);
-            RechargeReport(3, "0", 0);
+            RechargeReport(mate_coin_recharge.ActionClose, "0", 0);
         }
 
         public static void Show(Transform parent, int source, OnRechargeCallBack onRechargeCallBack = null)
@@ -105,7 +105,7 @@ namespace Common.System.Base.UI.Widget {
             chargeDialog._sourceFrom = source;
         }
 
-        private void RechargeReport(int action, string itemId, int payWay = 1)
+        private void RechargeReport(int action, string itemId, int payWay = mate_coin_recharge.ActionPayWayWeiXin)
         {
             new mate_coin_recharge().SetAction(action).SetItemId(itemId).SetPayWay(payWay).SetSource(_sourceFrom).report();
         }

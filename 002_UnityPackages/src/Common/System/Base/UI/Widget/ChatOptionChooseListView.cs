@@ -315,8 +315,7 @@ namespace Common.System.Base.UI.Widget
                 return null;
             }
 
-            GameObject temp = Resources.Load<GameObject>("Prefabs/MainScene/ChatOptionChooseListViewContainer");
-            GameObject dialogRoot = Instantiate(temp, parent, false);
+            GameObject dialogRoot = Instantiate(Resources.Load<GameObject>("Prefabs/MainScene/ChatOptionChooseListViewContainer"), parent, false);
             GameObject target = dialogRoot.transform.Find(ChatOptionChooseListViewPrefabName).gameObject;
             KLog.Debug($"--- find = {target}");
             ChatOptionChooseListView chatOptionChooseListView =
@@ -395,12 +394,12 @@ namespace Common.System.Base.UI.Widget
             }
         }
 
-        private void OnItemClick(ChatOptionChooseListView.OnChatOptionItemClick itemClick, GameObject gameObject,
+        private void OnItemClick(ChatOptionChooseListView.OnChatOptionItemClick itemClick, GameObject bindObj,
             int index)
         {
-            if (gameObject != null)
+            if (bindObj != null)
             {
-                gameObject.GetComponent<Main.ChatButtonController>().RotateOrRollBack();
+                bindObj.GetComponent<Main.ChatButtonController>().RotateOrRollBack();
             }
             if (itemClick != null)
             {
