@@ -95,17 +95,17 @@ namespace Story
             
             switch (type)
             {
-                case 1:
+                case PlotNode.TYPE_PASSIVE_RESPONSE:
                     node = new ResponsePlotNode(section)
                     {
                         Score = token.Value<int>("score"),
                         SoundName = token.Value<string>("sound")
                     };
                     break;
-                case 2:
+                case PlotNode.TYPE_INITIATIVE_QUESTION:
                     node = new QuestionNode(section);
                     break;
-                case 3:
+                case PlotNode.TYPE_AUTOMATIC_TRIGGER:
                     node = new AutoTriggerNode(section);
                     break;
                 default:
@@ -246,7 +246,7 @@ namespace Story
             }
 
             int category = Story.Helper.StoryConfig.GetCategoryByTime();
-            if (container.GetSpecialSection(category) == null && container.GetSpecialSection(0) == null)
+            if (container.GetSpecialSection(category) == null && container.GetSpecialSection(StorySection.CATEGORY_NORMAL) == null)
             {
                 return null;
             }
@@ -259,7 +259,7 @@ namespace Story
                 {
                     return null;
                 }
-            } while (storySection.SectionInfo.Category != category && storySection.SectionInfo.Category != 0);
+            } while (storySection.SectionInfo.Category != category && storySection.SectionInfo.Category != StorySection.CATEGORY_NORMAL);
 
             return storySection;
         }
@@ -290,7 +290,7 @@ namespace Story
                 return list;
             }
 
-            if (category == 0)
+            if (category == StorySection.CATEGORY_NORMAL)
             {
                 list = new List<StorySection>(2);
                 int[] rands = Tools.GetRandoms(0, sectionCount, 2);

@@ -59,7 +59,7 @@ namespace Story
                 return GetNode(SectionInfo.RootNodeIds[0]);
             }
 
-            if (SectionInfo.SelectMode == 1)
+            if (SectionInfo.SelectMode == PlotNode.SELECT_MODE_RANDOM)
             {
                 return GetNode(SectionInfo.RootNodeIds[Random.Range(0, count)]);
             }

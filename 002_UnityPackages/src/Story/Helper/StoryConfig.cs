@@ -104,12 +104,12 @@ namespace Story.Helper
             switch (currentTime)
             {
                 case TimeUtils.TimeSection.Morning:
-                    return 2;
+                    return StorySection.CATEGORY_MORNING;
                 case TimeUtils.TimeSection.Noon:
-                    return 4;
+                    return StorySection.CATEGORY_NOON;
                 case TimeUtils.TimeSection.Night:
-                    return 3;
-                default: return 0;
+                    return StorySection.CATEGORY_NIGHT;
+                default: return StorySection.CATEGORY_NORMAL;
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Story.Scenes.Base;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -163,7 +164,7 @@ namespace Story.Nodes
 
         public void Reset()
         {
-            if (GetSceneType() == 1)
+            if (GetSceneType() == StoryScene.SCENE_TYPE_GUIDE)
             {
                 return; // --- 1 means guide section ---
             }

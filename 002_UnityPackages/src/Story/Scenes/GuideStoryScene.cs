@@ -51,7 +51,9 @@ namespace Story.Scenes
             }
 
             bool isNeedShowClothesGuide = PrefsUtils.IsNeedShowClothesGuide();
-            node.Next(isNeedShowClothesGuide ? 3 : 4);
+            node.Next(isNeedShowClothesGuide
+                ? StoryEventConstants.EventState.ClothesGuide.NeedShow
+                : StoryEventConstants.EventState.ClothesGuide.DoNotNeedShow);
             return true;
         }
 
@@ -122,7 +124,7 @@ namespace Story.Scenes
                 Dictionary<string, object> paramsTemp = new Dictionary<string, object>
                 {
                     ["node"] = _currentGuideNode,
-                    ["guide"] = 1
+                    ["guide"] = StoryEventConstants.GuideType.MainScene.MemoryGuide
                 };
                 StoryEventManager.GetInstance().SendMessage("FeedingGuide", paramsTemp);
                 return;

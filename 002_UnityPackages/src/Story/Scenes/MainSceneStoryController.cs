@@ -102,16 +102,16 @@ namespace Story.Scenes
 
             switch ((int) paramsDict["guide"])
             {
-                case 1:
+                case StoryEventConstants.GuideType.MainScene.MemoryGuide:
                     OnMemoryGuide(node);
                     break;
-                case 2:
+                case StoryEventConstants.GuideType.MainScene.FeedingGuide:
                     OnFeedingGuide(node);
                     break;
-                case 3:
+                case StoryEventConstants.GuideType.MainScene.FillUserInfoGuide:
                     OnFillUserInfoGuide(node);
                     break;
-                case 4:
+                case StoryEventConstants.GuideType.MainScene.HighFiveGuide:
                     OnShowHighFiveGuide(node);
                     break;
             }
@@ -191,7 +191,9 @@ namespace Story.Scenes
 
         private void OnEditUserInfoFinished(int type, PlotNode node)
         {
-            int eventState = type == 1 ? 42 : 41;
+            int eventState = type == EditInformationScript.TypeSaveDefault
+                ? StoryEventConstants.EventState.FillUserInfoGuide.Cancel
+                : StoryEventConstants.EventState.FillUserInfoGuide.Finished;
             node?.Next(eventState);
         }
 

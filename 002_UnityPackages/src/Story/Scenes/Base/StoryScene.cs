@@ -88,7 +88,7 @@ namespace Story.Scenes.Base
 
         private void ShowFrozenChatMessage()
         {
-            StorySection section = StoryConfig.GetExtraStory()?.GetSpecialSection(1001);
+            StorySection section = StoryConfig.GetExtraStory()?.GetSpecialSection(StorySection.CATEGORY_EXTRA_COOLDOWN);
             if (section == null)
             {
                 return;
@@ -204,10 +204,10 @@ namespace Story.Scenes.Base
             }
             
             KLog.Debug("--- onNodeUpdated ----" + nodes);
-            if (first.Type == 1)
+            if (first.Type == PlotNode.TYPE_PASSIVE_RESPONSE)
             {
                 ShowChatMessage(first);
-            } else if (first.Type == 2)
+            } else if (first.Type == PlotNode.TYPE_INITIATIVE_QUESTION)
             {
                 ShowOptionWindow(nodes);
             }
