@@ -60,7 +60,7 @@ namespace Scenes {
             if (_isGuide && PrefsUtils.IsNeedShowToolboxGuide()) {
                 StoryEventManager
                     .GetInstance()
-                    .SendMessage("ToolBoxGuide", 21, true);
+                    .SendMessage("ToolBoxGuide", StoryEventConstants.EventState.ToolBoxGuide.Finished, true);
                 PrefsUtils.SetNeedShowToolboxGuide(false);
             }
         }

@@ -137,7 +137,7 @@ namespace Splash
         private void CheckAndRequestPermission()
         {
             _permissionManager = PermissionManager.Get();
-            _permissionManager.Request(1, delegate (int code)
+            _permissionManager.Request(PermissionScene.SceneSplash, delegate (int code)
             {
                 Loom.QueueOnMainThread(OnPermissionRequestFinished);
             });

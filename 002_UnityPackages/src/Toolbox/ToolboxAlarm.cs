@@ -37,7 +37,7 @@ namespace Toolbox
 
         private void CheckAlarmPermission()
         {
-            bool needRepairPermission = !PermissionManager.Get().Check(2);
+            bool needRepairPermission = !PermissionManager.Get().Check(PermissionScene.SceneAlarmClock);
             _needRepairPermission = needRepairPermission;
             KLog.Error($"--- need repair permission = {_needRepairPermission}");
         }
