@@ -120,9 +120,9 @@ namespace PersonalInformation {
                 return;
             }
             PrefsUtils.SetUserName(_nameInput.placeholder.GetComponent<Text>().text);
-            PrefsUtils.SetBirthMonth(1);
-            PrefsUtils.SetBirthDay(1);
-            PrefsUtils.SetUserOccupation(1);
+            PrefsUtils.SetBirthMonth(PersonalInfoConstant.DEFAULT_BIRTH_MONTH);
+            PrefsUtils.SetBirthDay(PersonalInfoConstant.DEFAULT_BIRTH_DAY);
+            PrefsUtils.SetUserOccupation(PersonalInfoConstant.DEFAULT_OCCUPATION);
         }
 
         private int GetOccupationNum() {
@@ -131,12 +131,12 @@ namespace PersonalInformation {
                     return i + 1;
                 }
             }
-            return 1;
+            return PersonalInfoConstant.DEFAULT_OCCUPATION;
         }
         
         private void OnClickIncMonth() {
             if (_monthNum >= MONTH_MAX) {
-                _monthNum = 1;
+                _monthNum = MONTH_MIN;
             }
             else {
                 _monthNum++;
@@ -154,8 +154,8 @@ namespace PersonalInformation {
         }
 
         private void OnClickDecMonth() {
-            if (_monthNum <= 1) {
-                _monthNum = 12;
+            if (_monthNum <= MONTH_MIN) {
+                _monthNum = MONTH_MAX;
             }
             else {
                 _monthNum--;
