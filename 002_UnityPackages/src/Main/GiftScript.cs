@@ -15,9 +15,9 @@ namespace Main
         void Start()
         {
             _anim = GetComponent<Animator>();
-            NumericalManager.GetInstance().RegisterMemoryFullSubscriber(new NumericalManager.OnMemoryFull(PlayAnim));
-            FrozenManager.GetInstance().RegisterFrozenStart(new FrozenManager.OnFrozenStart(OnFrozenStart));
-            FrozenManager.GetInstance().RegisterFrozenFinish(new FrozenManager.OnFrozenFinish(OnFrozenFinish));
+            NumericalManager.GetInstance().RegisterMemoryFullSubscriber(PlayAnim);
+            FrozenManager.GetInstance().RegisterFrozenStart(OnFrozenStart);
+            FrozenManager.GetInstance().RegisterFrozenFinish(OnFrozenFinish);
             if(PrefsUtils.IsFrozen())
             {
                 this.gameObject.SetActive(false);
@@ -71,9 +71,9 @@ namespace Main
 
         private void OnDestroy()
         {
-            NumericalManager.GetInstance().UnregisterMemoryFullSubscriber(new NumericalManager.OnMemoryFull(PlayAnim));
-            FrozenManager.GetInstance().UnRegisterFrozenStart(new FrozenManager.OnFrozenStart(OnFrozenStart));
-            FrozenManager.GetInstance().UnRegisterFrozenFinish(new FrozenManager.OnFrozenFinish(OnFrozenFinish));
+            NumericalManager.GetInstance().UnregisterMemoryFullSubscriber(PlayAnim);
+            FrozenManager.GetInstance().UnRegisterFrozenStart(OnFrozenStart);
+            FrozenManager.GetInstance().UnRegisterFrozenFinish(OnFrozenFinish);
         }
 
         public delegate void OnGiftAnimFinish();

@@ -13,9 +13,9 @@ namespace Main
         // Start is called before the first frame update
         void Start()
         {
-            FrozenManager.GetInstance().RegisterFrozenStart(new FrozenManager.OnFrozenStart(OnFrozenStart));
-            FrozenManager.GetInstance().RegisterLeftTimeChanged(new FrozenManager.OnFrozenTimeChanged(OnLeftTimeChanged));
-            FrozenManager.GetInstance().RegisterFrozenFinish(new FrozenManager.OnFrozenFinish(OnFrozenFinish));
+            FrozenManager.GetInstance().RegisterFrozenStart(OnFrozenStart);
+            FrozenManager.GetInstance().RegisterLeftTimeChanged(OnLeftTimeChanged);
+            FrozenManager.GetInstance().RegisterFrozenFinish(OnFrozenFinish);
             if(!PrefsUtils.IsFrozen())
             {
                 this.transform.gameObject.SetActive(false);
@@ -57,9 +57,9 @@ namespace Main
 
         private void OnDestroy()
         {
-            FrozenManager.GetInstance().UnRegisterFrozenStart(new FrozenManager.OnFrozenStart(OnFrozenStart));
-            FrozenManager.GetInstance().UnRegisterLeftTimeChanged(new FrozenManager.OnFrozenTimeChanged(OnLeftTimeChanged));
-            FrozenManager.GetInstance().UnRegisterFrozenFinish(new FrozenManager.OnFrozenFinish(OnFrozenFinish));
+            FrozenManager.GetInstance().UnRegisterFrozenStart(OnFrozenStart);
+            FrozenManager.GetInstance().UnRegisterLeftTimeChanged(OnLeftTimeChanged);
+            FrozenManager.GetInstance().UnRegisterFrozenFinish(OnFrozenFinish);
         }
     }
 }
