@@ -56,8 +56,7 @@ namespace Scenes
             if (_controller == null || value <= 0) return;
             int times = PrefsUtils.GetMemoryFullTimes() + 1;
             int memoryValue = PrefsUtils.GetMemoryValue();
-            var _progressValue = (float)memoryValue / NumericalConfig.GetInstance().GetMemoryThreshold(times) * 100;
-            _controller.TweenToProgress(_progressValue);
+            _controller.TweenToProgress((float)memoryValue / NumericalConfig.GetInstance().GetMemoryThreshold(times) * 100);
         }
 
         void OnFrozenFinished()

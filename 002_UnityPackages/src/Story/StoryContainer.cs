@@ -31,13 +31,12 @@ namespace Story
 
         private void ParseJson()
         {
-            AssetBundle assetBundle = _assetBundle;
-            if (assetBundle == null)
+            if (_assetBundle == null)
             {
                 return;
             }
 
-            TextAsset textAsset = assetBundle.LoadAsset<TextAsset>("story.json");
+            TextAsset textAsset = _assetBundle.LoadAsset<TextAsset>("story.json");
             JArray array = JArray.Parse(textAsset.text);
             if (array == null)
             {

@@ -37,8 +37,7 @@ namespace Toolbox
 
         private void CheckAlarmPermission()
         {
-            bool needRepairPermission = !PermissionManager.Get().Check(PermissionScene.SceneAlarmClock);
-            _needRepairPermission = needRepairPermission;
+            _needRepairPermission = !PermissionManager.Get().Check(PermissionScene.SceneAlarmClock);
             KLog.Error($"--- need repair permission = {_needRepairPermission}");
         }
     }

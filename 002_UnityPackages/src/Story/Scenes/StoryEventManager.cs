@@ -71,8 +71,7 @@ namespace Story.Scenes
             {
                 lock (_accessLock)
                 {
-                    KeyValuePair<string, object> kv = new KeyValuePair<string, object>(action, args);
-                    _delayEvents.Add(kv);
+                    _delayEvents.Add(new KeyValuePair<string, object>(action, args));
                 }
             }
             else
