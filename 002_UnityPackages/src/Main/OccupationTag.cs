@@ -10,16 +10,16 @@ namespace Main
 
         public void OnStatusChanged()
         {
-            Color _color;
+            Color color;
             if (_tag.isOn)
             {
-                _color = new Color(255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f);
+                color = new Color(255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f);
             }
             else
             {
-                _color = new Color(0.55f, 0.65f, 0.78f);
+                color = new Color(0.55f, 0.65f, 0.78f);
             }
-            _text.color = _color;
+            _text.color = color;
         }
     }
 }

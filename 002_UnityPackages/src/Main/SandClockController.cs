@@ -50,9 +50,9 @@ namespace Main
 
         private string getFormatTime(int leftTime)
         {
-            int Minute = leftTime / SECOND_PER_MINUTE;
-            int Second = leftTime % SECOND_PER_MINUTE;
-            return string.Format("{0:D2}", Minute) + ":" + string.Format("{0:D2}", Second);
+            int minutes = leftTime / SECOND_PER_MINUTE;
+            int seconds = leftTime % SECOND_PER_MINUTE;
+            return string.Format("{0:D2}", minutes) + ":" + string.Format("{0:D2}", seconds);
         }
 
         private void OnDestroy()

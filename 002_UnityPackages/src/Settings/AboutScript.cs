@@ -20,10 +20,10 @@ namespace Settings
         {
             var btnBack = _back.GetComponent<Button>();
             btnBack.onClick.AddListener(OnClickBack);
-            Button _contactUsBtn = _contactUs.GetComponent<Button>();
-            _contactUsBtn.onClick.AddListener(OnClickContactUs);
-            Button _protocolBtn = _protocolText.GetComponent<Button>();
-            _protocolBtn.onClick.AddListener(OnProtocolClicked);
+            Button contactUsBtn = _contactUs.GetComponent<Button>();
+            contactUsBtn.onClick.AddListener(OnClickContactUs);
+            Button protocolBtn = _protocolText.GetComponent<Button>();
+            protocolBtn.onClick.AddListener(OnProtocolClicked);
         }
 
         private void OnClickBack()

@@ -36,14 +36,14 @@ namespace Settings
                 UiManager.Instance.CloseUi("Settings", true);
             });
             //个人信息
-            Button _personalInfoBtn = _personalInfo.GetComponent<Button>();
-            _personalInfoBtn.onClick.AddListener(OpenPersonalInfo);
+            Button personalInfoBtn = _personalInfo.GetComponent<Button>();
+            personalInfoBtn.onClick.AddListener(OpenPersonalInfo);
             //关于
-            Button _aboutBtn = _about.GetComponent<Button>();
-            _aboutBtn.onClick.AddListener(OpenAbout);
+            Button aboutBtn = _about.GetComponent<Button>();
+            aboutBtn.onClick.AddListener(OpenAbout);
             //帮助与反馈
-            Button _frequentQuestionBtn = _frequentQuestion.GetComponent<Button>();
-            _frequentQuestionBtn.onClick.AddListener(OpenFrequentQuestion);
+            Button frequentQuestionBtn = _frequentQuestion.GetComponent<Button>();
+            frequentQuestionBtn.onClick.AddListener(OpenFrequentQuestion);
 
             InitSwitch();
         }
@@ -76,10 +76,10 @@ namespace Settings
 
         private void SetSwitch(Image image)
         {
-            var _toggle = image.GetComponent<Toggle>();
-            if (_toggle == null) return;
-            var s = _toggle.isOn ? SWITCH_ON : SWITCH_OFF;
-            image.sprite = Resources.Load<Sprite>(SWITCH_PREFIX + s);
+            var toggle = image.GetComponent<Toggle>();
+            if (toggle == null) return;
+            var spriteName = toggle.isOn ? SWITCH_ON : SWITCH_OFF;
+            image.sprite = Resources.Load<Sprite>(SWITCH_PREFIX + spriteName);
         }
 
         #region ExternalMethod

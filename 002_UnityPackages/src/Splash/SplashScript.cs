@@ -49,8 +49,8 @@ namespace Splash
             Button btn = _startButton.GetComponent<Button>();
             btn.onClick.AddListener(OnClickStart);
 
-            Button _protocolBtn = _protocolText.GetComponent<Button>();
-            _protocolBtn.onClick.AddListener(OnProtocolClicked);
+            Button protocolBtn = _protocolText.GetComponent<Button>();
+            protocolBtn.onClick.AddListener(OnProtocolClicked);
         }
 
         private void InitLoading()
@@ -86,9 +86,9 @@ namespace Splash
                     _progressBar.value = progressValue;
                 }
             }
-            int _value = (int)(_progressBar.value * 100);
-            _progressText.text = _value + "%";
-            if (_value == 100)
+            int percent = (int)(_progressBar.value * 100);
+            _progressText.text = percent + "%";
+            if (percent == 100)
             {
                 UiManager.Instance.CloseUi("UiSplash", true);
                 _asyncOperation.allowSceneActivation = true;
@@ -119,8 +119,8 @@ namespace Splash
         public void OnCheckChanged()
         {
             var toggle = _checkBox.GetComponent<Toggle>();
-            var s = PREFIX + (toggle.isOn ? AGREE : DISAGREE);
-            _checkBox.sprite = Resources.Load<Sprite>(s);
+            var spritePath = PREFIX + (toggle.isOn ? AGREE : DISAGREE);
+            _checkBox.sprite = Resources.Load<Sprite>(spritePath);
         }
 
         private void OnProtocolClicked()

@@ -221,9 +221,9 @@ namespace Scenes.Base {
         }
         
         private static AsyncOperation SysLoadSceneAsync(string sceneName, LoadSceneMode mode) {
-            AsyncOperation aync = SceneManager.LoadSceneAsync(sceneName, mode);
+            AsyncOperation operation = SceneManager.LoadSceneAsync(sceneName, mode);
             ClearCacheUi();
-            return aync;
+            return operation;
         }
 
         private static void ClearCacheUi() {
