@@ -286,6 +286,6 @@ namespace Main
             return false;
         }
 
-        public delegate bool OnFilterUiWidgetSound(List<GameObject> obj, out string audio);
+        public delegate bool OnFilterUiWidgetSound(List<GameObject> objects, out string audio);
     }
 }

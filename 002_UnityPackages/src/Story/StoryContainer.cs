@@ -312,13 +312,13 @@ namespace Story
             int wanted = System.Math.Min(3, list.Count + otherIds.Count);
             while (list.Count < wanted)
             {
-                StorySection random_storySection = container.GetSection(UnityEngine.Random.Range(0, sectionCount));
-                if (random_storySection.SectionInfo.Category != category)
+                StorySection randomSection = container.GetSection(UnityEngine.Random.Range(0, sectionCount));
+                if (randomSection.SectionInfo.Category != category)
                 {
                     bool alreadyAdded = false;
                     foreach (StorySection added in list)
                     {
-                        if (added.SectionInfo.Id.Equals(random_storySection.SectionInfo.Id))
+                        if (added.SectionInfo.Id.Equals(randomSection.SectionInfo.Id))
                         {
                             alreadyAdded = true;
                         }
@@ -326,7 +326,7 @@ namespace Story
 
                     if (!alreadyAdded)
                     {
-                        list.Add(random_storySection);
+                        list.Add(randomSection);
                     }
                 }
             }

@@ -54,25 +54,25 @@ namespace Story.Scenes
             _foregroundCanvas.transform.Find("ChatButton").gameObject.SetActive(true);
         }
 
-        private bool OnFilterUiWidgetEffect(List<GameObject> obj, out string s)
+        private bool OnFilterUiWidgetEffect(List<GameObject> objects, out string audio)
         {
-            if (obj == null || obj.Count == 0)
+            if (objects == null || objects.Count == 0)
             {
-                s = null;
+                audio = null;
                 return false;
             }
 
-            foreach (var gameObject in obj)
+            foreach (var gameObject in objects)
             {
                 if (!string.IsNullOrEmpty(gameObject.name) &&
                     gameObject.name.Contains(ChatOptionChooseListView.ChatOptionItemViewName))
                 {
-                    s = "Audio/SoundEffect/click_chat_item";
+                    audio = "Audio/SoundEffect/click_chat_item";
                     return true;
                 }
             }
 
-            s = null;
+            audio = null;
             return false;
         }
 

@@ -102,12 +102,12 @@ namespace Story.Scenes
             
             lock (_accessLock)
             {
-                List<KeyValuePair<string, object>> temp = GetDelayEventsByAction(action);
-                if (temp == null || temp.Count == 0)
+                List<KeyValuePair<string, object>> delayEvents = GetDelayEventsByAction(action);
+                if (delayEvents == null || delayEvents.Count == 0)
                 {
                     return;
                 }
-                foreach (KeyValuePair<string, object> keyValuePair in temp)
+                foreach (KeyValuePair<string, object> keyValuePair in delayEvents)
                 {
                     FireEvent(keyValuePair.Key, keyValuePair.Value);
                     _processedActions.Add(keyValuePair.Key);
@@ -145,8 +145,8 @@ namespace Story.Scenes
             
             for (int index = _delayEvents.Count - 1; index >= 0; index--)
             {
-                KeyValuePair<string, object> kvTemp = _delayEvents[index];
-                if (string.Equals(action, kvTemp.Key))
+                KeyValuePair<string, object> delayEvent = _delayEvents[index];
+                if (string.Equals(action, delayEvent.Key))
                 {
                     _delayEvents.RemoveAt(index);
                 }
