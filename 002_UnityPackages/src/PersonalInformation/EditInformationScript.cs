@@ -18,7 +18,7 @@ namespace PersonalInformation {
         private const int MONTH_MAX = 12;
         private const int MONTH_MIN = 1;
         private const int DAY_MIN = 1;
-        private int DAY_MAX;
+        private int _dayMax;
         private int _monthNum = 1;
         private int _dayNum = 1;
         public Image _nameBg;
@@ -166,7 +166,7 @@ namespace PersonalInformation {
 
         private void OnClickIncDay() {
             UpdateDayMax();
-            if (_dayNum >= DAY_MAX) {
+            if (_dayNum >= _dayMax) {
                 _dayNum = DAY_MIN;
             }
             else {
@@ -177,20 +177,20 @@ namespace PersonalInformation {
 
         private void UpdateDayMax() {
             if (BIG_MONTH.Contains(_monthNum)) {
-                DAY_MAX = 31;
+                _dayMax = 31;
             }
             else if(SMALL_MONTH.Contains(_monthNum)) {
-                DAY_MAX = 30;
+                _dayMax = 30;
             }
             else {
-                DAY_MAX = 29;
+                _dayMax = 29;
             }
         }
 
         private void CorrectDayText() {
             UpdateDayMax();
-            if (_dayNum > DAY_MAX) {
-                _dayNum = DAY_MAX;
+            if (_dayNum > _dayMax) {
+                _dayNum = _dayMax;
             }
             SetDayText();
         }
@@ -198,7 +198,7 @@ namespace PersonalInformation {
         private void OnClickDecDay() {
             UpdateDayMax();
             if (_dayNum <= DAY_MIN) {
-                _dayNum = DAY_MAX;
+                _dayNum = _dayMax;
             }
             else {
                 _dayNum--;
