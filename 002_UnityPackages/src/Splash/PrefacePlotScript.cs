@@ -101,10 +101,10 @@ namespace Splash
                 return;
             }
             _isPrinting = true;
-            StartCoroutine(WaitTsk(content));
+            StartCoroutine(PrintCharByChar(content));
         }
 
-        private IEnumerator WaitTsk(string content)
+        private IEnumerator PrintCharByChar(string content)
         {
             while (_charIndex < content.Length && !_isForceStop)
             {
