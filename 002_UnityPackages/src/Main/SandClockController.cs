@@ -13,9 +13,9 @@ namespace Main
         // Start is called before the first frame update
         void Start()
         {
-            FrozenManager.GetInstance().RegisterFrozenStart(new FrozenManager.OnFrozenStart(OnFrozenStart));
-            FrozenManager.GetInstance().RegisterLeftTimeChanged(new FrozenManager.OnFrozenTimeChanged(OnLeftTimeChanged));
-            FrozenManager.GetInstance().RegisterFrozenFinish(new FrozenManager.OnFrozenFinish(OnFrozenFinish));
+            FrozenManager.GetInstance().RegisterFrozenStart(OnFrozenStart);
+            FrozenManager.GetInstance().RegisterLeftTimeChanged(OnLeftTimeChanged);
+            FrozenManager.GetInstance().RegisterFrozenFinish(OnFrozenFinish);
             if(!PrefsUtils.IsFrozen())
             {
                 this.transform.gameObject.SetActive(false);
@@ -50,16 +50,16 @@ namespace Main
 
         private string getFormatTime(int leftTime)
         {
-            int Minute = leftTime / SECOND_PER_MINUTE;
-            int Second = leftTime % SECOND_PER_MINUTE;
-            return string.Format("{0:D2}", Minute) + ":" + string.Format("{0:D2}", Second);
+            int minutes = leftTime / SECOND_PER_MINUTE;
+            int seconds = leftTime % SECOND_PER_MINUTE;
+            return string.Format("{0:D2}", minutes) + ":" + string.Format("{0:D2}", seconds);
         }
 
         private void OnDestroy()
         {
-            FrozenManager.GetInstance().UnRegisterFrozenStart(new FrozenManager.OnFrozenStart(OnFrozenStart));
-            FrozenManager.GetInstance().UnRegisterLeftTimeChanged(new FrozenManager.OnFrozenTimeChanged(OnLeftTimeChanged));
-            FrozenManager.GetInstance().UnRegisterFrozenFinish(new FrozenManager.OnFrozenFinish(OnFrozenFinish));
+            FrozenManager.GetInstance().UnRegisterFrozenStart(OnFrozenStart);
+            FrozenManager.GetInstance().UnRegisterLeftTimeChanged(OnLeftTimeChanged);
+            FrozenManager.GetInstance().UnRegisterFrozenFinish(OnFrozenFinish);
         }
     }
 }

@@ -31,13 +31,12 @@ namespace Story
 
         private void ParseJson()
         {
-            AssetBundle assetBundle = _assetBundle;
-            if (assetBundle == null)
+            if (_assetBundle == null)
             {
                 return;
             }
 
-            TextAsset textAsset = assetBundle.LoadAsset<TextAsset>("story.json");
+            TextAsset textAsset = _assetBundle.LoadAsset<TextAsset>("story.json");
             JArray array = JArray.Parse(textAsset.text);
             if (array == null)
             {
@@ -95,17 +94,17 @@ namespace Story
             
             switch (type)
             {
-                case 1:
+                case PlotNode.TYPE_PASSIVE_RESPONSE:
                     node = new ResponsePlotNode(section)
                     {
                         Score = token.Value<int>("score"),
                         SoundName = token.Value<string>("sound")
                     };
                     break;
-                case 2:
+                case PlotNode.TYPE_INITIATIVE_QUESTION:
                     node = new QuestionNode(section);
                     break;
-                case 3:
+                case PlotNode.TYPE_AUTOMATIC_TRIGGER:
                     node = new AutoTriggerNode(section);
                     break;
                 default:
@@ -246,7 +245,7 @@ namespace Story
             }
 
             int category = Story.Helper.StoryConfig.GetCategoryByTime();
-            if (container.GetSpecialSection(category) == null && container.GetSpecialSection(0) == null)
+            if (container.GetSpecialSection(category) == null && container.GetSpecialSection(StorySection.CATEGORY_NORMAL) == null)
             {
                 return null;
             }
@@ -259,7 +258,7 @@ namespace Story
                 {
                     return null;
                 }
-            } while (storySection.SectionInfo.Category != category && storySection.SectionInfo.Category != 0);
+            } while (storySection.SectionInfo.Category != category && storySection.SectionInfo.Category != StorySection.CATEGORY_NORMAL);
 
             return storySection;
         }
@@ -290,7 +289,7 @@ namespace Story
                 return list;
             }
 
-            if (category == 0)
+            if (category == StorySection.CATEGORY_NORMAL)
             {
                 list = new List<StorySection>(2);
                 int[] rands = Tools.GetRandoms(0, sectionCount, 2);
@@ -313,13 +312,13 @@ namespace Story
             int wanted = System.Math.Min(3, list.Count + otherIds.Count);
             while (list.Count < wanted)
             {
-                StorySection random_storySection = container.GetSection(UnityEngine.Random.Range(0, sectionCount));
-                if (random_storySection.SectionInfo.Category != category)
+                StorySection randomSection = container.GetSection(UnityEngine.Random.Range(0, sectionCount));
+                if (randomSection.SectionInfo.Category != category)
                 {
                     bool alreadyAdded = false;
                     foreach (StorySection added in list)
                     {
-                        if (added.SectionInfo.Id.Equals(random_storySection.SectionInfo.Id))
+                        if (added.SectionInfo.Id.Equals(randomSection.SectionInfo.Id))
                         {
                             alreadyAdded = true;
                         }
@@ -327,7 +326,7 @@ namespace Story
 
                     if (!alreadyAdded)
                     {
-                        list.Add(random_storySection);
+                        list.Add(randomSection);
                     }
                 }
             }
