@@ -179,16 +179,16 @@ namespace Scenes.Base {
             return string.Equals(Scheme, uri.Scheme) && string.Equals(Host, uri.Host);
         }
 
-        public static T GetParam<T>(string k, T dv = default, bool removeAfterGet = false) {
+        public static T GetParam<T>(string key, T defaultValue = default, bool removeAfterGet = false) {
             lock (Lock) {
-                if (_params == null || !_params.ContainsKey(k)) {
-                    return dv;
+                if (_params == null || !_params.ContainsKey(key)) {
+                    return defaultValue;
                 }
 
-                object o = _params[k];
-                T v = o == null ? dv : o is T t ? t : (T) Convert.ChangeType(o, typeof(T));
+                object o = _params[key];
+                T v = o == null ? defaultValue : o is T t ? t : (T) Convert.ChangeType(o, typeof(T));
                 if (removeAfterGet) {
-                    _params.Remove(k);
+                    _params.Remove(key);
                 }
 
                 return v;
