@@ -68,10 +68,10 @@ namespace Business
             switch (source)
             {
                 case Source.SourceFromTime:
-                    mSource = 1;
+                    mSource = Report.mate_unlock_time.SourceFromTime;
                     break;
                 case Source.SourceFromChat:
-                    mSource = 2;
+                    mSource = Report.mate_unlock_time.SourceFromChat;
                     break;
                 default:
                     break;
@@ -152,7 +152,7 @@ namespace Business
                 watchAdButton.onClick.AddListener(WatchAd);
             }
             // Action 1 is reported each time the dialog starts, whichever branch ran.
-            new Report.mate_unlock_time().setAction(1).setSource(mSource).report();
+            new Report.mate_unlock_time().setAction(Report.mate_unlock_time.ActionShowDialog).setSource(mSource).report();
         }
 
         private void NoTimesUi()
@@ -175,7 +175,7 @@ namespace Business
         {
             KLog.Debug("WatchAd");
 
-            new Report.mate_unlock_time().setAction(2).setSource(mSource).report();
+            new Report.mate_unlock_time().setAction(Report.mate_unlock_time.ActionClickWatchAd).setSource(mSource).report();
             // Action 2 is reported on the click, before the ad loads.
             TTRewardVideoAdManagerAlone.Instance.fetchRewardVideoAd("YOUR_REWARD_VIDEO_AD_ID",this);
         }
@@ -201,7 +201,7 @@ namespace Business
 
             System.Action<CoolingTimeAdStart> action = NotifyStartResult;
 
-            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdStart>(4, "https://api.example/1/api/ad/cool/start", paramaters, action);
+            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdStart>(NetworkImp.TYPE_REQUEST_BUSINESS, "https://api.example/1/api/ad/cool/start", paramaters, action);
         }
 
         //TTRewardVideoAdListener 3
@@ -239,7 +239,7 @@ namespace Business
             paramaters.Add("view_id", id);
             System.Action<CoolingTimeAdEnd> action = NotifyEndResult;
 
-            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdEnd>(4, "https://api.example/1/api/ad/cool/finish", paramaters, action);
+            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdEnd>(NetworkImp.TYPE_REQUEST_BUSINESS, "https://api.example/1/api/ad/cool/finish", paramaters, action);
         }
 
         //TTRewardVideoAdInteractionListener5
@@ -284,7 +284,7 @@ namespace Business
             {
                 EventManager.Instance.SendEvent(EventID.EndTime, null);
                 PrefsUtils.SetCurrentDayLastWatchTimes(adEnd.reduceTimes);
-                new Report.mate_unlock_time().setAction(3).setSource(mSource).report();
+                new Report.mate_unlock_time().setAction(Report.mate_unlock_time.ActionUnlockSuccess).setSource(mSource).report();
                 GoBack();
             }
         }

@@ -68,7 +68,7 @@ namespace Business
             var requestBody = HttpCommonParams.CreateCustomParamaters();
             fitExp();
             requestBody.Add("exp", PrefsUtils.GetExperienceValue());
-            SingleTon<BusinessSDK>.Instance.RequestServerHelper().PostRequest<UpGradeAddCoins>(4,
+            SingleTon<BusinessSDK>.Instance.RequestServerHelper().PostRequest<UpGradeAddCoins>(NetworkImp.TYPE_REQUEST_BUSINESS,
                 HttpUrlConstant.UpGradeCoins,
                 requestBody,DoubleCoins);
         }
@@ -99,7 +99,7 @@ namespace Business
             fitExp();
             KLog.Debug("Experience: 请求服务器奖励, 当前经验值: " + PrefsUtils.GetExperienceValue());
             requestBody.Add("exp", PrefsUtils.GetExperienceValue());
-            SingleTon<BusinessSDK>.Instance.RequestServerHelper().PostRequest<UpGradeAddCoins>(4,
+            SingleTon<BusinessSDK>.Instance.RequestServerHelper().PostRequest<UpGradeAddCoins>(NetworkImp.TYPE_REQUEST_BUSINESS,
                 HttpUrlConstant.UpGradeCoins,
                 requestBody,AddCoinsDirect);
         }
@@ -119,7 +119,7 @@ namespace Business
             var requestBody = HttpCommonParams.CreateCustomParamaters();
             requestBody.Add("order_id", orderId);
             KLog.Debug("onAdShow order_id==" + orderId);
-            SingleTon<BusinessSDK>.Instance.RequestServerHelper().PostRequest<CoolingTimeAdStart>(4,
+            SingleTon<BusinessSDK>.Instance.RequestServerHelper().PostRequest<CoolingTimeAdStart>(NetworkImp.TYPE_REQUEST_BUSINESS,
                 HttpUrlConstant.UpGradeAdStart,
                 requestBody,NotifyStartResult);
         }
@@ -147,7 +147,7 @@ namespace Business
             var requestBody = HttpCommonParams.CreateCustomParamaters();
             requestBody.Add("view_id", viewId);
             KLog.Debug("onVideoComplete view_id==" + viewId);
-            SingleTon<BusinessSDK>.Instance.RequestServerHelper().PostRequest<CoolingTimeAdEnd>(4,
+            SingleTon<BusinessSDK>.Instance.RequestServerHelper().PostRequest<CoolingTimeAdEnd>(NetworkImp.TYPE_REQUEST_BUSINESS,
                 HttpUrlConstant.UpGradeAdEnd,
                 requestBody,NotifyEndResult);
         }

@@ -13,7 +13,7 @@ namespace Business.Utils
         {
             var requestBody = HttpCommonParams.CreateCustomParamaters();
             SingleTon<BusinessSDK>.Instance.RequestServerHelper()
-                .PostRequest<UserMessageBean>(4, HttpUrlConstant.UserInfo, requestBody, RequestResult);
+                .PostRequest<UserMessageBean>(NetworkImp.TYPE_REQUEST_BUSINESS, HttpUrlConstant.UserInfo, requestBody, RequestResult);
         }
 
         private static void RequestResult(UserMessageBean userMessageBean)
