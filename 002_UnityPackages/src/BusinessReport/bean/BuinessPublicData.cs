@@ -10,6 +10,7 @@
 using System.Collections.Generic;
 using System.Text;
 using BusinessReport.impl;
+using BuinessReport.report;
 using UnityPackages.Business.CmUtils;
 
 namespace BusinessReport.bean {
@@ -96,7 +97,7 @@ namespace BusinessReport.bean {
         /// <summary>
         /// Sent as v; requestVer overrides the default of 26.
         /// </summary>
-        private int mRequestVersion = 26;
+        private int mRequestVersion = BuinessDataReporter.PROTOCAL_VERSION;
         private int mDuration;
         private int mPlaytime;
         private int mEvent;

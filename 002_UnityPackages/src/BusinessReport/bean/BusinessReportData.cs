@@ -8,6 +8,7 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using BusinessReport.impl;
+using BuinessReport.report;
 
 namespace BusinessReport.bean {
     public class BusinessReportData : IBusinessRptData {
@@ -34,7 +35,7 @@ namespace BusinessReport.bean {
         private string mRptThirdClickUrl = "";
 
         //下发时的请求版本号，需要
-        private int mRequestVersion = 26;
+        private int mRequestVersion = BuinessDataReporter.PROTOCAL_VERSION;
 
         //控制是否需要上报展示
         private bool mNeedRptShow = true;
@@ -63,7 +64,7 @@ namespace BusinessReport.bean {
             mRptResType = 0;
             mRptThirdImpUrl = "";
             mRptThirdClickUrl = "";
-            mRequestVersion = 26;
+            mRequestVersion = BuinessDataReporter.PROTOCAL_VERSION;
             mNeedRptShow = true;
             mNeedRptClick = true;
         }

@@ -70,14 +70,14 @@ namespace BusinessReport.impl
             switch (action)
             {
                 // 20210113 Upload ThirdDsp Url
-                case 50:
-                case 51:
+                case BuinessPublicData.AC_VIEW:
+                case BuinessPublicData.AC_DETAIL_VIEW:
                     string thirdImpressUrl = rptData.getThirdImpUrl();
                     reportThirdImpressTrack(thirdImpressUrl);
                     break;
-                case 60:
-                case 61:
-                case 71:
+                case BuinessPublicData.AC_CLICK:
+                case BuinessPublicData.DETAIL_CLICK:
+                case BuinessPublicData.AC_DETAIL_CLICK:
                     string thirdClickUrl = rptData.getThirdClickUrl();
                     reportThirdClickTrack(thirdClickUrl);
                     break;
