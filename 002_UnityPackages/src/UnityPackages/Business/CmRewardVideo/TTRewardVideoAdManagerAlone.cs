@@ -41,7 +41,7 @@ namespace UnityPackages.Business.CmRewardVideo
 
             if (string.IsNullOrEmpty(placeId))
             {
-                listener?.onAdError(10000, "place id is empty");
+                listener?.onAdError(TTVideoAdCode.CODE_PLACE_ID_EMPTY, TTVideoAdCode.MESSAGE_PLACE_ID_EMPTY);
                 Debug.Log(placeId + ":TTRewardVideoAdManagerAlone [fetchRewardVideoAd] placeId is empty ");
                 return;
             }
@@ -55,7 +55,7 @@ namespace UnityPackages.Business.CmRewardVideo
             {
                 if (listener != null)
                 {
-                    listener.onAdError(10000, "place id is empty");
+                    listener.onAdError(TTVideoAdCode.CODE_PLACE_ID_EMPTY, TTVideoAdCode.MESSAGE_PLACE_ID_EMPTY);
                 }
 
                 Debug.Log(placeId + ":TTRewardVideoAdManagerAlone [preloadFullScreenVideoAd] placeId is empty");

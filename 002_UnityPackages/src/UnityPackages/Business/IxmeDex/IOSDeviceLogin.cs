@@ -19,7 +19,7 @@ namespace UnityPackages.Business.IxmeDex
             Dictionary<string, string> map = new Dictionary<string, string>();
             map.Add(DID, HttpUtils.GetLoginDid());
             map.Add(KEY, HttpUtils.GetLoginKey());
-            map.Add(TYPE, "1");
+            map.Add(TYPE, Constant.DEVICE_TYPE_ANDROID);
             map.Add(EXTRA, GETUSER);
             SingleTon<NetworkManager>.Instance.PostString(NetworkImp.TYPE_REQUEST_ACCOUNT, "https://xproxy.example/6/cgi/device_register", map, action);
         }
@@ -29,7 +29,7 @@ namespace UnityPackages.Business.IxmeDex
             Dictionary<string, string> map = new Dictionary<string, string>();
             map.Add(DID, HttpUtils.GetLoginDid());
             map.Add(SIGN, HttpUtils.GetLoginSign());
-            map.Add(TYPE, "1");
+            map.Add(TYPE, Constant.DEVICE_TYPE_ANDROID);
             map.Add(EXTRA, GETUSER);
             SingleTon<NetworkManager>.Instance.PostString(NetworkImp.TYPE_REQUEST_ACCOUNT, "https://xproxy.example/6/cgi/device_login", map, action);
         }
