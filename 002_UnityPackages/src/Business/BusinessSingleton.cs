@@ -57,9 +57,7 @@ namespace Business
             // The device login data is prepared before DeviceLogin is called.
             loginData.initAndroidDeviceLoginData();
 
-            System.Action<bool, UserInfoBean> action = LoginCallBack;
-
-            BusinessSDK.Instance.LoginHelper().DeviceLogin(action);
+            BusinessSDK.Instance.LoginHelper().DeviceLogin(LoginCallBack);
 
         }
 

@@ -90,8 +90,7 @@ namespace Business
             // A second Show while a dialog is open changes only the source.
             if (_current == null)
             {
-                GameObject prefab;
-                prefab = Resources.Load<GameObject>("Prefabs/Business/CoolingTimePanel");
+                GameObject prefab = Resources.Load<GameObject>("Prefabs/Business/CoolingTimePanel");
                 _current = GameObject.Instantiate(prefab, parent, false);
                 // The component is added at runtime, so Unity calls its Start before its first
                 // update, and the view wiring happens there.
@@ -199,9 +198,7 @@ namespace Business
 
             Dictionary<string, object> paramaters = Common.Application.Net.HttpCommonParams.CreateCustomParamaters();
 
-            System.Action<CoolingTimeAdStart> action = NotifyStartResult;
-
-            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdStart>(NetworkImp.TYPE_REQUEST_BUSINESS, "https://api.example/1/api/ad/cool/start", paramaters, action);
+            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdStart>(NetworkImp.TYPE_REQUEST_BUSINESS, "https://api.example/1/api/ad/cool/start", paramaters, NotifyStartResult);
         }
 
         //TTRewardVideoAdListener 3
@@ -237,9 +234,7 @@ namespace Business
             Dictionary<string, object> paramaters = Common.Application.Net.HttpCommonParams.CreateCustomParamaters();
 
             paramaters.Add("view_id", id);
-            System.Action<CoolingTimeAdEnd> action = NotifyEndResult;
-
-            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdEnd>(NetworkImp.TYPE_REQUEST_BUSINESS, "https://api.example/1/api/ad/cool/finish", paramaters, action);
+            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdEnd>(NetworkImp.TYPE_REQUEST_BUSINESS, "https://api.example/1/api/ad/cool/finish", paramaters, NotifyEndResult);
         }
 
         //TTRewardVideoAdInteractionListener5

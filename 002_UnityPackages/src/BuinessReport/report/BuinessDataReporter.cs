@@ -110,9 +110,8 @@ namespace BuinessReport.report
             // the header's report string is sent.
             String url = mPublic.toReportString();
             String data = getDatas();
-            String resourceString = url + data;
 
-            _RequestByPost(this.getUploadUrl(), resourceString);
+            _RequestByPost(this.getUploadUrl(), url + data);
         }
 
         void _RequestByPost(string url, string data)

@@ -80,8 +80,7 @@ namespace BusinessReport.bean
                 candidateDict["event"] = mEvent;
             }
   
-            var str = JsonConvert.SerializeObject(candidateDict);
-            return str;
+            return JsonConvert.SerializeObject(candidateDict);
         }
     }
 }

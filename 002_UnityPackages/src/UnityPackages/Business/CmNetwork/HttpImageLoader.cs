@@ -18,8 +18,7 @@ namespace UnityPackages.Business.CmNetwork
 
         public void LoadLocalImg(string path, Image target)
         {
-            Sprite sprite = (Resources.Load(path, typeof(Sprite)) as Sprite);
-            target.sprite = sprite;
+            target.sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
         }
 
         public Sprite LoadLocalImg(string path)

@@ -161,9 +161,7 @@ namespace UnityPackages.Business.CmNetwork
 
 
 
-            UnityWebRequest request = null;
-
-            request = UnityWebRequest.Post(url, paramaters);
+            UnityWebRequest request = UnityWebRequest.Post(url, paramaters);
 
             request.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
             if (headers.Count > 0)
@@ -311,8 +309,7 @@ namespace UnityPackages.Business.CmNetwork
                     }
                     if (image != null && temp != null)
                     {
-                        Sprite sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), Vector2.zero);
-                        image.sprite = sprite;
+                        image.sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), Vector2.zero);
                     }
                     this.CollectRequest(request);
                 }
@@ -339,8 +336,7 @@ namespace UnityPackages.Business.CmNetwork
 
             String str = request.downloadHandler.text;
             Debug.Log("请求成功 " + request.url);
-            T obj = JsonConvert.DeserializeObject<T>(str);
-            callback(obj);
+            callback(JsonConvert.DeserializeObject<T>(str));
 
         }
 
