@@ -136,12 +136,12 @@ namespace Business
         private void InitEvent()
         {
             // Remaining watches for today, shown in timesText.
-            var coolTime = PrefsUtils.GetCurrentDayLastWatchTimes();
-            timesText.text = "今日剩余" + coolTime + "次";
+            var leftTimes = PrefsUtils.GetCurrentDayLastWatchTimes();
+            timesText.text = "今日剩余" + leftTimes + "次";
 
             // With none left, the close text is hidden and the main button only closes the dialog;
             // otherwise both the close text and the watch button are wired.
-            if (coolTime == 0)
+            if (leftTimes == 0)
             {
                 NoTimesUi();
             }

@@ -108,10 +108,10 @@ namespace BuinessReport.report
             }
             // With no items, data is null and string concatenation treats null as empty, so only
             // the header's report string is sent.
-            String url = mPublic.toReportString();
+            String header = mPublic.toReportString();
             String data = getDatas();
 
-            _RequestByPost(this.getUploadUrl(), url + data);
+            _RequestByPost(this.getUploadUrl(), header + data);
         }
 
         void _RequestByPost(string url, string data)

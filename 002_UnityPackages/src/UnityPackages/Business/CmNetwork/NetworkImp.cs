@@ -213,8 +213,8 @@ namespace UnityPackages.Business.CmNetwork
                 headers.Add(LOGIN_APPID, clientId);
                 headers.Add(SID, HttpUtils.getHeaderSid());
                 headers.Add(SIG, HttpUtils.getHeaderSig());
-                String str = JsonConvert.SerializeObject(paramaters);
-                byte[] bytes = Encoding.Default.GetBytes(str);
+                String json = JsonConvert.SerializeObject(paramaters);
+                byte[] bytes = Encoding.Default.GetBytes(json);
 
 
                 request = new UnityWebRequest(url)
@@ -302,14 +302,14 @@ namespace UnityPackages.Business.CmNetwork
                 }
                 else
                 {
-                    Texture2D temp = DownloadHandlerTexture.GetContent(request);
-                    if (result != null && temp != null)
+                    Texture2D texture = DownloadHandlerTexture.GetContent(request);
+                    if (result != null && texture != null)
                     {
-                        result(temp);
+                        result(texture);
                     }
-                    if (image != null && temp != null)
+                    if (image != null && texture != null)
                     {
-                        image.sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), Vector2.zero);
+                        image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                     }
                     this.CollectRequest(request);
                 }
@@ -334,9 +334,9 @@ namespace UnityPackages.Business.CmNetwork
                 return;
             }
 
-            String str = request.downloadHandler.text;
+            String json = request.downloadHandler.text;
             Debug.Log("请求成功 " + request.url);
-            callback(JsonConvert.DeserializeObject<T>(str));
+            callback(JsonConvert.DeserializeObject<T>(json));
 
         }
 

@@ -10,7 +10,7 @@ namespace UnityPackages.Business.IxmeDex
         public static readonly string APPLICATION_ID = "com.example.mate"; // 登录sdk配置的包名
 
         private AndroidJavaClass mJc; // Android Java类，用于获取Unity当前的Activity
-        private AndroidJavaObject mObj; // Android Java对象，用于获取Unity当前的Activity
+        private AndroidJavaObject mCurrentActivity; // Android Java对象，用于获取Unity当前的Activity
         private AndroidJavaObject mActivity; // Android Java运行时对象
         private LoginHelper mLoginHelper; // 登录辅助类
 
@@ -29,9 +29,9 @@ namespace UnityPackages.Business.IxmeDex
         private void initAndroidActivity()
         {
             mJc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            mObj = mJc.GetStatic<AndroidJavaObject>("currentActivity");
+            mCurrentActivity = mJc.GetStatic<AndroidJavaObject>("currentActivity");
             mActivity = new AndroidJavaObject("com.logic.MainActivity");
-            mActivity.Call("initContext", mObj);
+            mActivity.Call("initContext", mCurrentActivity);
             mActivity.Call("LoginPublicParameterInit", WE_CHAT_APP_ID, LOGIN_SDK_APPID, LOGIN_SDK_APPSALT, APPLICATION_ID);
         }
 

@@ -19,7 +19,7 @@ namespace UnityPackages.Business.IxmeDex
         /// <summary>
         /// the java currentActivity Object.
         /// </summary>
-        [SerializeField] private AndroidJavaObject mObj;
+        [SerializeField] private AndroidJavaObject mCurrentActivity;
 
         /// <summary>
         /// LoginHelper的构造函数
@@ -28,10 +28,10 @@ namespace UnityPackages.Business.IxmeDex
         {
             Debug.Log("LoginHelper LoginHelper() ");
             mJc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            mObj = mJc.GetStatic<AndroidJavaObject>("currentActivity");
+            mCurrentActivity = mJc.GetStatic<AndroidJavaObject>("currentActivity");
 
             javaObject = new AndroidJavaObject("com.logic.MainActivity");
-            javaObject.Call("initContext", mObj);
+            javaObject.Call("initContext", mCurrentActivity);
         }
 
         /// <summary>
