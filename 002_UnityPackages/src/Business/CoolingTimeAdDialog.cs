@@ -68,10 +68,10 @@ namespace Business
             switch (source)
             {
                 case Source.SourceFromTime:
-                    mSource = 1;
+                    mSource = Report.mate_unlock_time.SourceFromTime;
                     break;
                 case Source.SourceFromChat:
-                    mSource = 2;
+                    mSource = Report.mate_unlock_time.SourceFromChat;
                     break;
                 default:
                     break;
@@ -90,8 +90,7 @@ namespace Business
             // A second Show while a dialog is open changes only the source.
             if (_current == null)
             {
-                GameObject prefab;
-                prefab = Resources.Load<GameObject>("Prefabs/Business/CoolingTimePanel");
+                GameObject prefab = Resources.Load<GameObject>("Prefabs/Business/CoolingTimePanel");
                 _current = GameObject.Instantiate(prefab, parent, false);
                 // The component is added at runtime, so Unity calls its Start before its first
                 // update, and the view wiring happens there.
@@ -137,12 +136,12 @@ namespace Business
         private void InitEvent()
         {
             // Remaining watches for today, shown in timesText.
-            var coolTime = PrefsUtils.GetCurrentDayLastWatchTimes();
-            timesText.text = "今日剩余" + coolTime + "次";
+            var leftTimes = PrefsUtils.GetCurrentDayLastWatchTimes();
+            timesText.text = "今日剩余" + leftTimes + "次";
 
             // With none left, the close text is hidden and the main button only closes the dialog;
             // otherwise both the close text and the watch button are wired.
-            if (coolTime == 0)
+            if (leftTimes == 0)
             {
                 NoTimesUi();
             }
@@ -152,7 +151,7 @@ namespace Business
                 watchAdButton.onClick.AddListener(WatchAd);
             }
             // Action 1 is reported each time the dialog starts, whichever branch ran.
-            new Report.mate_unlock_time().setAction(1).setSource(mSource).report();
+            new Report.mate_unlock_time().setAction(Report.mate_unlock_time.ActionShowDialog).setSource(mSource).report();
         }
 
         private void NoTimesUi()
@@ -175,7 +174,7 @@ namespace Business
         {
             KLog.Debug("WatchAd");
 
-            new Report.mate_unlock_time().setAction(2).setSource(mSource).report();
+            new Report.mate_unlock_time().setAction(Report.mate_unlock_time.ActionClickWatchAd).setSource(mSource).report();
             // Action 2 is reported on the click, before the ad loads.
             TTRewardVideoAdManagerAlone.Instance.fetchRewardVideoAd("YOUR_REWARD_VIDEO_AD_ID",this);
         }
@@ -199,9 +198,7 @@ namespace Business
 
             Dictionary<string, object> paramaters = Common.Application.Net.HttpCommonParams.CreateCustomParamaters();
 
-            System.Action<CoolingTimeAdStart> action = NotifyStartResult;
-
-            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdStart>(4, "https://api.example/1/api/ad/cool/start", paramaters, action);
+            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdStart>(NetworkImp.TYPE_REQUEST_BUSINESS, "https://api.example/1/api/ad/cool/start", paramaters, NotifyStartResult);
         }
 
         //TTRewardVideoAdListener 3
@@ -237,9 +234,7 @@ namespace Business
             Dictionary<string, object> paramaters = Common.Application.Net.HttpCommonParams.CreateCustomParamaters();
 
             paramaters.Add("view_id", id);
-            System.Action<CoolingTimeAdEnd> action = NotifyEndResult;
-
-            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdEnd>(4, "https://api.example/1/api/ad/cool/finish", paramaters, action);
+            BusinessSDK.Instance.RequestServerHelper().PostRequest<CoolingTimeAdEnd>(NetworkImp.TYPE_REQUEST_BUSINESS, "https://api.example/1/api/ad/cool/finish", paramaters, NotifyEndResult);
         }
 
         //TTRewardVideoAdInteractionListener5
@@ -284,7 +279,7 @@ namespace Business
             {
                 EventManager.Instance.SendEvent(EventID.EndTime, null);
                 PrefsUtils.SetCurrentDayLastWatchTimes(adEnd.reduceTimes);
-                new Report.mate_unlock_time().setAction(3).setSource(mSource).report();
+                new Report.mate_unlock_time().setAction(Report.mate_unlock_time.ActionUnlockSuccess).setSource(mSource).report();
                 GoBack();
             }
         }
