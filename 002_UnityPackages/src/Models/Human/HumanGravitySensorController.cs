@@ -48,14 +48,14 @@ namespace Models.Human
         private void Start()
         {
             _animator = GetComponent<Animator>();
-            var leftLeg = transform.Find("Parameters/PARAM_BODY_ANGLE_Z");
+            var bodyAngle = transform.Find("Parameters/PARAM_BODY_ANGLE_Z");
             var head = transform.Find("Parameters/PARAM_ANGLE_Z");
-            if (leftLeg == null) {
+            if (bodyAngle == null) {
                 KLog.Debug("-- find obj = null");
                 return;
             }
             _headZParameter = head.GetComponent<Live2D.Cubism.Core.CubismParameter>();
-            _bodyYParameter = leftLeg.GetComponent<Live2D.Cubism.Core.CubismParameter>();
+            _bodyYParameter = bodyAngle.GetComponent<Live2D.Cubism.Core.CubismParameter>();
         }
 
         private void Update()
@@ -71,7 +71,7 @@ namespace Models.Human
             }
             var xAcceleration = Input.acceleration.x;
             if (xAcceleration is < TiltThreshold and > 0
-                || xAcceleration is >- 0.4f and < 0) {
+                || xAcceleration is > -TiltThreshold and < 0) {
                 return;
             }
             
@@ -93,11 +93,11 @@ namespace Models.Human
         
         private void LateUpdate()
         {
-            if (_lastFrameAcceleration.x < LeftThresholdX && Math.Abs(Input.acceleration.x) < 0.5f) {
+            if (_lastFrameAcceleration.x < LeftThresholdX && Math.Abs(Input.acceleration.x) < ResetThresholdX) {
                 _isLeftShake = false;
             }
             
-            if (_lastFrameAcceleration.x > RightThresholdX && Math.Abs(Input.acceleration.x) < 0.5f) {
+            if (_lastFrameAcceleration.x > RightThresholdX && Math.Abs(Input.acceleration.x) < ResetThresholdX) {
                 _isRightShake = false;
             }
             _lastFrameAcceleration = Input.acceleration;
