@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Float = System.Single;
 
 
 
@@ -17,21 +16,21 @@ namespace Live2D.Cubism.Framework.MotionFade
         /// Elapsed time since start of motion playback in seconds.
         /// </summary>
         [SerializeField]
-        public Float StartTime;
+        public float StartTime;
 
 
         /// <summary>
         /// Motion finish time in seconds.
         /// </summary>
         [SerializeField]
-        public Float EndTime;
+        public float EndTime;
 
 
         /// <summary>
         /// Fade-In start time.
         /// </summary>
         [SerializeField]
-        public Float FadeInStartTime;
+        public float FadeInStartTime;
 
 
         /// <summary>
@@ -39,7 +38,7 @@ namespace Live2D.Cubism.Framework.MotionFade
         /// </summary>
         [SerializeField]
         [Range(0, float.MaxValue)]
-        public Float Speed;
+        public float Speed;
 
 
         /// <summary>
