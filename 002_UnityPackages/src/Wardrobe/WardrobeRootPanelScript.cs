@@ -58,7 +58,7 @@ public class WardrobeRootPanelScript : BaseUi {
 
     public override void OnInitUi()
     {
-        mate_cn_wardrobe.ReportAll(1,"",-1);
+        mate_cn_wardrobe.ReportAll(mate_cn_wardrobe.action_show,"",-1);
 
         _isGuide = GetParam<int>("need_show_guide") == 1;
         _mGoldCoinText = m_GoldCoinPanel.Find("CoinAmountText").GetComponent<Text>();
@@ -82,9 +82,9 @@ public class WardrobeRootPanelScript : BaseUi {
 
             _goodsListAdapter.NotifyDataChanged();
 
-            ShopBuyReport(1, goods);
+            ShopBuyReport(mate_shop_buy.ActionPreView, goods);
 
-            if (goods.Bean.Category == 16) {
+            if (goods.Bean.Category == GoodsCategory.CATEGORY_CLOTHES_SUIT) {
                 SkinController.Skin = GetSkinIdByProductId(goods.Bean.ProductId);
             }
 
@@ -113,11 +113,11 @@ public class WardrobeRootPanelScript : BaseUi {
     private int GetSkinIdByProductId(string id)
     {
         switch (id) {
-            case "suit_white_T_shirt": return -30;
-            case "suit_doggy": return 0;
-            case "suit_college": return 30;
-            case "suit_baron": return 15;
-            case "suit_casual": return -15;
+            case "suit_white_T_shirt": return ModelSkinConstants.Normal;
+            case "suit_doggy": return ModelSkinConstants.Yellow;
+            case "suit_college": return ModelSkinConstants.CollegeStyle;
+            case "suit_baron": return ModelSkinConstants.Noble;
+            case "suit_casual": return ModelSkinConstants.Jack;
         }
 
         return -1;
@@ -155,7 +155,7 @@ public class WardrobeRootPanelScript : BaseUi {
         if (_isGuide) {
             TransitionManager.GetInstance().LoadMainScene(_camera, () =>
             {
-                StoryEventManager.GetInstance().SendMessage("ClothesGuide", 12);
+                StoryEventManager.GetInstance().SendMessage("ClothesGuide", StoryEventConstants.EventState.ClothesGuide.NoChange);
             });
         } else {
             Scenes.Base.MSceneManager.LoadScene("ToolBoxScene");
@@ -251,13 +251,13 @@ public class WardrobeRootPanelScript : BaseUi {
         
         mate_cn_wardrobe.ReportAll(mate_cn_wardrobe.action_save,_goodsOfWannaSave.Bean.ProductId,_goodsOfWannaSave.Bean.Price);
 
-        ShopBuyReport(2, _goodsOfWannaSave);
+        ShopBuyReport(mate_shop_buy.ActionClickSave, _goodsOfWannaSave);
     }
     
     private void OnBuyDialogPositiveClick()
     {
         SingleTon<BusinessSDK>.Instance.ShopHelper().StartShopPay(_goodsOfWannaSave.Bean.ProductId, ShopCallBack);
-        ShopBuyReport(3, _goodsOfWannaSave);
+        ShopBuyReport(mate_shop_buy.ActionClickBuy, _goodsOfWannaSave);
         mate_cn_wardrobe_window.ReportAll(mate_cn_wardrobe_window.action_click_buy,_goodsOfWannaSave.Bean.ProductId,_goodsOfWannaSave.Bean.Price);
 
         UiManager.Instance.CloseUi("UiBuyDialog");
@@ -267,7 +267,7 @@ public class WardrobeRootPanelScript : BaseUi {
     private void OnBuyDialogCancel()
     {
         UiManager.Instance.CloseUi("UiBuyDialog");
-        ShopBuyReport(4, _goodsOfWannaSave);
+        ShopBuyReport(mate_shop_buy.ActionBuyCancel, _goodsOfWannaSave);
         mate_cn_wardrobe_window.ReportAll(mate_cn_wardrobe_window.action_click_cancel,_goodsOfWannaSave.Bean.ProductId,_goodsOfWannaSave.Bean.Price);
     }
 
@@ -290,7 +290,7 @@ public class WardrobeRootPanelScript : BaseUi {
 
                 ShowPromptViewAfterSaving();
 
-                ShopBuyReport(101, _goodsOfWannaSave);
+                ShopBuyReport(mate_shop_buy.ActionBuySuccess, _goodsOfWannaSave);
                 mate_cn_wardrobe_window.ReportAll(mate_cn_wardrobe_window.action_buy_success,_goodsOfWannaSave.Bean.ProductId,_goodsOfWannaSave.Bean.Price);
             } else {
                 KLog.Debug("ShopCallBack 余额不足");
@@ -299,12 +299,12 @@ public class WardrobeRootPanelScript : BaseUi {
                     dialog.SetOnRechargeCallBack(RechargeCallBack);
                 }
 
-                ShopBuyReport(102, _goodsOfWannaSave);
+                ShopBuyReport(mate_shop_buy.ActionBuyCoinNotEnough, _goodsOfWannaSave);
                 mate_cn_wardrobe_window.ReportAll(mate_cn_wardrobe_window.action_buy_failure,_goodsOfWannaSave.Bean.ProductId,_goodsOfWannaSave.Bean.Price);
             }
         } else {
             Toast.Show(foregroundCanvas.gameObject, "购买失败，请稍后再试");
-            ShopBuyReport(103, _goodsOfWannaSave);
+            ShopBuyReport(mate_shop_buy.ActionBuyFailure, _goodsOfWannaSave);
             mate_cn_wardrobe_window.ReportAll(mate_cn_wardrobe_window.action_buy_failure,_goodsOfWannaSave.Bean.ProductId,_goodsOfWannaSave.Bean.Price);
         }
     }
@@ -317,7 +317,7 @@ public class WardrobeRootPanelScript : BaseUi {
             
         var oldSkin = SkinController.GetSavedSkin();
         var newSkin = SkinController.Skin;
-        var state = oldSkin == newSkin ? 12 : 11;
+        var state = oldSkin == newSkin ? StoryEventConstants.EventState.ClothesGuide.NoChange : StoryEventConstants.EventState.ClothesGuide.ChangeSuccessful;
 
         TransitionManager.GetInstance().LoadMainScene(_camera, () => {
             StoryEventManager.GetInstance().SendMessage("ClothesGuide", state);
