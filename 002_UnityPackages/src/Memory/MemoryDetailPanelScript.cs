@@ -46,7 +46,7 @@ namespace Memory
             backImage.onClick.AddListener((() =>
             {
                 UiManager.Instance.CloseUi("MemoryDetail", true);
-                mate_memories_detail.ReportAll(6, _mMemory?.Id ?? 0, _isFirst);
+                mate_memories_detail.ReportAll(mate_memories_detail.action_back, _mMemory?.Id ?? 0, _isFirst);
             }));
             _mMemory = GetParam<entity.Memory>("memory");
             if (_mMemory == null) {
@@ -69,7 +69,7 @@ namespace Memory
             }
 
             HadBrowsedThis(_mMemory.Id);
-            mate_memories_detail.ReportAll(1, _mMemory.Id, _isFirst);
+            mate_memories_detail.ReportAll(mate_memories_detail.action_show, _mMemory.Id, _isFirst);
         }
 
         public override void OnDestroyUi()
@@ -90,12 +90,12 @@ namespace Memory
             if (_mAudioSource.isPlaying)
             {
                 PauseAudio();
-                mate_memories_detail.ReportAll(2, _mMemory.Id, _isFirst);
+                mate_memories_detail.ReportAll(mate_memories_detail.action_to_pause, _mMemory.Id, _isFirst);
             }
             else
             {
                 PlayAudio();
-                mate_memories_detail.ReportAll(3, _mMemory.Id, _isFirst);
+                mate_memories_detail.ReportAll(mate_memories_detail.action_to_play, _mMemory.Id, _isFirst);
             }
         }
 
@@ -127,7 +127,7 @@ namespace Memory
             {
                 if (_mAudioSource.clip != null && _mAudioSource.clip.length > 0)
                 {
-                    var percent = (float) _mAudioSource.time / _mAudioSource.clip.length;
+                    var percent = _mAudioSource.time / _mAudioSource.clip.length;
                     KLog.Debug("Refresh:" + percent);
                     progressBar.fillAmount = percent;
                     yield return new WaitForFixedUpdate();

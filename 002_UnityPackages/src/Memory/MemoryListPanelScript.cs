@@ -27,7 +27,7 @@ namespace Memory
                     {
                          UiManager.Instance.CloseUi("MemoryList", false);
                     });
-                mate_memories_list.ReportAll(3, -1, -1);
+                mate_memories_list.ReportAll(mate_memories_list.action_back, -1, -1);
             }));
             if (memoryPanel == null) {
                 KLog.Debug("MemoryPanel没有赋值");
@@ -43,7 +43,7 @@ namespace Memory
                     scriptRef.SetOnClickItemListener(OnClickMemoryItem);
                 }
             }
-            mate_memories_list.ReportAll(1, -1, -1);
+            mate_memories_list.ReportAll(mate_memories_list.action_show, -1, -1);
         }
 
         public override void OnDestroyUi()
@@ -57,7 +57,7 @@ namespace Memory
             if (memory == null || chips == null) {
                 return;
             }
-            mate_memories_list.ReportAll(2, memory.Id, chips.Count);
+            mate_memories_list.ReportAll(mate_memories_list.action_click, memory.Id, chips.Count);
             if (chips.Count < memory.AmountChips) {
                 KLog.Debug("MemoryListPanelScript#OnClickMemoryItem: 卡片未收集完成");
                 return;
