@@ -44,11 +44,11 @@ namespace Alarm
             PermissionManager.Get().Request(PermissionManager.PermissionCode.PERMISSION_ALERT_WINDOW,
                 (code =>
                 {
-                    if (code != 1)
+                    if (code != PermissionManager.ResultSuccessful)
                     {
                         if (_isGuide)
                         {
-                            Loom.QueueOnMainThread((() => BackMainScene(1)));
+                            Loom.QueueOnMainThread((() => BackMainScene(StoryEventConstants.EventState.AlarmGuide.Cancel)));
                         }
                         else
                         {
@@ -73,7 +73,7 @@ namespace Alarm
                 mate_cn_clock.DoReport(mate_cn_clock.ACTION_BACK);
                 if (_isGuide)
                 {
-                    BackMainScene(2);
+                    BackMainScene(StoryEventConstants.EventState.AlarmGuide.SettingFailed);
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace Alarm
 
             if (_isGuide)
             {
-                int guideResult = result ? (firstSetAlarm ? 3 : 4) : 2;
+                int guideResult = result ? (firstSetAlarm ? StoryEventConstants.EventState.AlarmGuide.FirstSetSuccessful : StoryEventConstants.EventState.AlarmGuide.SetSuccessful) : StoryEventConstants.EventState.AlarmGuide.SettingFailed;
                 BackMainScene(guideResult);
             }
             else
