@@ -165,7 +165,7 @@ namespace Numerical {
             
             Action<FrozenData> action = OnGetResult;
             SingleTon<BusinessSDK>.Instance.RequestServerHelper()
-                .PostRequest(4, "https://service.example/1/api/cool_time",
+                .PostRequest(NetworkImp.TYPE_REQUEST_BUSINESS, "https://service.example/1/api/cool_time",
                     HttpCommonParams.CreateCustomParamaters(), action);
         }
 
