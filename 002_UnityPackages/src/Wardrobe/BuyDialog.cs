@@ -69,8 +69,8 @@ namespace Wardrobe
             });
             // The Button on the dialog's own root reports taps that reach it as outside clicks;
             // GetComponent must find one there.
-            var selfBuyButton = transform.GetComponent<Button>();
-            selfBuyButton.onClick.AddListener(() =>
+            var rootButton = transform.GetComponent<Button>();
+            rootButton.onClick.AddListener(() =>
             {
                 _onDialogOutSideClick?.Invoke();
             });
