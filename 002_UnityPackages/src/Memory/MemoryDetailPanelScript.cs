@@ -158,10 +158,10 @@ namespace Memory
 
         private bool ShouldAutoPlayAudio()
         {
-            var str = PrefsUtils.GetBrowsedMemoryList();
-            var strArray = str?.Split(';');
+            var browsedList = PrefsUtils.GetBrowsedMemoryList();
+            var browsedIds = browsedList?.Split(';');
 
-            if (strArray == null || strArray.Length == 0) {
+            if (browsedIds == null || browsedIds.Length == 0) {
                 // 首次记录
                 return false;
             }
@@ -170,7 +170,7 @@ namespace Memory
                 return false;
             }
 
-            foreach (var key in strArray)
+            foreach (var key in browsedIds)
             {
                 if (key.Equals(_mMemory.Id.ToString())) {
                     return false;
@@ -182,14 +182,14 @@ namespace Memory
         private void HadBrowsedThis(long memoryId)
         {
             var isExist = false;
-            var str = PrefsUtils.GetBrowsedMemoryList();
-            var strArray = str?.Split(';');
+            var browsedList = PrefsUtils.GetBrowsedMemoryList();
+            var browsedIds = browsedList?.Split(';');
             
-            if (strArray == null || strArray.Length == 0) {
+            if (browsedIds == null || browsedIds.Length == 0) {
                 return;
             }
 
-            foreach (var key in strArray)
+            foreach (var key in browsedIds)
             {
                 if (key.Equals(memoryId.ToString())) {
                     isExist = true;
@@ -198,8 +198,8 @@ namespace Memory
             }
 
             if (!isExist) {
-                str += memoryId + ";";
-                PrefsUtils.SetBrowsedMemoryList(str);
+                browsedList += memoryId + ";";
+                PrefsUtils.SetBrowsedMemoryList(browsedList);
             }
         }
     }

@@ -79,8 +79,8 @@ namespace Memory.model
         /// </summary>
         private bool CollectChip(long memoryId, int pos)
         {
-            var instance = CoreDB.get().GetDao<MemoryDao>();
-            var memory = instance.GetItem("_id", memoryId);
+            var memoryDao = CoreDB.get().GetDao<MemoryDao>();
+            var memory = memoryDao.GetItem("_id", memoryId);
             if (memory == null || memory.AmountChips <= 0 || pos >= memory.AmountChips)
             {
                 KLog.Debug("memory id or pos is illegal!!!");
