@@ -193,30 +193,30 @@ namespace Alarm
             action();
         }
 
-        private bool OnFilterTimeButton(List<GameObject> obj, out string s)
+        private bool OnFilterTimeButton(List<GameObject> hitObjects, out string soundPath)
         {
-            if (obj == null || obj.Count == 0)
+            if (hitObjects == null || hitObjects.Count == 0)
             {
-                s = null;
+                soundPath = null;
                 return false;
             }
 
-            foreach (var game in obj)
+            foreach (var hitObject in hitObjects)
             {
-                if (!string.IsNullOrEmpty(game.name))
+                if (!string.IsNullOrEmpty(hitObject.name))
                 {
-                    if (game.name.Contains("HourIncreaseImage")
-                        || game.name.Contains("MinuteIncreaseImage")
-                        || game.name.Contains("HourDecreaseImage")
-                        || game.name.Contains("MinuteDecreaseImage"))
+                    if (hitObject.name.Contains("HourIncreaseImage")
+                        || hitObject.name.Contains("MinuteIncreaseImage")
+                        || hitObject.name.Contains("HourDecreaseImage")
+                        || hitObject.name.Contains("MinuteDecreaseImage"))
                     {
-                        s = "Audio/SoundEffect/number_select";
+                        soundPath = "Audio/SoundEffect/number_select";
                         return true;
                     }
                 }
             }
 
-            s = null;
+            soundPath = null;
 
             return false;
         }
