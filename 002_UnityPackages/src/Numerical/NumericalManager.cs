@@ -78,91 +78,91 @@ namespace Numerical
             PrefsUtils.SetLevel(level);
         }
 
-        public void RegisterExpSubscriber(OnExpChanged e)
+        public void RegisterExpSubscriber(OnExpChanged subscriber)
         {
-            if (e == null)
+            if (subscriber == null)
             {
                 return;
             }
 
-            _expSubscriber.Add(e);
+            _expSubscriber.Add(subscriber);
         }
 
-        public void UnregisterExpSubscriber(OnExpChanged e)
+        public void UnregisterExpSubscriber(OnExpChanged subscriber)
         {
-            if (e == null)
+            if (subscriber == null)
             {
                 return;
             }
 
-            _expSubscriber.Remove(e);
+            _expSubscriber.Remove(subscriber);
         }
 
-        public void RegisterMemoryChangeSubscriber(OnMemoryChanged m)
+        public void RegisterMemoryChangeSubscriber(OnMemoryChanged subscriber)
         {
-            if (m == null)
+            if (subscriber == null)
             {
                 return;
             }
 
-            _memoryChangeSubscriber.Add(m);
+            _memoryChangeSubscriber.Add(subscriber);
         }
 
-        public void UnregisterMemoryChangeSubscriber(OnMemoryChanged m)
+        public void UnregisterMemoryChangeSubscriber(OnMemoryChanged subscriber)
         {
-            if (m == null)
+            if (subscriber == null)
             {
                 return;
             }
 
-            _memoryChangeSubscriber.Remove(m);
+            _memoryChangeSubscriber.Remove(subscriber);
         }
 
-        public void RegisterMemoryFullSubscriber(OnMemoryFull m)
+        public void RegisterMemoryFullSubscriber(OnMemoryFull subscriber)
         {
-            if (m == null)
+            if (subscriber == null)
             {
                 return;
             }
 
-            _memoryFullSubscriber.Add(m);
+            _memoryFullSubscriber.Add(subscriber);
         }
 
-        public void UnregisterMemoryFullSubscriber(OnMemoryFull m)
+        public void UnregisterMemoryFullSubscriber(OnMemoryFull subscriber)
         {
-            if (m == null)
+            if (subscriber == null)
             {
                 return;
             }
 
-            _memoryFullSubscriber.Remove(m);
+            _memoryFullSubscriber.Remove(subscriber);
         }
 
-        public void RegisterLevelSubscriber(OnLevelChanged l)
+        public void RegisterLevelSubscriber(OnLevelChanged subscriber)
         {
-            if (l == null)
+            if (subscriber == null)
             {
                 return;
             }
 
-            _levelSubscriber.Add(l);
+            _levelSubscriber.Add(subscriber);
         }
 
-        public void UnregisterLevelSubscriber(OnLevelChanged l)
+        public void UnregisterLevelSubscriber(OnLevelChanged subscriber)
         {
-            if (l == null)
+            if (subscriber == null)
             {
                 return;
             }
 
-            _levelSubscriber.Remove(l);
+            _levelSubscriber.Remove(subscriber);
         }
 
         private void notifyExpChanged(int diffValue)
         {
-            foreach (var helper in _expSubscriber)
+            foreach (var subscriber in _expSubscriber)
             {
-                helper.Invoke(diffValue);
+                subscriber.Invoke(diffValue);
             }
         }
 
@@ -171,25 +171,25 @@ namespace Numerical
             var full = GetMemoryFullTimes();
             var value = GetMemoryValue();
 
-            foreach (var helper in _memoryFullSubscriber)
+            foreach (var subscriber in _memoryFullSubscriber)
             {
-                helper.Invoke(full, value);
+                subscriber.Invoke(full, value);
             }
         }
 
         private void notifyMemoryValueChanged(int diffValue)
         {
-            foreach (var helper in _memoryChangeSubscriber)
+            foreach (var subscriber in _memoryChangeSubscriber)
             {
-                helper.Invoke(diffValue);
+                subscriber.Invoke(diffValue);
             }
         }
 
         private void notifyLevelUpgrade(int currentLevel)
         {
-            foreach (var helper in _levelSubscriber)
+            foreach (var subscriber in _levelSubscriber)
             {
-                helper.Invoke(currentLevel);
+                subscriber.Invoke(currentLevel);
             }
         }
 
