@@ -35,7 +35,7 @@ namespace Live2D.Cubism.Framework
                 {
                     // The product wraps modulo 2^32 in the default unchecked context. For example,
                     // "a" gives (0x811C9DC5 ^ 0x61) * 0x01000193 = 0xE40C292C.
-                    hash = (s[i] ^ hash) * FnvPrime;
+                    hash = (unchecked((uint)s[i]) ^ hash) * FnvPrime;
                 }
             }
 

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Float = System.Single;
 
 
 
@@ -16,21 +17,21 @@ namespace Live2D.Cubism.Framework.MotionFade
         /// Elapsed time since start of motion playback in seconds.
         /// </summary>
         [SerializeField]
-        public float StartTime;
+        public Float StartTime;
 
 
         /// <summary>
         /// Motion finish time in seconds.
         /// </summary>
         [SerializeField]
-        public float EndTime;
+        public Float EndTime;
 
 
         /// <summary>
         /// Fade-In start time.
         /// </summary>
         [SerializeField]
-        public float FadeInStartTime;
+        public Float FadeInStartTime;
 
 
         /// <summary>
@@ -38,7 +39,7 @@ namespace Live2D.Cubism.Framework.MotionFade
         /// </summary>
         [SerializeField]
         [Range(0, float.MaxValue)]
-        public float Speed;
+        public Float Speed;
 
 
         /// <summary>
