@@ -44,11 +44,11 @@ namespace Alarm
             PermissionManager.Get().Request(PermissionManager.PermissionCode.PERMISSION_ALERT_WINDOW,
                 (code =>
                 {
-                    if (code != 1)
+                    if (code != PermissionManager.ResultSuccessful)
                     {
                         if (_isGuide)
                         {
-                            Loom.QueueOnMainThread((() => BackMainScene(1)));
+                            Loom.QueueOnMainThread((() => BackMainScene(StoryEventConstants.EventState.AlarmGuide.Cancel)));
                         }
                         else
                         {
@@ -73,7 +73,7 @@ namespace Alarm
                 mate_cn_clock.DoReport(mate_cn_clock.ACTION_BACK);
                 if (_isGuide)
                 {
-                    BackMainScene(2);
+                    BackMainScene(StoryEventConstants.EventState.AlarmGuide.SettingFailed);
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace Alarm
 
             if (_isGuide)
             {
-                int guideResult = result ? (firstSetAlarm ? 3 : 4) : 2;
+                int guideResult = result ? (firstSetAlarm ? StoryEventConstants.EventState.AlarmGuide.FirstSetSuccessful : StoryEventConstants.EventState.AlarmGuide.SetSuccessful) : StoryEventConstants.EventState.AlarmGuide.SettingFailed;
                 BackMainScene(guideResult);
             }
             else
@@ -193,30 +193,30 @@ namespace Alarm
             action();
         }
 
-        private bool OnFilterTimeButton(List<GameObject> obj, out string s)
+        private bool OnFilterTimeButton(List<GameObject> hitObjects, out string soundPath)
         {
-            if (obj == null || obj.Count == 0)
+            if (hitObjects == null || hitObjects.Count == 0)
             {
-                s = null;
+                soundPath = null;
                 return false;
             }
 
-            foreach (var game in obj)
+            foreach (var hitObject in hitObjects)
             {
-                if (!string.IsNullOrEmpty(game.name))
+                if (!string.IsNullOrEmpty(hitObject.name))
                 {
-                    if (game.name.Contains("HourIncreaseImage")
-                        || game.name.Contains("MinuteIncreaseImage")
-                        || game.name.Contains("HourDecreaseImage")
-                        || game.name.Contains("MinuteDecreaseImage"))
+                    if (hitObject.name.Contains("HourIncreaseImage")
+                        || hitObject.name.Contains("MinuteIncreaseImage")
+                        || hitObject.name.Contains("HourDecreaseImage")
+                        || hitObject.name.Contains("MinuteDecreaseImage"))
                     {
-                        s = "Audio/SoundEffect/number_select";
+                        soundPath = "Audio/SoundEffect/number_select";
                         return true;
                     }
                 }
             }
 
-            s = null;
+            soundPath = null;
 
             return false;
         }
